@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+
+public class AllSuccesTips : UIFrmBase {
+
+	[SerializeField]
+	private UILabel lbtip;
+
+	public void Show (string val,int stoptime) {
+		base.Show();
+
+		if(val==string.Empty)
+		{
+			return ;
+		}
+
+		lbtip.text=val;
+
+		StartCoroutine (timer ());
+	}
+
+	IEnumerator timer()
+	{
+		int temp=0;
+		while(temp<10)
+		{
+			yield return new WaitForSeconds(1);
+			temp++;
+		}
+
+		Hide ();
+	}
+
+	
+
+	public void btnClose()
+	{
+		Hide();
+	}
+}

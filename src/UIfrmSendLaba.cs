@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class UIfrmSendLaba : UIFrmBase 
+{
+	[SerializeField] UIInput inputLaba;
+	[SerializeField] UILabel lblabaNum;
+	public override void Show ()
+	{
+		base.Show ();
+		if ( Desk.Players [0].Bag.FindItem ( 1 )!=null )
+		{
+			lblabaNum.text = string.Format(ConstString.Constring.strNiYou,Desk.Players [0].Bag.FindItem ( 1 ).Count.ToString());
+			MessageLogic.event_DecodeMsg_2_74 +=new Event_DecodeMsg_2_74(MessageLogic_event_DecodeMsg_2_74);
+		}
+		else
+		{
+			lblabaNum.text = string.Format(ConstString.Constring.strNiYou,"0");
+		}
+		inputLaba.value = string.Empty;
+		inputLaba.label.text = ConstString.Constring.strLbsActivity;
+	}
+
+	void MessageLogic_event_DecodeMsg_2_74 (int ret, int itemid, int num, int usetype, int usetarget, string desc)
+	{
+		if(itemid != 1) return;
+		Hide ();
+	}
+
+	public void btnSendLaba()
+	{
+		Player player = Desk.Players [0];
+		if(inputLaba.value!=string.Empty)
+		{
+			
+			ItemSrc item =  Desk.Players [0].Bag.FindItem ( 1 );
+			if(item!=null && item.Count>0){
+				
+				string TipStr = inputLaba.value.Trim ();
+				
+				TipStr = TipStr.Replace ( '\n', ' ' );
+				
+				
+				string labaNick = "[5aaec9]"+Desk.Players[0].Nick+":[-]";
+				MessageLogic.SendMsg_2_74 ( 1, 1, 3, 0, 0, labaNick + TipStr ) ;
+			}else
+			{
+				ShopItem temp = ShopConfig.GetShopItemByID( 1 );
+				UIManage.Self.GetFrm<UIFrmShopBuyItem>().ShowBuyItem(temp);
+			}
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class uiSuanfen : MonoBehaviour 
+{
+    private static uiSuanfen self = null;
+    public static uiSuanfen Self
+    {
+        get { return self; }
+    }
+
+    [SerializeField]
+    uiHuPai huPaiFrm;
+    [SerializeField]
+    uiFenFrm suanFenFrm;
+
+	bool haveSuanfenfrm = false;
+
+	void Start ()
+    {
+        if (self == null)
+        {
+            self = this;
+        }
+    }
+	
+    void FindTransform(Transform[] tmp)
+    {
+        for (int i = 0; i < tmp.Length; i++)
+        {
+            string tstr = "user" + i;
+            tmp[i] = this.gameObject.transform.FindChild(tstr).GetComponent<Transform>();
+        }
+    }
+
+    public void ShowHupai(GameHuRet ret)
+    {
+		huPaiFrm.Show(ret);
+    }
+
+    public void ShowSuanfen(SuanfenRet ret, bool vis)
+    {
+        if (vis)
+        {
+			suanFenFrm.Show(ret);
+            huPaiFrm.Hide();
+			haveSuanfenfrm = true;
+        }
+        else
+        {
+            suanFenFrm.Hide();
+        }
+    }
+
+    public void ShowSuanfen(bool vis)
+    {
+		if(haveSuanfenfrm)
+		{
+			if (vis)
+			{
+				suanFenFrm.Show(null);
+			}
+			else
+			{
+				suanFenFrm.Hide();
+			}
+		}
+    }
+
+}
