@@ -11,7 +11,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using ConstString;
+using static ConstString;
 
 public class TaskItem
 {

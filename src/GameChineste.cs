@@ -7,6 +7,9 @@ public class ConstString
 {
     public static ConstChinese Constring;
     public static MatchRuleXml matchRule;
+    public enum coinEnum { Wan = 4 }
+    public enum Shenxian { Cost = 0, CostType = 1 }
+    public enum shenxianui { ui0 = 0 }
 
     public static string[] CoinName;        //用于大厅显示
     public static string[] LevelName;       //每个列表的字符窜

@@ -18,7 +18,7 @@ public class GiftListItem : MonoBehaviour {
 			Icoimg.mainTexture = item.GetItemIco();
 			lbname.text = item.SrcName;
 			lbmsg.text = ConstString.Constring.strGiftFrom+val.nick;
-			lbtime.text = OperWWW.Self.showTimestr((long)val.sendt,0);
+			lbtime.text = OperWWW.Self.showTimestr(val.sendt,0);
 			tempval = val;
 		}
 		else

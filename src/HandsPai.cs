@@ -1002,7 +1002,7 @@ public class HandsPai : PaiArr
         {
             SoundHelper.Self.PlaySound("effDianpao");
             EffectHelper.Self.ShowEffect(EffectNameIndex.Fangpao, CurrDachuPai.transform, 0.5f);
-            AllPai[playerIndex][0].MoveTo(null, CurrDachuPai.transform);
+            AllPai[playerIndex][0].MoveTo(null, CurrDachuPai.transform, -1);
             AllPai[playerIndex][0].Visible = true;
             AllPai[playerIndex][0].PaiVal = pai;
             AllPai[playerIndex][0].MoveBack(allPaiPos[0], 0.5f);

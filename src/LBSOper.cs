@@ -82,7 +82,7 @@ public class LBSOper : MonoBehaviour
     /// <param name="oper"></param>
     /// <param name="Searchtyp">查找玩家昵称</param>
     /// <param name="failuretime">坐标过时时间，非负整数，单位小时</param>
-    public void lbsDateOper(int oper,string Searchtyp,string failuretime)
+    public void lbsDateOper(int oper,string Searchtyp,string failuretime = "")
     {
         StartCoroutine(GetLBSJson(oper, Searchtyp, failuretime));
     }

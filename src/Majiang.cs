@@ -2,28 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum MjColor
-{
-    normal,
-    drag,
-    over,
-    out_,
-    press,
-    select,
-    bgangcan,
-    unclick,
-    end
-}
-public enum MjAni
-{
-    anipaidida,
-    anipaizuo,
-    anipaishang,
-    anipaishou,
-    anipaixia,
-    anipaiyou
-}
-
 public class Majiang : MonoBehaviour {
     [SerializeField]
     Renderer rendSelf;
@@ -384,7 +362,7 @@ public class Majiang : MonoBehaviour {
         rendSelf.sharedMaterial = ResHelper.Self.GetMjMaterial(MjColor.normal);
     }
 
-    public void PlayAni(MjAni ani,bool benable)
+    public void PlayAni(MjAni ani,bool benable = true)
     {
         if(this.Visible)
         {

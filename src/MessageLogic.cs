@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
-using ConstString;
+using static ConstString;
 using UnityEngine;
 
 public class MessageLogic : MonoBehaviour
@@ -2492,14 +2492,14 @@ public class MessageLogic : MonoBehaviour
             }
             if (MessageLogic.event_DecodeMsg_2_23 != null)
             {
-                MessageLogic.event_DecodeMsg_2_23(gameMatchByTypeAndID, (int)b, string.Empty);
+                MessageLogic.event_DecodeMsg_2_23(gameMatchByTypeAndID, b, string.Empty);
             }
             return 0;
         }
         text = Msg.ReadString(Encoding.UTF8);
         if (MessageLogic.event_DecodeMsg_2_23 != null)
         {
-            MessageLogic.event_DecodeMsg_2_23(null, (int)b, text);
+            MessageLogic.event_DecodeMsg_2_23(null, b, text);
         }
         return 0;
     }
@@ -2589,7 +2589,7 @@ public class MessageLogic : MonoBehaviour
         Msg.ReadByte();
         if (MessageLogic.event_DecodeMsg_2_30 != null)
         {
-            MessageLogic.event_DecodeMsg_2_30((int)raw, num, lvalue);
+            MessageLogic.event_DecodeMsg_2_30(raw, (byte)num, lvalue);
         }
         velnetraTalkingData.Self.SetUserEvent(UserWant.Dibao, Desk.Players[0], null, "Dibao result" + num);
         if ((int)raw == 1 && num == 0)
@@ -2951,7 +2951,7 @@ public class MessageLogic : MonoBehaviour
             string text2 = Msg.ReadUTf8String(num4);
             if (MessageLogic.event_DecodeMsg_3_11 != null)
             {
-                MessageLogic.event_DecodeMsg_3_11(num, num2, num3, (int)b, text, text2);
+                MessageLogic.event_DecodeMsg_3_11(num, num2, num3, b, text, text2);
             }
         }
         return 0;
@@ -3041,7 +3041,7 @@ public class MessageLogic : MonoBehaviour
             Msg.ReadInt32();
             Msg.ReadInt32();
             int num2 = Msg.ReadInt32();
-            int siteIndexBySiteId = Desk.GetSiteIndexBySiteId((int)b);
+            int siteIndexBySiteId = Desk.GetSiteIndexBySiteId(b);
             if (num2 == Desk.Players[0].Uid)
             {
                 player = Desk.Players[0];
@@ -3303,7 +3303,7 @@ public class MessageLogic : MonoBehaviour
             for (int j = 0; j < (int)b; j++)
             {
                 byte siteid = Msg.MessageValue[num];
-                array[j] = Desk.GetSiteIndexBySiteId((int)siteid);
+                array[j] = Desk.GetSiteIndexBySiteId(siteid);
                 array2[array[j]] = true;
                 int num2 = MessageLogic.Bytes2PlayerInfo(Msg.MessageValue, num, deskPlayer[array[j]]);
                 num += num2;

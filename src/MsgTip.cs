@@ -6,7 +6,7 @@
  * reply with the player's own details, sends it to the sender's uid and stores a local copy.
  */
 using UnityEngine;
-using ConstString;
+using static ConstString;
 
 public class MsgTip : MonoBehaviour
 {

@@ -8,7 +8,7 @@
  * request holds the lock.
  */
 using UnityEngine;
-using ConstString;
+using static ConstString;
 using m_SocketCmd;
 
 public class MyFriendPanel : MonoBehaviour

@@ -7,6 +7,7 @@ using System.Text;
 using UnityEngine;
 
 public class OperWWW : MonoBehaviour {
+    public enum timeflag { day = 0, yearmonth = 1 }
 
     public List<SendListItem> SendList_OnTime = new List<SendListItem>();  // 本地的礼物list
     private MyFriendStore myfriendstore;
@@ -38,7 +39,7 @@ public class OperWWW : MonoBehaviour {
     private static map m = null;  // 支付json获取map地址和参数
     public static string yys = "-1";  // 运营商为0  !=0为其他运营商
 
-    public void friendOper(int oper, string fuid, string sms, bool islogin)
+    public void friendOper(int oper, string fuid, string sms = "", bool islogin = false)
     {
         StartCoroutine(Requstjson(oper, fuid, sms, islogin));
     }

@@ -6,6 +6,7 @@ public delegate void Event_PlayerChange(Player player, int pvt, long oldv, long 
 // 玩家对象类
 public class Player
 {
+    public enum Change_Type { DeskPlayerEmpty2Has = 20, DeskPlayerHas2Empty = 21 }
     private const int CoinTypeNum = 8;
 
     // 账号

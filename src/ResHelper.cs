@@ -2,44 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 
-public enum EffectNameIndex
-{
-    laizi1_0,
-    shisan,
-    bgang,
-    zhimo_0,
-    zhimo_1,
-    zhimo_2,
-    zhimo_3,
-    dianpao_0,
-    dianpao_1,
-    dianpao_2,
-    dianpao_3,
-    youlong_0,
-    youlong_1,
-    youlong_2,
-    youlong_3,
-    pengChi_0,
-    pengChi_1,
-    pengChi_2,
-    pengChi_3,
-    huangZhuang,
-    gang_0,
-    gang_1,
-    gang_2,
-    gang_3,
-    hu_zimo,
-    hu_0,
-    hu_1,
-    hu_2,
-    hu_3,
-    start,
-    lzghzh_0,
-    lzghzh_1,
-    lzqiangg_0,
-    lzqiangg_1
-}
-
 public class ResHelper : MonoBehaviour {
 
     Transform mjMesh = null;

@@ -31,6 +31,7 @@ using System.Collections.Generic;
         /// 提示层 第5 
         /// </summary>
 		OptTop = 5,
+		Normal = 6,
     }
 	public enum UIAniType
 	{
@@ -38,7 +39,6 @@ using System.Collections.Generic;
 		Move=1,
 	}
 	//----------------进入动画-------------------
-	public delegate void UIFrmDone();
 	// 顶底菜单里面用户请求的状态
 public enum UserWant
 {
@@ -117,7 +117,6 @@ public delegate void TimeOver(int val);
 public delegate void DownLoadCallBack(WWW www);
 public delegate void DownLoadCallback(WWW www,object callbackArg);
 
-public delegate void CallBack_Socket_ConnectResult(clientSocket socket,bool isConnect);
 
 
 
@@ -134,20 +133,13 @@ public delegate void Event_GameState(int state);
 public delegate void Event_MatchInfo(GameMatchInfo matchinfo);
 public delegate void Event_NewPlayer_EnterDesk(Player p);
 public delegate void Event_Player_ExitDesk(Player p);
-public delegate void Event_Player_Change(Player p,int type);
-public delegate void Event_PlayerChange(Player p,int type,long ovalue,long nvalue,string nick);
-public delegate void Event_MessageArrivaled(MessageDate msg);
 public delegate void Event_Chat(int type,int type2,int siteIndex,int frmId,string msg);
 public delegate void Event_MoreChat(int type,int type2,int siteIndex,int frmId,int uid,int headid,string msg);
 
 public delegate void Event_InputConfig(List<InputInfo> inputInfo);
 
-public delegate void EventDownShopItemIco(ShopItem item);
-public delegate void EventDownSrcItemIco(ItemSrc item);
 public delegate void EventLeiDa(int ret);
 public delegate void ResultCallback(int result,string resultdesc);
-public delegate void LoadImgFinish(GameAwards award);
-public delegate void SelectItem(UIBagItem item);
 public delegate void InputNumClose(string val,byte oper);
 public delegate void Event_MatchState(int bs_type,int bs_index,int bs_state);
 public delegate void Event_InputMoney(int cointype,long coinval);
@@ -185,8 +177,6 @@ public delegate void Event_KeyCode(KeyCode key);
 public delegate void Event_ChangeDeskColor(byte type,int index);
 public delegate void Event_SetSound(int type,bool On_Off,float value);
 
-//sock
-public delegate void Event_Socket_Close(int type);
 
 public delegate void Event_Decode_1_10(byte type,int day,byte cointype,int val);
 public delegate void Event_Prize(int type,int num);
@@ -194,41 +184,29 @@ public delegate void Event_OnUpdate();
 
 public delegate void Event_OnStart();
 //排行
-public delegate void Event_Desk(int type,string desc);
 public delegate void Event_Score(bool boo);
 
-public delegate void ZPRoundOver (int prizeID);
 
 public delegate void Event_Function();
 
-//签到日赛奖励返回
-public delegate	void	AwardCallBack(int result);
 
 public delegate void Event_void();
-//每日任务
-public delegate void BeginRecord_CallBack(int state);
 //开始登陆
 public delegate void Event_BeginLogin();
 //每日任务返回
 public delegate void Event_BeginDayTask (int oper);
 //---------------------操作事件----------
 
-public	delegate	void Event_Socket_ConnectResult(clientSocket socket,bool isConnect);
 //操作号，操作结果，显示的文字
 public	delegate	void EventLBSoper(int oper,int ret,string desc);
 
 public	delegate	void	Event_WWW_LoadFinish (int	ret,object	obj,WWW	www);
 
-public	delegate	void	CheckConfigFinshCallBack(int ret,object arg);
-//其他程序注册手机结果
-public delegate	void	RegistResult(Reg_Type regtype,int result,string userid,string pwd,int sp,string desc);
-public delegate	void	RegistPhoneCodeResult(Reg_Type regtype,int result,string userid,string phoneCode);
 //每日任务
 public delegate	void	TaskCallback(int result,string resultdesc,int taskid,int taskstate);
 
 
 public delegate void UploadHeadCallback(int result,string resultdesc,string filename);
-public delegate void RegistEditUinfoCallback(int result,int uid,int edittype,string editval,string resultdesc);
 
 //背包
 public delegate	void	GetImgCallBack(int ret,Texture2D Tex,object arg);

@@ -466,7 +466,7 @@ public class Account
         gameid = accounts.AccountList[0].gameid;
         return true;
     }
-    public static bool SaveAccountList(string filepath, AccountListInfo list, MyInifo myinfo)
+    public static bool SaveAccountList(string filepath, AccountListInfo list, MyInifo myinfo = null)
     {
         if (myinfo != null)
         {

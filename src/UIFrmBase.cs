@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ConstString;
+using static ConstString;
 
 //窗体动画完成回调
 public delegate void UIFrmDone();

@@ -390,7 +390,7 @@ public class UIFrmGameChat : MonoBehaviour
     {
         UIManage.Self.GetFrm<UIFrmTips>().Show(ConstString.Constring.strChuanSong);
         Player py = Desk.Players[0];
-        GameWWW www = GameWWW.UpLoadFile(GameConfig.URL_UpLoadYuYin, py.m_Uid, py.pwdMd5, data, UploadFile);
+        GameWWW.UpLoadFile(GameConfig.URL_UpLoadYuYin, py.m_Uid, py.pwdMd5, data, UploadFile);
     }
     void UploadFile(int ret, string fileName)
     {

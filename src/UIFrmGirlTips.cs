@@ -21,6 +21,8 @@ public class UIFrmGirlTips : UIFrmBase
 
     }
 
+    public const int CmdType_OK = 1, CmdType_YesNo = 2, OperRet_OK = 0, OperRet_Cancle = 1;
+    public const int GIRL_Face1 = 1, GIRL_Face2 = 2, GIRL_Face3 = 3;
     public event UIFrmOperRet OnOperRet;
 
     protected override void Init()

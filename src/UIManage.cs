@@ -408,14 +408,14 @@ public class UIManage : MonoBehaviour
                 tmpfrm.Show(Self.LibaoVal, 2);
                 tmpfrm.OnOperRet += tmpfrm_OnOperRet;
             }
-            else tmpfrm_OnOperRet(UIFrmMessage.OperRet_OK);
+            else tmpfrm_OnOperRet(UIFrmGirlTips.OperRet_OK);
             
         }
     }
 
     void tmpfrm_OnOperRet(int val)
     {
-        if (val == UIFrmMessage.OperRet_OK)
+        if (val == UIFrmGirlTips.OperRet_OK)
         {
             UIFrmSystem tmp = GetFrm<UIFrmSystem>();
             if (tmp.ValShowMore > 0)
@@ -439,7 +439,7 @@ public class UIManage : MonoBehaviour
             if (LibaoVal != null)
                 LibaoVal.arr12 = null;
         }
-        else if (val == UIFrmMessage.OperRet_Cancle)
+        else if (val == UIFrmGirlTips.OperRet_Cancle)
         {
             if (Curr_libao != null)
             {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Serialization;
 
-public delegate void BuyItemCallback(int result, string msg, int TID, int num, int cointype, long CoinVal);
 public delegate void EventDownShopItemIco(ShopItem item);
 public delegate void EventDownSrcItemIco(ItemSrc item);
 

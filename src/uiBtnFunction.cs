@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using ConstString;
+using static ConstString;
 using System;
 
 public class uiBtnFunction : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GameString;	//分数面板中的常量字符
+using static GameString;	//分数面板中的常量字符
 
 public class uiFenFrm : MonoBehaviour {
     private GameObject objSelf;

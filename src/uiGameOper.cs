@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameString;
+using static GameString;
 
 public class uiGameOper : MonoBehaviour {
     [SerializeField]

@@ -1,0 +1,1 @@
+public enum DeskPlayers { Myself = 0 }

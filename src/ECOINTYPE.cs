@@ -1,0 +1,1 @@
+public enum ECOINTYPE { CT_CASH = 0 }

@@ -1,0 +1,1 @@
+public enum ELOGINSTATE { LS_DEFAULT = 0 }

@@ -1,0 +1,1 @@
+public enum EUP2EVENT { PS_DEFAULT = 0 }

@@ -1,0 +1,1 @@
+public enum EnumNetRet { Rscode_desk_no_full = 100 }

@@ -1,0 +1,7 @@
+public static class GameMath
+{
+	public static string getMd5Hash(string input)
+	{
+		return MessageDate.JalrevexPwdMd5(input);
+	}
+}

@@ -1,0 +1,4 @@
+public static class LOGINSTATE
+{
+	public const int LOGINSTATE_OFFLINE = 0;
+}

@@ -1,0 +1,1 @@
+public enum LoginType { LoginType_Normal = 0 }

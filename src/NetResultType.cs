@@ -1,0 +1,4 @@
+public static class NetResultType
+{
+	public const int NetResult_Success = 0;
+}

@@ -1,0 +1,1 @@
+public enum OperationType { Shenxian = 3 }

@@ -1,0 +1,1 @@
+public enum TaskState { UnFinish = 0, AlreadyDone = 1, Finish = 2 }

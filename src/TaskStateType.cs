@@ -1,0 +1,4 @@
+public static class TaskStateType
+{
+	public const int HavePrize = 1;
+}

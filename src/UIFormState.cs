@@ -1,0 +1,1 @@
+public enum UIFormState { Show = 1 }

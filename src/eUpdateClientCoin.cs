@@ -1,0 +1,1 @@
+public enum eUpdateClientCoin { ECOIN_ADD = 1 }

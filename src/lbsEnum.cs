@@ -1,0 +1,1 @@
+public enum lbsEnum { GetCoin = 1, GetBonus = 2, Cishushangxian = 3 }
