@@ -79,7 +79,7 @@ static class Commands
             if (!groups.ContainsKey(owner)) { groups[owner] = new List<string>(); order.Add(owner); }
             groups[owner].Add(PathBelow(owner, go) + " = " + text.Replace("\n", "\\n"));
         }
-        var sb = new StringBuilder();
+        var sb = new StringBuilder("== screen ==\n");
         foreach (GameObject go in Live())
             if (go.GetComponent<UIFrmBase>() != null && !groups.ContainsKey(go)) { groups[go] = new List<string>(); order.Insert(0, go); }
         order.Sort((a, b) => (b.GetComponent<UIFrmBase>() != null).CompareTo(a.GetComponent<UIFrmBase>() != null));

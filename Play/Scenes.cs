@@ -1,6 +1,7 @@
 // The host's part of the scenes: the objects the missing scene files would hold, and the UIPrefabs rule.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 static class Scenes
@@ -13,7 +14,8 @@ static class Scenes
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Type script = typeof(UIManage).Assembly.GetType(name) ?? typeof(UIManage).Assembly.GetType(name.TrimEnd("0123456789".ToCharArray()));
             go.AddComponent<UIPanel>();
-            if (script != null) go.AddComponent(script);
+            foreach (string extra in Extras(name)) go.AddComponent(typeof(UIManage).Assembly.GetType(extra) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + extra));
+            if (script != null) SetFields(go.AddComponent(script));
             if (name == "backCollider") // the click-away background that UIFrmBase puts behind a frame
             {
                 GameObject back = new GameObject("back", typeof(UISprite), typeof(BoxCollider));
@@ -27,14 +29,34 @@ static class Scenes
         Host.AssetTypes["Animations/"] = typeof(AnimationClip);
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
-        // Placeholder arrays whose length a job needs to differ from the default: "Class.field n" lines.
-        string lengths = Path.Combine(Host.ResourcesPath, "placeholders.txt");
-        if (File.Exists(lengths))
-            foreach (string line in File.ReadAllLines(lengths))
+        // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
+        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
+        if (File.Exists(data))
+            foreach (string line in File.ReadAllLines(data))
             {
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (kv.Length == 2) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
+                if (kv.Length != 2) continue;
+                if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                string[] cf = kv[0].Split('.');
+                FieldInfo f = null;
+                for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
+                    f = t.GetField(cf[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
+                else values.Add((cf[0], f, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
             }
+    }
+
+    static readonly System.Collections.Generic.List<(string, FieldInfo, object)> values = new System.Collections.Generic.List<(string, FieldInfo, object)>();
+    static void SetFields(Component c)
+    {
+        foreach (var (cls, f, v) in values) if (cls == c.GetType().Name) f.SetValue(c, v);
+    }
+
+    static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
+    static System.Collections.Generic.IEnumerable<string> Extras(string prefab)
+    {
+        foreach (string e in extras) if (e.StartsWith(prefab + " ")) yield return e.Substring(prefab.Length + 1);
     }
 
     // First scene: UIHall with the hall's singletons; ResHelper before UIManage, UIManage.root = child UIRoot.

@@ -4,9 +4,6 @@ using System.Text.Json;
 using Xunit;
 using GameServer = server::GameServer;
 
-[CollectionDefinition("Server", DisableParallelization = true)]
-public class ServerCollection { }
-
 [Collection("Server")]
 public class ServerLoginTests
 {
@@ -48,8 +45,6 @@ public class ServerLoginTests
 	[Fact]
 	public async System.Threading.Tasks.Task GuestRegistersLogsInReachesTheHallAndTakesOverItsSession()
 	{
-		var server = new GameServer(GameServer.FindResources(null)) { Log = _ => { } };
-		server.Start();
 		try
 		{
 			using var http = new HttpClient();
@@ -101,7 +96,6 @@ public class ServerLoginTests
 		}
 		finally
 		{
-			server.Stop();
 		}
 	}
 }
