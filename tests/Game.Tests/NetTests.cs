@@ -67,8 +67,7 @@ public class NetTests
 		bool closed = false;
 		c.SocketClose += s => closed = true;
 		peer.Close();
-		Assert.NotNull(Wait(() => c.Connected ? null : "closed"));
-		Assert.True(closed);
+		Assert.NotNull(Wait(() => c.Connected || !closed ? null : "closed"));
 		l.Stop();
 	}
 

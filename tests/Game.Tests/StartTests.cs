@@ -27,7 +27,7 @@ public class StartTests
 		fixture.Stop();
 		try
 		{
-			string alone = PlayRunner.Run(data, "wait 1", "show", "wait 12", "show");
+			string alone = PlayRunner.Run(data, "show", "wait 8", "show");
 			Assert.Contains("txtMsg = strCheckVer", alone);
 			Assert.Contains("[UIFrmGirlTips]", PlayRunner.Screen(alone));
 			Assert.Contains("strMissNet", PlayRunner.Screen(alone));
