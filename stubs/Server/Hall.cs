@@ -1,4 +1,5 @@
-// Stand-in for the game server's hall: the rooms, and the replies to the requests a client sends right after 2_1.
+// Stand-in for the game server's hall: the rooms, and the replies to the requests a client sends right after 2_1;
+// the web service's pay list and room advert names, asked for right after login.
 public class HallRoom
 {
 	public int Index, DiJin, Level, LimitMin, LimitMax, MaxDijing = 3;
@@ -9,6 +10,9 @@ public class HallRoom
 public partial class GameServer
 {
 	public long ReliefAmount = 2000;
+	public int[] PayRmb = { 6, 30, 98 };
+	public int BeansPerRmb = 10, CoinsPerBean = 1000;
+	public string[] AdNames = { "false", "false", "false", "false" };
 
 	public readonly List<HallRoom> Rooms = new()
 	{
@@ -46,7 +50,8 @@ public partial class GameServer
 	[Tcp(2, 12)]
 	void RoomTexts(Conn c, MessageDate m)
 	{
-		HallRoom o = Rooms.Find(x => x.Index == m.ReadInt32());
+		int index = m.ReadInt32();
+		HallRoom o = Rooms.Find(x => x.Index == index);
 		MessageDate r = Msg(2, 12);
 		r.WriteDate(o.Index);
 		r.WriteDate((byte)o.MaxDijing);
@@ -193,4 +198,18 @@ public partial class GameServer
 		r.WriteDate((byte)0);
 		return r;
 	}
+
+	// The price list (money), the quick offers for non-VIP (idx 0) and VIP (idx 1) players off Android (val2 -1), and the
+	// coins a bean buys (label bl).
+	[Web("URL_PayConfig")]
+	object PayConfig(WebRequest r)
+	{
+		int y = PayRmb[0], ld = y * BeansPerRmb;
+		return "<root><list>" + string.Concat(PayRmb.Select((x, i) => $"<money rmb=\"{x}\" ld=\"{x * BeansPerRmb}\" pic=\"{i + 1}\" vip=\"0\" giftbag=\"\" st=\"{x} CNY\" sb=\"0\"/>"))
+			+ string.Concat(new[] { 0, 1 }.Select(i => $"<opmoney rmb=\"{y}\" st=\"{y} CNY\" kefu=\"\" coin=\"{ld * CoinsPerBean}\" coindes=\"{ld * CoinsPerBean} coins\" cointype=\"0\" idx=\"{i}\" val=\"{ld}\" val2=\"-1\" sb=\"0\"/>"))
+			+ $"<label val=\"\" val2=\"\" bl=\"{CoinsPerBean}\"/></list></root>";
+	}
+
+	[Web("Ad_pic_url")]
+	object AdNamesList(WebRequest r) => string.Join("|", AdNames);
 }
