@@ -45,6 +45,7 @@ public class WebRequest
 	public string ContentType;
 	public byte[] Body;
 	public readonly Dictionary<string, string> Form = new();
+	public readonly Dictionary<string, byte[]> Files = new();
 	public string this[string key] => Form.GetValueOrDefault(key);
 }
 
@@ -168,6 +169,7 @@ public partial class GameServer
 		using (MemoryStream ms = new()) { q.InputStream.CopyTo(ms); r.Body = ms.ToArray(); }
 		AddFields(r.Form, q.Url.Query.TrimStart('?'));
 		if (r.ContentType.StartsWith("application/x-www-form-urlencoded")) AddFields(r.Form, Encoding.UTF8.GetString(r.Body));
+		if (r.ContentType.StartsWith("multipart/form-data")) AddParts(r);
 		object reply = null;
 		lock (Lock)
 			if (WebHandlers.TryGetValue((r.Path[0], r["arr0"]), out var h) || WebHandlers.TryGetValue((r.Path[0], null), out h)) Run(() => reply = h(r), q.Url.PathAndQuery);
@@ -184,6 +186,25 @@ public partial class GameServer
 		{
 			int i = kv.IndexOf('=');
 			form[WebUtility.UrlDecode(i < 0 ? kv : kv[..i])] = i < 0 ? "" : WebUtility.UrlDecode(kv[(i + 1)..]);
+		}
+	}
+
+	// Multipart fields go to Form, file parts (those with a filename) to Files.
+	static void AddParts(WebRequest r)
+	{
+		byte[] sep = Encoding.ASCII.GetBytes("--" + r.ContentType.Split("boundary=")[1].Trim('"'));
+		ReadOnlySpan<byte> b = r.Body;
+		for (int i = b.IndexOf(sep); i >= 0;)
+		{
+			b = b[(i + sep.Length)..];
+			int head = b.IndexOf("\r\n\r\n"u8);
+			i = b.IndexOf(sep);
+			if (i < 0 || head < 0 || head > i) break;
+			string h = Encoding.UTF8.GetString(b[..head]);
+			byte[] v = b[(head + 4)..(i - 2)].ToArray();
+			string name = System.Text.RegularExpressions.Regex.Match(h, "\\bname=\"?([^\";\r\n]*)").Groups[1].Value;
+			if (h.Contains("filename=")) r.Files[name] = v;
+			else r.Form[name] = Encoding.UTF8.GetString(v);
 		}
 	}
 
