@@ -29,20 +29,23 @@ static class Scenes
         Host.AssetTypes["Animations/"] = typeof(AnimationClip);
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
+        Host.FilesOnly.Add("head/"); // downloaded heads: the code falls back to the download when none ships
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
+        // "Class.field n Component" n children named Component0.. carrying Component below the field's object.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
             {
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (kv.Length != 2) continue;
+                if (kv.Length < 2) continue;
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
                     f = t.GetField(cf[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
+                if (kv.Length == 3) children.Add((cf[0], f, int.Parse(kv[1]), typeof(UIManage).Assembly.GetType(kv[2])));
+                else if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
                 else values.Add((cf[0], f, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
             }
     }
@@ -51,7 +54,11 @@ static class Scenes
     static void SetFields(Component c)
     {
         foreach (var (cls, f, v) in values) if (cls == c.GetType().Name) f.SetValue(c, v);
+        foreach (var (cls, f, n, t) in children)
+            for (int i = 0; cls == c.GetType().Name && i < n; i++) new GameObject(t.Name + i, t).transform.parent = ((Component)f.GetValue(c)).transform;
     }
+
+    static readonly System.Collections.Generic.List<(string, FieldInfo, int, Type)> children = new System.Collections.Generic.List<(string, FieldInfo, int, Type)>();
 
     static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
     static System.Collections.Generic.IEnumerable<string> Extras(string prefab)

@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static int DefaultArrayLength = 4;
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
+		// paths under these prefixes load only from files: a missing one is null, as in Unity
+		public static readonly List<string> FilesOnly = new List<string>();
 		public static Action<string> Log = Console.WriteLine;
 		public static bool QuitRequested { get; internal set; }
 		public static IReadOnlyList<GameObject> Roots => roots;
@@ -344,6 +346,7 @@ namespace UnityEngine
 			var dir = Path.Combine(ResourcesPath, Path.GetDirectoryName(path) ?? "");
 			var last = Path.GetFileName(path);
 			var file = Directory.Exists(dir) ? Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == last && !f.EndsWith(".meta")) : null;
+			if (file == null && FilesOnly.Any(path.StartsWith)) return null;
 			if (type == typeof(Object))
 			{
 				var ext = Path.GetExtension(file ?? "").ToLowerInvariant();
