@@ -30,27 +30,36 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
+        // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
+        // that the onChange of the field's toggle(s) calls.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
             {
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
-                if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                if (kv[1].StartsWith("+") && !kv[0].Contains(".")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
                     f = t.GetField(cf[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
+                if (kv[1][0] == '+' || kv[1][0] == '>') wires.Add((cf[0], f, kv[1]));
+                else if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
                 else values.Add((cf[0], f, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
             }
     }
 
     static readonly System.Collections.Generic.List<(string, FieldInfo, object)> values = new System.Collections.Generic.List<(string, FieldInfo, object)>();
+    static readonly System.Collections.Generic.List<(string, FieldInfo, string)> wires = new System.Collections.Generic.List<(string, FieldInfo, string)>();
     static void SetFields(Component c)
     {
         foreach (var (cls, f, v) in values) if (cls == c.GetType().Name) f.SetValue(c, v);
+        foreach (var (cls, f, s) in wires)
+            if (cls == c.GetType().Name)
+                foreach (Component o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
+                    if (s[0] == '+') o.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(s.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + s.Substring(1)));
+                    else EventDelegate.Add(((UIToggle)o).onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, s.Substring(1)));
     }
 
     static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
