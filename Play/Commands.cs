@@ -122,11 +122,26 @@ static class Commands
                 object v = f != null ? f.GetValue(c) : null;
                 if (v is Component) start = ((Component)v).transform;
                 else if (v is GameObject) start = ((GameObject)v).transform;
-                if (start != null) return rest.Length == 1 ? start.gameObject : start.Find(rest[1]).gameObject;
+                if (start != null) return rest.Length == 1 ? start.gameObject : Below(start, rest[1]).gameObject;
                 Transform child = go.transform.Find(parts[1]);
                 if (child != null) return child.gameObject;
             }
         throw new Exception("no active " + spec);
+    }
+
+    // A path below t; a part "name#i" is the i-th child of that name (the rows of a list built from one template).
+    static Transform Below(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string[] ni = part.Split('#');
+            int i = ni.Length > 1 ? int.Parse(ni[1]) : 0;
+            Transform next = null;
+            for (int k = 0; k < t.childCount && next == null; k++)
+                if (t.GetChild(k).name == ni[0] && i-- == 0) next = t.GetChild(k);
+            t = next;
+        }
+        return t;
     }
 
     static void Click(string[] p)

@@ -333,7 +333,14 @@ namespace UnityEngine
 					}
 				}
 		}
-		static object Remap(object v, Dictionary<object, object> map) => v is Object o && map.TryGetValue(o, out var m) ? m : v;
+		static object Remap(object v, Dictionary<object, object> map)
+		{
+			if (v is Object o) return map.TryGetValue(o, out var m) ? m : v;
+			if (v == null || v is Delegate || v.GetType().IsValueType || !v.GetType().IsDefined(typeof(SerializableAttribute), false) || v.GetType().Assembly == typeof(object).Assembly) return v;
+			var n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+			CopyFields(v, n, v.GetType(), map);
+			return n;
+		}
 
 		// Resources
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
