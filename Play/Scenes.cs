@@ -30,7 +30,7 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Class prefab" a nested prefab (its placeholder gets its fields filled), "Prefab +Component" a component the prefab carries besides UIPanel and its script.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -38,6 +38,7 @@ static class Scenes
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)

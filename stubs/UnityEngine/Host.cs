@@ -35,6 +35,8 @@ namespace UnityEngine
 		internal static readonly List<(MonoBehaviour mb, string name, float at, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
 		static readonly List<(Object o, float at)> doomed = new List<(Object, float)>();
 		const int MaxPlaceholderDepth = 2;
+		// classes whose placeholder objects are filled as prefabs of their own (nested prefabs): depth starts again
+		public static readonly HashSet<string> NestedPrefabs = new HashSet<string>();
 
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void AddPrefabRule(Action<string, GameObject> rule) => prefabRules.Add(rule);
@@ -171,6 +173,7 @@ namespace UnityEngine
 			c.go = g; g.comps.Add(c);
 			if (c is MonoBehaviour b)
 			{
+				if (NestedPrefabs.Contains(t.Name) && g.phDepth > 0) { g.phDepth = 0; for (var p = g.transform.parent; p != null; p = p.parent) if (p.GetComponent(t) != null) g.phDepth = MaxPlaceholderDepth; }
 				if (g.phDepth < MaxPlaceholderDepth) Fill(b);
 				if (Ticks(t)) behaviours.Add(b);
 				if (g.activeInHierarchy) Activate(b);
