@@ -173,7 +173,7 @@ namespace UnityEngine
 			c.go = g; g.comps.Add(c);
 			if (c is MonoBehaviour b)
 			{
-				if (NestedPrefabs.Contains(t.Name) && g.phDepth > 0) { g.phDepth = 0; for (var p = g.transform.parent; p != null; p = p.parent) if (p.GetComponent(t) != null) g.phDepth = MaxPlaceholderDepth; }
+				if (NestedPrefabs.Contains(t.Name)) g.phDepth = 0;
 				if (g.phDepth < MaxPlaceholderDepth) Fill(b);
 				if (Ticks(t)) behaviours.Add(b);
 				if (g.activeInHierarchy) Activate(b);
@@ -271,6 +271,7 @@ namespace UnityEngine
 		static bool Placeable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(MonoBehaviour) && t != typeof(Behaviour);
 		static object Placeholder(GameObject owner, string name, Type t)
 		{
+			if (NestedPrefabs.Contains(t.Name)) for (var p = owner.transform; p != null; p = p.parent) if (p.GetComponent(t) != null) return p.GetComponent(t);
 			var g = new GameObject(name, owner.transform, false) { phDepth = owner.phDepth + 1 };
 			if (t == typeof(GameObject)) return g;
 			if (t == typeof(Transform) || t == typeof(Component)) return g.transform;
