@@ -1,0 +1,67 @@
+extern alias server;
+using Xunit;
+using GameServer = server::GameServer;
+
+// Jobs 47-61: the radar map and its social panels, with two accounts (A and B, each a Play with its own data folder).
+[Collection("Server")]
+public class SocialTests
+{
+	readonly ServerFixture fixture;
+	public SocialTests(ServerFixture fixture) { this.fixture = fixture; }
+	GameServer Server => fixture.Server;
+
+	const string Radar = "click UIFrmSystem sm_leida_click";
+
+	// Runs Play with the radar map open; returns the output (no exception logged) and the newest account's uid.
+	(string Out, int Uid) Play(string data, params string[] lines)
+	{
+		string o = PlayRunner.Run(data, ["wait 6", Radar, "wait 4", .. lines]);
+		PlayRunner.NoException(o);
+		return (o, Server.Accounts.Keys.Max());
+	}
+
+	static string[] Screens(string o) => o.Split("== screen ==").Skip(1).ToArray();
+
+	static string History(string data, int uid, int friend) => File.ReadAllText(Path.Combine(data, "jalrevexdata1", uid.ToString(), friend.ToString()));
+
+	// 47 map and nearby, 56 pickups, 55 card, 49 add from the nearby list, 48 friend list, 51 text chat, 52 messages.
+	[Fact]
+	public void NearbyPlayerPickupCardFriendChatAndMessages()
+	{
+		string da = PlayRunner.NewData(), db = PlayRunner.NewData();
+		var (_, a) = Play(da);
+		Assert.True(Server.Socials[a].Placed);
+		string nickA = Server.Accounts[a].Nick;
+		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
+			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
+			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
+			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
+			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn2", "click Confirm sm_click_yes", "wait 2", "show",
+			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
+			"set ChatTip/myInput υσξ", "click ChatTip sm_click_SendChat", "set ChatTip/myInput hello A", "click ChatTip sm_click_SendChat", "wait 1", "show");
+		string[] screens = Screens(ob);
+		Assert.Contains("[NearItem]\n  lbnick = " + nickA, screens[0]);
+		Assert.Contains("msg = strGetCoin 100", screens[1]);
+		Assert.Contains("lbtip = already picked up here today", screens[2]);
+		Assert.Equal(Server.StartCoins + 100, Server.Accounts[b].Coins[0]);
+		Assert.Contains("[InfoTip]\n  lbnick = " + nickA, screens[3]);
+		Assert.Contains("[MyFriendItem]\n  lbnick = " + nickA, screens[4]);
+		Assert.Equal([a], Server.Socials[b].Friends);
+		Assert.Contains("[MyChatItem]", screens[5]);
+		Assert.Single(Server.Socials[a].Inbox);
+		Assert.Contains("υσξhello Aυσξ" + b + "υσξ", Server.Socials[a].Inbox[0].Sms);
+		Assert.Contains("hello A", System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
+
+		var (oa, _) = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email/MsgItems[0]", "wait 0.5", "show",
+			"click MsgTip sm_click_huifu", "set MsgTip/myInput hi B", "click MsgTip sm_click_sendsms", "wait 1", "click MsgTip sm_click_del", "wait 1", "show");
+		screens = Screens(oa);
+		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick + "\n  lbid = " + b, screens[0]);
+		Assert.Contains("lbmsg = hello A", screens[0]);
+		Assert.Contains("lbtip = message deleted", screens[1]);
+		Assert.Empty(Server.Socials[a].Inbox);
+		Assert.Contains("υσξhi Bυσξ", Server.Socials[b].Inbox.Single().Sms);
+		string history = System.Text.RegularExpressions.Regex.Unescape(History(da, a, b));
+		Assert.Contains("hello A", history);
+		Assert.Contains("hi B", history);
+	}
+}
