@@ -35,6 +35,7 @@ static class Scenes
         // "Class.field n Component" n children named Component0.. carrying Component below the field's object.
         // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
         // that the onChange of the field's toggle(s) calls.
+        // "Class prefab" a nested prefab (its placeholder gets its fields filled).
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -42,6 +43,7 @@ static class Scenes
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length < 2) continue;
                 if (kv[1].StartsWith("+") && !kv[0].Contains(".")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
