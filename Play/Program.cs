@@ -23,9 +23,12 @@ static class Program
                     Host.Latitude = float.Parse(ll[0], System.Globalization.CultureInfo.InvariantCulture);
                     Host.Longitude = float.Parse(ll[1], System.Globalization.CultureInfo.InvariantCulture);
                     break;
+                case "--signin": ProxyActivity.SignIn = args[i + 1]; break;
+                case "--gallery": ProxyActivity.Gallery = Path.GetFullPath(args[i + 1]); break;
                 default: Console.Error.WriteLine("unknown setting " + args[i]); return 2;
             }
         }
+        if (Host.Platform == RuntimePlatform.Android) ProxyActivity.Register();
         Directory.CreateDirectory(data);
         Host.DataPath = data;
         if (Environment.GetEnvironmentVariable("XDG_DATA_HOME") == null)

@@ -1498,5 +1498,9 @@ public class UIManage : MonoBehaviour
             }
         }
     }
+    public void payResult()
+    {
+        GetFrm<UIFrmTips>().Show(ConstString.Constring.strWait);
+    }
     #endregion
 }

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Reflection;
 namespace UnityEngine
 {
-	public static class Host
+	public static partial class Host
 	{
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		static string dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
