@@ -8,7 +8,7 @@ public partial class GameServer
 	[Web("URL_CheckVer")]
 	object CheckVer(WebRequest r) =>
 		$"<root><data upstate=\"{(int.Parse(r["vercode"]) < AppVercode ? 2 : 0)}\" url=\"{WebBase}/URL_UpdateVer?vercode={AppVercode}\" title=\"version {AppVercode}\"/>"
-		+ $"<share msg=\"{ShareText}\" surl=\"{WebBase}/URL_PC_ScanMa?gameid={r["gid"]}&amp;sp={r["sp"]}\"/></root>";
+		+ $"<share msg=\"{ShareText}\" surl=\"\"/></root>";
 
 	// A recharge the billing reported paid: beans (coin type 1) credited, then 3_5 type 3.
 	public void Recharge(Account a, long beans)
@@ -17,15 +17,14 @@ public partial class GameServer
 		Push(a.Uid, MoneyRecord(a, 3, 1, beans));
 	}
 
-	// A gift pack the billing reported paid: its coins credited, then 3_8 and the new balances.
-	public void GiftPack(Account a, int id, long coins)
+	// A gift pack the billing reported paid: no longer offered, then 3_8.
+	public void GiftPack(Account a, int id)
 	{
-		a.Coins[0] += coins;
+		a.Extra["exitpack"] = id.ToString();
 		MessageDate r = Msg(3, 8);
 		r.WriteDate((byte)1);
 		r.WriteDate(id);
 		r.WriteDate(1);
 		Push(a.Uid, r);
-		Push(a.Uid, MoneyRecord(a, 0));
 	}
 }

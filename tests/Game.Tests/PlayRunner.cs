@@ -26,12 +26,13 @@ public static class PlayRunner
 
 	public static string Run(string data, params string[] lines) => RunOn(null, data, lines);
 
+	// platform: a platform name, then any more settings ("Android --signin name:pwd").
 	public static string RunOn(string platform, string data, params string[] lines)
 	{
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 		psi.ArgumentList.Add(Dll);
 		psi.ArgumentList.Add("--data"); psi.ArgumentList.Add(data);
-		if (platform != null) { psi.ArgumentList.Add("--platform"); psi.ArgumentList.Add(platform); }
+		if (platform != null) { psi.ArgumentList.Add("--platform"); foreach (string a in platform.Split(' ')) psi.ArgumentList.Add(a); }
 		var output = new StringBuilder();
 		using var p = Process.Start(psi);
 		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
