@@ -56,7 +56,7 @@ static class Commands
         return c is MonoBehaviour && c.GetType().Assembly == typeof(UIManage).Assembly && !Ngui.Contains(c.GetType().Name);
     }
 
-    // The screen: each active frame, then the other scripts' objects, with their labels, inputs and toggles.
+    // The screen: each active frame, then the other scripts' objects, with their labels, inputs, toggles and sliders.
     static string Show()
     {
         var groups = new Dictionary<GameObject, List<string>>();
@@ -67,8 +67,10 @@ static class Commands
             UIInput input = go.GetComponent<UIInput>();
             UIToggle toggle = go.GetComponent<UIToggle>();
             UILabel label = go.GetComponent<UILabel>();
+            UISlider slider = go.GetComponent<UISlider>();
             if (input != null) text = input.value;
             else if (toggle != null) text = toggle.value.ToString();
+            else if (slider != null) text = slider.value.ToString(CultureInfo.InvariantCulture);
             else if (label != null) text = label.text;
             if (text == null) continue;
             GameObject owner = null;

@@ -30,7 +30,8 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
+        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field).
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -38,6 +39,13 @@ static class Scenes
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                string[] cc = kv[0].Split('/');
+                if (cc.Length == 2)
+                {
+                    Type comp = typeof(UIManage).Assembly.GetType(kv[1]);
+                    Host.AddPlaceholderRule((t, go) => { if (t.Name == cc[0]) new GameObject(cc[1], comp).transform.parent = go.transform; });
+                    continue;
+                }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)

@@ -1284,7 +1284,7 @@ public class UIManage : MonoBehaviour
     /// <param name="url"></param>
     public void OpenUrl(string url)
     {
-        if (Application.platform != RuntimePlatform.OSXEditor && Application.platform != RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.Android)
         {
             SendUserMoney();
             using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
