@@ -36,6 +36,7 @@ static class Scenes
         // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
         // that the onChange of the field's toggle(s) calls.
         // "Class prefab" a nested prefab (its placeholder gets its fields filled).
+        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field).
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -44,6 +45,13 @@ static class Scenes
                 if (kv.Length < 2) continue;
                 if (kv[1].StartsWith("+") && !kv[0].Contains(".")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
+                string[] cc = kv[0].Split('/');
+                if (cc.Length == 2)
+                {
+                    Type comp = typeof(UIManage).Assembly.GetType(kv[1]);
+                    Host.AddPlaceholderRule((t, go) => { if (t.Name == cc[0]) new GameObject(cc[1], comp).transform.parent = go.transform; });
+                    continue;
+                }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
