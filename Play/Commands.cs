@@ -67,7 +67,9 @@ static class Commands
             UIInput input = go.GetComponent<UIInput>();
             UIToggle toggle = go.GetComponent<UIToggle>();
             UILabel label = go.GetComponent<UILabel>();
-            if (input != null) text = input.value;
+            MeshFilter mesh = go.GetComponent<MeshFilter>();
+            if (mesh != null && mesh.sharedMesh != null) text = "tile " + mesh.sharedMesh.name;
+            else if (input != null) text = input.value;
             else if (toggle != null) text = toggle.value.ToString();
             else if (label != null) text = label.text;
             if (text == null) continue;
@@ -101,9 +103,32 @@ static class Commands
 
     static string PathBelow(GameObject owner, GameObject go)
     {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null && t.gameObject != owner; t = t.parent) path = t.name + "/" + path;
+        string path = Name(go.transform);
+        for (Transform t = go.transform.parent; t != null && t.gameObject != owner; t = t.parent) path = Name(t) + "/" + path;
         return go == owner ? "." : path;
+    }
+
+    // A child's name, with "#n" (its number among same-named siblings) where siblings share it, as tiles do.
+    static string Name(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int n = 0, same = 0;
+        for (int i = 0; i < t.parent.childCount; i++)
+            if (t.parent.GetChild(i).name == t.name) { if (t.parent.GetChild(i) == t) n = same; same++; }
+        return same > 1 ? t.name + "#" + n : t.name;
+    }
+
+    static Transform Below(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string[] nn = part.Split('#');
+            Transform next = null;
+            for (int i = 0, n = nn.Length > 1 ? int.Parse(nn[1]) : 0; t != null && next == null && i < t.childCount; i++)
+                if (t.GetChild(i).name == nn[0] && n-- == 0) next = t.GetChild(i);
+            t = next;
+        }
+        return t;
     }
 
     // OBJ = a script class with an active instance, or a path below it (field name or child path).
@@ -122,8 +147,8 @@ static class Commands
                 object v = f != null ? f.GetValue(c) : null;
                 if (v is Component) start = ((Component)v).transform;
                 else if (v is GameObject) start = ((GameObject)v).transform;
-                if (start != null) return rest.Length == 1 ? start.gameObject : start.Find(rest[1]).gameObject;
-                Transform child = go.transform.Find(parts[1]);
+                if (start != null) return rest.Length == 1 ? start.gameObject : Below(start, rest[1]).gameObject;
+                Transform child = Below(go.transform, parts[1]);
                 if (child != null) return child.gameObject;
             }
         throw new Exception("no active " + spec);

@@ -1,6 +1,7 @@
 // The host's part of the scenes: the objects the missing scene files would hold, and the UIPrefabs rule.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -21,6 +22,12 @@ static class Scenes
                 GameObject back = new GameObject("back", typeof(UISprite), typeof(BoxCollider));
                 back.transform.parent = go.transform;
             }
+        });
+        Host.AddPrefabRule((path, go) =>
+        {
+            if (path != "mjPrefabs/mjMeshes") return; // a mesh per tile value, named after it
+            go.SetActive(false);
+            for (int v = 1; v <= 43; v++) Kid(go, v.ToString(), typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = new Mesh { name = v.ToString() };
         });
         Host.AddPlaceholderRule((type, go) => { if (typeof(UIFrmBase).IsAssignableFrom(type)) go.AddComponent<UIPanel>(); });
         Host.RegisterScene("Game", BuildGame);
@@ -77,20 +84,91 @@ static class Scenes
         hall.SetActive(true);
     }
 
-    // Scene "Game": the table.
+    // Scene "Game": the table, built inactive so the prefab parts the scripts find by name are there before Awake.
     static void BuildGame()
     {
-        GameObject table = new GameObject("GameRun");
-        table.SetActive(false);
-        foreach (Type t in new[] { typeof(DeskPai), typeof(HandsPai), typeof(DachuPai), typeof(CpgPai), typeof(BuhuaPai), typeof(GameRun) })
-            table.AddComponent(t);
-        table.SetActive(true);
-        GameObject ui = new GameObject("GameUI");
-        ui.SetActive(false);
+        GameObject table = new GameObject("GameRun"), ui = new GameObject("GameUI"), pai = new GameObject("pai");
+        foreach (GameObject g in new[] { table, ui, pai }) g.SetActive(false);
+        pai.AddComponent<Majiang>();
+        foreach (Type t in new[] { typeof(GameRun), typeof(DeskPai), typeof(HandsPai), typeof(DachuPai), typeof(CpgPai), typeof(BuhuaPai) })
+        {
+            Component c = table.AddComponent(t);
+            if (!(c is PaiArr)) continue;
+            Field(c, "prefPai", pai);
+            Transform[] keys = (Transform[])Field(c, "keyPoint");
+            for (int i = 0; i < keys.Length; i++) keys[i].name = t.Name + i;
+        }
         foreach (Type t in new[] { typeof(EffectHelper), typeof(uiGameOper), typeof(uiMainOper), typeof(uiBtnFunction), typeof(uiUserinfo),
             typeof(uiSuanfen), typeof(uiDaojishi), typeof(uiGameBegin), typeof(uiGameLaba), typeof(uiLaizi), typeof(uiEffObj),
-            typeof(uiJiabeiFrm), typeof(UIPiaoFen), typeof(UIFrmGameChat), typeof(UIFrmGameMatch) })
+            typeof(UIPiaoFen), typeof(UIFrmGameChat), typeof(UIFrmGameMatch) })
             new GameObject(t.Name) { transform = { parent = ui.transform } }.AddComponent(t);
+        // uiFenFrm's rows sit below the placeholder depth: rebuild them as own objects
+        foreach (uiFenFrm f in ui.GetComponentsInChildren<uiFenFrm>(true))
+        {
+            uiSfItem[] rows = (uiSfItem[])Field(f, "itemArr");
+            for (int i = 0; i < rows.Length; i++)
+            {
+                UnityEngine.Object.DestroyImmediate(rows[i].gameObject);
+                rows[i] = new GameObject("itemArr[" + i + "]") { transform = { parent = f.transform } }.AddComponent<uiSfItem>();
+                foreach (GameObject o in (GameObject[])Field(rows[i], "objItem")) { Kid(o, "txt00", typeof(UILabel)); Kid(o, "txt01", typeof(UILabel)); }
+            }
+        }
+        foreach (uiGameOper o in ui.GetComponentsInChildren<uiGameOper>(true))
+        {
+            foreach (string b in new[] { "Liangdao", "Peng", "Gang", "Hu", "Guo", "CTing" })
+                Kid((GameObject)Field(o, "objBtnArr"), "btn" + b, typeof(UILabel)).GetComponent<UILabel>().text = b;
+            GameObject select = (GameObject)Field(o, "objSelectShow");
+            Tiles(select, 9);
+            Tiles((GameObject)Field(o, "objDqueShow"), 3);
+            foreach (GameObject t in new[] { select }.Concat((GameObject[])Field(o, "objTingShow")))
+            {
+                Kid(t, "back1", typeof(UISprite)); Kid(t, "back2", typeof(UISprite));
+                if (t == select) continue;
+                Tiles(t, 9);
+                for (int j = 0; j < 9; j++) Kid(t, "num" + j, typeof(UILabel));
+            }
+        }
+        foreach (uiUserfrm f in ui.GetComponentsInChildren<uiUserfrm>(true))
+            for (int i = 0; i < 6; i++) Kid(Kid(((Transform)Field(f, "transShoudao")).gameObject, "g" + i, typeof(UITexture)), "txt", typeof(UILabel));
+        foreach (MonoBehaviour m in ui.GetComponentsInChildren<MonoBehaviour>(true))
+            if (m is uiFenFrm || m is uiJiabeiFrm) m.gameObject.AddComponent<TweenTransform>();
+            else if (m is uiGameLaba) ((UILabel)Field(m, "txtmsg")).gameObject.AddComponent<TweenPosition>();
+        foreach (GameObject g in new[] { table, ui })
+            foreach (Majiang m in g.GetComponentsInChildren<Majiang>(true)) Tile(m);
+        Tile(pai.GetComponent<Majiang>());
+        table.SetActive(true);
         ui.SetActive(true);
+    }
+
+    static object Field(object o, string name, object value = null)
+    {
+        FieldInfo f = null;
+        for (Type t = o.GetType(); f == null; t = t.BaseType) f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+        if (value != null) f.SetValue(o, value);
+        return f.GetValue(o);
+    }
+
+    static GameObject Kid(GameObject parent, string name, params Type[] types)
+    {
+        GameObject g = new GameObject(name, types);
+        g.transform.parent = parent.transform;
+        return g;
+    }
+
+    static void Tiles(GameObject parent, int n)
+    {
+        for (int i = 0; i < n; i++) Kid(parent, "pai", typeof(Majiang));
+    }
+
+    // A tile as its prefab holds it: the object shows itself, takes clicks and carries the mesh of its value.
+    static void Tile(Majiang m)
+    {
+        GameObject g = m.gameObject;
+        Field(m, "objSelf", g);
+        Field(m, "tranSelf", g.transform);
+        Field(m, "collSelf", g.GetComponent<BoxCollider>() ?? g.AddComponent<BoxCollider>());
+        Field(m, "meshSelf", g.GetComponent<MeshFilter>() ?? g.AddComponent<MeshFilter>());
+        Field(m, "rendSelf", g.GetComponent<Renderer>() ?? g.AddComponent<Renderer>());
+        Field(m, "aniSelf", g.GetComponent<Animation>() ?? g.AddComponent<Animation>());
     }
 }

@@ -46,7 +46,8 @@ public partial class GameServer
 	[Tcp(2, 12)]
 	void RoomTexts(Conn c, MessageDate m)
 	{
-		HallRoom o = Rooms.Find(x => x.Index == m.ReadInt32());
+		int index = m.ReadInt32();
+		HallRoom o = Rooms.Find(x => x.Index == index);
 		MessageDate r = Msg(2, 12);
 		r.WriteDate(o.Index);
 		r.WriteDate((byte)o.MaxDijing);
