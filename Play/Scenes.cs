@@ -15,7 +15,17 @@ static class Scenes
             Type script = typeof(UIManage).Assembly.GetType(name) ?? typeof(UIManage).Assembly.GetType(name.TrimEnd("0123456789".ToCharArray()));
             go.AddComponent<UIPanel>();
             foreach (string extra in Extras(name)) go.AddComponent(typeof(UIManage).Assembly.GetType(extra) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + extra));
-            if (script != null) SetFields(go.AddComponent(script));
+            if (script != null) go.AddComponent(script);
+            foreach (var (key, v) in paths)
+                if (key.StartsWith(name + "/"))
+                {
+                    string at = key.Substring(name.Length + 1), field = v.StartsWith("+") ? null : at.Substring(at.LastIndexOf('.') + 1);
+                    foreach (Transform t in At(go.transform, field == null ? at : at.Substring(0, at.Length - field.Length - 1), field == null))
+                        if (field == null) t.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(v.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + v.Substring(1)));
+                        else foreach (Component c in t.GetComponents<Component>())
+                            if (c.GetType().GetField(field) is FieldInfo f) f.SetValue(c, Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
+            foreach (Component c in go.GetComponentsInChildren<Component>(true)) SetFields(go.transform, c);
             if (name == "backCollider") // the click-away background that UIFrmBase puts behind a frame
             {
                 GameObject back = new GameObject("back", typeof(UISprite), typeof(BoxCollider));
@@ -30,29 +40,69 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Class.field @path" the object at that path below the prefab (a range a..b in the path makes
+        // an array), "Prefab +Component" a component the prefab carries besides UIPanel and its script, "Prefab/path +Component" one that the
+        // object at that path (made if missing) carries, "Prefab/path.field value" a value of a component there.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
             {
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
+                if (kv[0].Contains('/')) { paths.Add((kv[0], kv[1])); continue; }
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 string[] cf = kv[0].Split('.');
                 FieldInfo f = null;
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
                     f = t.GetField(cf[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
+                if (kv[1].StartsWith("@")) values.Add((cf[0], f, kv[1]));
+                else if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
                 else values.Add((cf[0], f, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
             }
     }
 
     static readonly System.Collections.Generic.List<(string, FieldInfo, object)> values = new System.Collections.Generic.List<(string, FieldInfo, object)>();
-    static void SetFields(Component c)
+    static void SetFields(Transform root, Component c)
     {
-        foreach (var (cls, f, v) in values) if (cls == c.GetType().Name) f.SetValue(c, v);
+        foreach (var (cls, f, v) in values)
+        {
+            if (c == null || cls != c.GetType().Name) continue;
+            if (!(v is string path) || !path.StartsWith("@")) { f.SetValue(c, v); continue; }
+            Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            var found = new System.Collections.Generic.List<object>();
+            foreach (Transform t in At(root, path.Substring(1), false))
+                found.Add(et == typeof(GameObject) ? t.gameObject : et == typeof(Transform) ? t : (object)t.GetComponent(et));
+            foreach (object old in f.GetValue(c) as Array ?? new[] { f.GetValue(c) }) // the blank placeholder it replaces
+                if (old is Component oc && oc.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(oc.gameObject);
+                else if (old is GameObject og && og.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(og);
+            if (!f.FieldType.IsArray) f.SetValue(c, found[0]);
+            else { Array a = Array.CreateInstance(et, found.Count); for (int i = 0; i < a.Length; i++) a.SetValue(found[i], i); f.SetValue(c, a); }
+        }
     }
 
+    // The objects at a path below root; a segment "x3..5y" stands for x3y, x4y, x5y.
+    static System.Collections.Generic.List<Transform> At(Transform root, string path, bool make)
+    {
+        var at = new System.Collections.Generic.List<Transform> { root };
+        foreach (string seg in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+        {
+            var next = new System.Collections.Generic.List<Transform>();
+            var m = System.Text.RegularExpressions.Regex.Match(seg, @"(\d+)\.\.(\d+)");
+            int from = m.Success ? int.Parse(m.Groups[1].Value) : 0, to = m.Success ? int.Parse(m.Groups[2].Value) : 0;
+            foreach (Transform p in at)
+                for (int i = from; i <= to; i++)
+                {
+                    string n = m.Success ? seg.Substring(0, m.Index) + i + seg.Substring(m.Index + m.Length) : seg;
+                    Transform t = p.Find(n);
+                    if (t == null && make) { t = new GameObject(n).transform; t.parent = p; }
+                    if (t != null) next.Add(t);
+                }
+            at = next;
+        }
+        return at;
+    }
+
+    static readonly System.Collections.Generic.List<(string, string)> paths = new System.Collections.Generic.List<(string, string)>();
     static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
     static System.Collections.Generic.IEnumerable<string> Extras(string prefab)
     {
