@@ -83,26 +83,11 @@ public partial class GameServer
 
 	static byte[] BigEndian(uint v) => [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v];
 
-	// 2_74 for the horn (item 1, use type 3): one horn leaves the bag, and the line goes to every logged-in client as a
-	// 3_10 horn line (type 3, type2 2, frmId 0x02); without a horn the reply is ret 2 with the reason.
-	public void Horn(Conn c, int num, byte usetype, string text)
+	// The horn (item 1) on 2_74: the line goes to every logged-in client as a 3_10 horn line (type 3, type2 2, frmId 0x02).
+	string UseItem1(Conn c, ItemUse u)
 	{
 		Account a = c.Account;
-		MessageDate r = Msg(2, 74);
-		bool ok = num > 0 && a.Bag.GetValueOrDefault(1) >= num;
-		r.WriteDate((byte)(ok ? 1 : 2));
-		r.WriteDate(1);
-		r.WriteDate(num);
-		r.WriteDate(usetype);
-		r.WriteDate(0);
-		if (!ok)
-		{
-			Text(r, "no horn");
-			c.Send(r);
-			return;
-		}
-		if ((a.Bag[1] -= num) == 0) a.Bag.Remove(1);
-		c.Send(r);
+		string text = u.Text;
 		MessageDate line = Msg(3, 10);
 		line.WriteDate((byte)3);
 		line.WriteDate((byte)2);
@@ -116,6 +101,7 @@ public partial class GameServer
 		Text(line, text);
 		Horns.Add(text);
 		Broadcast(line);
+		return null;
 	}
 
 	public readonly List<string> Horns = new();

@@ -162,10 +162,11 @@ public partial class GameServer
 		return Reply(r, err, new { arr8 = new { uid = r["arr1"], tid = r["arr7"], tcount = r["arr8"], coin_type = r["arr9"] } });
 	}
 
-	// arr7 1: the VIP gift of the player's level; 2: tiger coins for the tiger's weight; 3: the login gift (none).
+	// arr7 1: the VIP gift of the player's level; 2: tiger coins for the tiger's weight; 3: the login gift (LoginPrize).
 	[Web("URL_PrizeInfo")]
 	object Prize(WebRequest r)
 	{
+		if (r["arr7"] == "3") return LoginPrize(r);
 		Account a = WebAccount(r);
 		XElement v = Config("vipinfo"), vip = v.Descendants("Vip").LastOrDefault(e => a.Vip >= I(e, "MinVal"));
 		int type = int.Parse(r["arr7"]), n = int.Parse(r["arr8"]), begin = I(v, "KingHuBeginKg");
