@@ -74,22 +74,28 @@ public class ProfileTests
 		Assert.Single(Directory.GetFiles(data, name, SearchOption.AllDirectories));
 	}
 
-	// Jobs 11, 12: a too short password and an empty name are refused; the changed ones are what the next login uses.
+	// Jobs 11, 12: a too short password, an empty name and a taken name are refused; the changed ones are what the next
+	// login uses.
 	[Fact]
 	public void ChangePasswordAndAccountNameThenLogInWithThem()
 	{
-		string data = PlayRunner.NewData();
+		string data = PlayRunner.NewData(), taken = "t" + Path.GetFileName(data).ToLowerInvariant();
+		lock (fixture.Server.Lock) fixture.Server.NewAccount().Name = taken;
 		string run = PlayRunner.Run(data, "wait 6", Open, "wait 1", "show",
 			"click UIFrmPlayerinfo sm_btn2_click", "wait 1", "set UIFrmEditPWD/txtPwd 12345", "click UIFrmEditPWD sm_OK_click", "wait 1", "show",
 			"set UIFrmEditPWD/txtPwd secret99", "click UIFrmEditPWD sm_OK_click", "wait 2",
 			"click UIFrmPlayerinfo sm_btn4_click", "wait 1", "click UIFrmEditUser sm_ok_click", "wait 1", "show",
+			"set UIFrmEditUser/txtUname " + taken, "click UIFrmEditUser sm_ok_click", "wait 2", "show", "click UIFrmGirlTips sm_ok_click",
+			"click UIFrmPlayerinfo sm_btn4_click", "wait 1",
 			"set UIFrmEditUser/txtUname U" + Path.GetFileName(data), "click UIFrmEditUser sm_ok_click", "wait 2", "show");
 		PlayRunner.NoException(run);
 		string[] screens = run.Split("== screen ==");
 		SAccount a = Me(screens[1]);
 		Assert.Contains("[UIFrmEditPWD]", screens[2]);
 		Assert.Contains("[UIFrmEditUser]", screens[3]);
-		Assert.DoesNotContain("[UIFrmEditUser]", screens[4]);
+		Assert.Contains("lbMsg = account name already taken", screens[4]);
+		Assert.DoesNotContain("[UIFrmEditUser]", screens[5]);
+		Assert.DoesNotContain("[UIFrmGirlTips]", screens[5]);
 		Assert.Equal(MessageDate.JalrevexPwdMd5("secret99"), a.PwdHash);
 		Assert.Equal("u" + Path.GetFileName(data).ToLowerInvariant(), a.Name);
 
