@@ -31,7 +31,8 @@ static class Scenes
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
         // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
-        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field).
+        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field),
+        // "Class fill" that placeholders of Class get their fields filled however deep they lie.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -39,6 +40,7 @@ static class Scenes
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
+                if (kv[1] == "fill") { Host.FillAlways.Add(kv[0]); continue; }
                 string[] cc = kv[0].Split('/');
                 if (cc.Length == 2)
                 {

@@ -9,13 +9,13 @@ public partial class GameServer
 	// The gift pack offered on exit (UIFrmLibaoDl, arr12 of the login prize) until the account has bought it.
 	public bool OfferExitPack = true;
 
-	// Ranking 0 coins, 1 beans, 2 membership (Coins[6] points, shown as their level), 3 charm; the top 100.
+	// Ranking 0 coins, 1 beans, 2 membership (Coins[6] points, shown as their level), 3 charm; the top 100, newer first among equals.
 	[Web("URL_Rank")]
 	object Rank(WebRequest r)
 	{
 		int type = int.Parse(r.Path[1]), coin = new[] { 0, 1, 6, 3 }[type], rank = 0;
 		StringBuilder sb = new("<allUserInfo><info>");
-		foreach (Account a in Accounts.Values.Where(a => a.PwdHash != null).OrderByDescending(a => a.Coins[coin]).ThenBy(a => a.Uid).Take(100))
+		foreach (Account a in Accounts.Values.Where(a => a.PwdHash != null).OrderByDescending(a => a.Coins[coin]).ThenByDescending(a => a.Uid).Take(100))
 			sb.Append($"<userInfo><userId>{a.Uid}</userId><userNick>{SecurityElement.Escape(a.Nick)}</userNick><userData>{(type == 2 ? MemberLevel(a.Coins[6]) : a.Coins[coin])}</userData><userRank>{++rank}</userRank></userInfo>");
 		return sb.Append("</info></allUserInfo>").ToString();
 	}

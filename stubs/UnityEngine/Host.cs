@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static int DefaultArrayLength = 4;
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
+		// classes whose placeholders get their own fields filled at any depth (items of a list inside a frame inside a frame)
+		public static readonly HashSet<string> FillAlways = new HashSet<string>();
 		public static Action<string> Log = Console.WriteLine;
 		public static bool QuitRequested { get; internal set; }
 		public static IReadOnlyList<GameObject> Roots => roots;
@@ -171,7 +173,7 @@ namespace UnityEngine
 			c.go = g; g.comps.Add(c);
 			if (c is MonoBehaviour b)
 			{
-				if (g.phDepth < MaxPlaceholderDepth) Fill(b);
+				if (g.phDepth < MaxPlaceholderDepth || FillAlways.Contains(t.Name)) Fill(b);
 				if (Ticks(t)) behaviours.Add(b);
 				if (g.activeInHierarchy) Activate(b);
 			}
