@@ -1,18 +1,27 @@
-// Stand-in routes of the hall services whose owners are other areas (2_74 item use: money; URL_PrizeInfo: money): only the
-// horn and the login prize are handled here. When merged with the owner's handler, drop this file and call Horn/LoginPrize there.
+// Stand-in for the item use (2_74) and login prize (URL_PrizeInfo arr7 3) routes, only as far as the hall services need them:
+// their owner is the money area (jobs-money, Money.cs). When merged with it, drop this file; the login prize there adds
+// arr12 = ExitPack(account).
+public record ItemUse(int Item, int Num, byte UseType, int Target, int Site, string Text);
+
 public partial class GameServer
 {
 	[Tcp(2, 74)]
-	void ItemUse(Conn c, MessageDate m)
+	void UseItem(Conn c, MessageDate m)
 	{
-		int item = m.ReadInt32(), num = m.ReadInt32();
-		byte usetype = m.ReadByte();
-		m.ReadInt32();
-		m.ReadInt32();
-		int len = m.ReadInt32();
-		if (item == 1) Horn(c, num, usetype, m.ReadUTf8String(len));
+		Account a = c.Account;
+		ItemUse u = new(m.ReadInt32(), m.ReadInt32(), m.ReadByte(), m.ReadInt32(), m.ReadInt32(), m.ReadUTf8String(m.ReadInt32()));
+		string err = u.Item != 1 ? "no such item" : u.Num <= 0 || a.Bag.GetValueOrDefault(1) < u.Num ? "not enough items" : UseItem1(c, u);
+		if (err == null && (a.Bag[1] -= u.Num) == 0) a.Bag.Remove(1);
+		MessageDate r = Msg(2, 74);
+		r.WriteDate((byte)(err == null ? 1 : 2));
+		r.WriteDate(u.Item);
+		r.WriteDate(u.Num);
+		r.WriteDate(u.UseType);
+		r.WriteDate(u.Target);
+		if (err != null) Text(r, err);
+		c.Send(r);
 	}
 
 	[Web("URL_PrizeInfo", "3")]
-	object Prize(WebRequest r) => r["arr7"] == "3" ? LoginPrize(r) : null;
+	object Prize(WebRequest r) => r["arr7"] != "3" ? null : Json(new { result = "0", msg = "", arr7 = "3", arr8 = r["arr8"], arr12 = ExitPack(Accounts[int.Parse(r["arr1"])]) });
 }

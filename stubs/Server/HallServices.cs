@@ -1,12 +1,12 @@
-// Stand-in for the hall services of the game server and web service: ranking lists, the login advert and the
-// activity pages, the invite QR picture, the horn (broadcast) item, and the login prize with the exit gift pack.
+// Stand-in for the hall services of the game server and web service: ranking lists, the login advert (its landing and
+// the activity pages, Active_Url, are only opened in a browser), the invite QR picture, the horn (broadcast) item, and the exit gift pack.
 using System.IO.Compression;
 using System.Security;
 using System.Text;
 
 public partial class GameServer
 {
-	// The gift pack offered on exit (UIFrmLibaoDl, arr12 of the login prize) until the account has bought it.
+	// The gift pack offered on exit (UIFrmLibaoDl, arr12 of the login prize) until the account holds Extra["pack1"] (bought).
 	public bool OfferExitPack = true;
 
 	// Ranking 0 coins, 1 beans, 2 membership (Coins[6] points, shown as their level), 3 charm; the top 100, newer first among equals.
@@ -33,10 +33,6 @@ public partial class GameServer
 
 	[Web("AdsImg")]
 	object AdsImage(WebRequest r) => Png(64, 32, (x, y) => (x / 8 + y / 8) % 2 == 0);
-
-	// The activity and exchange pages (arr5 1 or 2) and the advert's landing page, opened in a browser.
-	[Web("Active_Url")]
-	object ActivityPage(WebRequest r) => "<html><body>" + (r["arr5"] == "2" ? "exchange" : "activity") + " " + r["arr0"] + "</body></html>";
 
 	// The invite QR picture for the account in uid: a 25x25 pattern of the uid's bits (no real QR code), 4 pixels a module.
 	public readonly List<int> InviteAsked = new();
@@ -83,26 +79,11 @@ public partial class GameServer
 
 	static byte[] BigEndian(uint v) => [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v];
 
-	// 2_74 for the horn (item 1, use type 3): one horn leaves the bag, and the line goes to every logged-in client as a
-	// 3_10 horn line (type 3, type2 2, frmId 0x02); without a horn the reply is ret 2 with the reason.
-	public void Horn(Conn c, int num, byte usetype, string text)
+	// The horn (item 1, use type 3), a hook of 2_74: the line goes to every logged-in client as a 3_10 horn line (type 3,
+	// type2 2, frmId 0x02).
+	string UseItem1(Conn c, ItemUse u)
 	{
 		Account a = c.Account;
-		MessageDate r = Msg(2, 74);
-		bool ok = num > 0 && a.Bag.GetValueOrDefault(1) >= num;
-		r.WriteDate((byte)(ok ? 1 : 2));
-		r.WriteDate(1);
-		r.WriteDate(num);
-		r.WriteDate(usetype);
-		r.WriteDate(0);
-		if (!ok)
-		{
-			Text(r, "no horn");
-			c.Send(r);
-			return;
-		}
-		if ((a.Bag[1] -= num) == 0) a.Bag.Remove(1);
-		c.Send(r);
 		MessageDate line = Msg(3, 10);
 		line.WriteDate((byte)3);
 		line.WriteDate((byte)2);
@@ -113,23 +94,15 @@ public partial class GameServer
 		line.WriteDate(0);
 		line.WriteDate(0);
 		line.WriteDate(a.Site);
-		Text(line, text);
-		Horns.Add(text);
+		Text(line, u.Text);
 		Broadcast(line);
+		return null;
 	}
 
-	public readonly List<string> Horns = new();
-
-	// The login prize (arr7 3): nothing to claim; the pending exit gift pack as arr12.
-	public object LoginPrize(WebRequest r)
+	// The exit gift pack for arr12 of the login prize (arr7 3), or null.
+	public object ExitPack(Account a) => OfferExitPack && !a.Extra.ContainsKey("pack1") ? new
 	{
-		Account a = Accounts.GetValueOrDefault(int.Parse(r["arr1"]));
-		if (a == null) return Json(new { result = "1", msg = "no such account", arr7 = "3", arr8 = "0" });
-		object pack = OfferExitPack && !a.Extra.ContainsKey("exitpack") ? new
-		{
-			id = "1", m = "6", t = "1", s1 = "exit pack", s2 = "60000 coins", s3 = "Gift pack", s4 = "", s5 = "", s6 = "6 CNY", title = "Gift pack",
-			tools = new[] { new { type = "0", val = "60000", prizeid = "0", des = "coins", s = "60000", t = "0" } }
-		} : null;
-		return Json(new { arr0 = "fns", arr1 = "GetPrize", result = "0", msg = "", arr7 = "3", arr8 = a.LoginDays.ToString(), arr12 = pack });
-	}
+		id = "1", m = "6", t = "1", s1 = "exit pack", s2 = "60000 coins", s3 = "Gift pack", s4 = "", s5 = "", s6 = "6 CNY", title = "Gift pack",
+		tools = new[] { new { type = "0", val = "60000", prizeid = "0", des = "coins", s = "60000", t = "0" } }
+	} : null;
 }
