@@ -30,9 +30,8 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
-        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field),
-        // "Class fill" that placeholders of Class get their fields filled however deep they lie.
+        // a value field's value, "Class prefab" a nested prefab (its placeholder gets its fields filled), "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // "Class child:Component": a placeholder of Class holds a child of that name carrying Component (found by name, not by a field).
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -40,12 +39,12 @@ static class Scenes
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length != 2) continue;
                 if (kv[1].StartsWith("+")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
-                if (kv[1] == "fill") { Host.FillAlways.Add(kv[0]); continue; }
-                string[] cc = kv[0].Split('/');
+                if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
+                string[] cc = kv[1].Split(':');
                 if (cc.Length == 2)
                 {
-                    Type comp = typeof(UIManage).Assembly.GetType(kv[1]);
-                    Host.AddPlaceholderRule((t, go) => { if (t.Name == cc[0]) new GameObject(cc[1], comp).transform.parent = go.transform; });
+                    Type comp = typeof(UIManage).Assembly.GetType(cc[1]);
+                    Host.AddPlaceholderRule((t, go) => { if (t.Name == kv[0]) new GameObject(cc[0], comp).transform.parent = go.transform; });
                     continue;
                 }
                 string[] cf = kv[0].Split('.');

@@ -18,8 +18,6 @@ namespace UnityEngine
 		public static int DefaultArrayLength = 4;
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
-		// classes whose placeholders get their own fields filled at any depth (items of a list inside a frame inside a frame)
-		public static readonly HashSet<string> FillAlways = new HashSet<string>();
 		public static Action<string> Log = Console.WriteLine;
 		public static bool QuitRequested { get; internal set; }
 		public static IReadOnlyList<GameObject> Roots => roots;
@@ -37,6 +35,8 @@ namespace UnityEngine
 		internal static readonly List<(MonoBehaviour mb, string name, float at, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
 		static readonly List<(Object o, float at)> doomed = new List<(Object, float)>();
 		const int MaxPlaceholderDepth = 2;
+		// classes whose placeholder objects are filled as prefabs of their own (nested prefabs): depth starts again
+		public static readonly HashSet<string> NestedPrefabs = new HashSet<string>();
 
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void AddPrefabRule(Action<string, GameObject> rule) => prefabRules.Add(rule);
@@ -173,7 +173,8 @@ namespace UnityEngine
 			c.go = g; g.comps.Add(c);
 			if (c is MonoBehaviour b)
 			{
-				if (g.phDepth < MaxPlaceholderDepth || FillAlways.Contains(t.Name)) Fill(b);
+				if (NestedPrefabs.Contains(t.Name)) g.phDepth = 0;
+				if (g.phDepth < MaxPlaceholderDepth) Fill(b);
 				if (Ticks(t)) behaviours.Add(b);
 				if (g.activeInHierarchy) Activate(b);
 			}
@@ -270,6 +271,7 @@ namespace UnityEngine
 		static bool Placeable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(MonoBehaviour) && t != typeof(Behaviour);
 		static object Placeholder(GameObject owner, string name, Type t)
 		{
+			if (NestedPrefabs.Contains(t.Name)) for (var p = owner.transform; p != null; p = p.parent) if (p.GetComponent(t) != null) return p.GetComponent(t);
 			var g = new GameObject(name, owner.transform, false) { phDepth = owner.phDepth + 1 };
 			if (t == typeof(GameObject)) return g;
 			if (t == typeof(Transform) || t == typeof(Component)) return g.transform;
