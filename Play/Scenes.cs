@@ -53,7 +53,7 @@ static class Scenes
         // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
         // that the onChange of the field's toggle(s) calls.
         // "Class prefab" a nested prefab (its placeholder gets its fields filled).
-        // "Class/child Component" a child that a placeholder of Class holds (found by name, not through a field).
+        // "Class child:Component": a placeholder of Class holds a child of that name carrying Component (found by name, not by a field).
         // "Class.field @path" the object at that path below the prefab (a range a..b in the path makes an array),
         // "Prefab/path +Component" a component that the object at that path (made if missing) carries,
         // "Prefab/path.field value" a value of a component there.
@@ -66,11 +66,11 @@ static class Scenes
                 if (kv[0].Contains('/') && (kv[1].StartsWith("+") || kv[0].Contains('.'))) { paths.Add((kv[0], kv[1])); continue; }
                 if (kv[1].StartsWith("+") && !kv[0].Contains(".")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
-                string[] cc = kv[0].Split('/');
+                string[] cc = kv[1].Split(':');
                 if (cc.Length == 2)
                 {
-                    Type comp = typeof(UIManage).Assembly.GetType(kv[1]);
-                    Host.AddPlaceholderRule((t, go) => { if (t.Name == cc[0]) new GameObject(cc[1], comp).transform.parent = go.transform; });
+                    Type comp = typeof(UIManage).Assembly.GetType(cc[1]);
+                    Host.AddPlaceholderRule((t, go) => { if (t.Name == kv[0]) new GameObject(cc[0], comp).transform.parent = go.transform; });
                     continue;
                 }
                 string[] cf = kv[0].Split('.');
