@@ -40,8 +40,8 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Class.field @path" the object at that path below the prefab (a range a..b in the path makes
-        // an array), "Prefab +Component" a component the prefab carries besides UIPanel and its script, "Prefab/path +Component" one that the
+        // a value field's value, "Class.field @path" the object at that path below the prefab (made if missing; a range a..b
+        // in the path makes an array), "Prefab +Component" a component the prefab carries besides UIPanel and its script, "Prefab/path +Component" one that the
         // object at that path (made if missing) carries, "Prefab/path.field value" a value of a component there.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
@@ -70,8 +70,8 @@ static class Scenes
             if (!(v is string path) || !path.StartsWith("@")) { f.SetValue(c, v); continue; }
             Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             var found = new System.Collections.Generic.List<object>();
-            foreach (Transform t in At(root, path.Substring(1), false))
-                found.Add(et == typeof(GameObject) ? t.gameObject : et == typeof(Transform) ? t : (object)t.GetComponent(et));
+            foreach (Transform t in At(root, path.Substring(1), true))
+                found.Add(et == typeof(GameObject) ? t.gameObject : et == typeof(Transform) ? t : (object)(t.GetComponent(et) ?? t.gameObject.AddComponent(et)));
             foreach (object old in f.GetValue(c) as Array ?? new[] { f.GetValue(c) }) // the blank placeholder it replaces
                 if (old is Component oc && oc.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(oc.gameObject);
                 else if (old is GameObject og && og.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(og);

@@ -4,7 +4,7 @@ using System.Xml.Linq;
 
 public partial class GameServer
 {
-	public long StartCoins = 500000;
+	public long StartCoins = 20000;
 	public int MinSaveMoney = 1000;
 	public byte RelogDelay = 1;
 
