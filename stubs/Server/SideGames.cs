@@ -84,7 +84,7 @@ public partial class GameServer
 
 	object Side(SideGame g, WebRequest r)
 	{
-		if (!Accounts.TryGetValue(int.Parse(r["arr2"] ?? "0"), out Account a)) return Json(new { result = 1 });
+		if (!Accounts.TryGetValue(int.Parse(r["arr2"]), out Account a)) return Json(new { result = 1 });
 		SideSeat s = g.Seats.TryGetValue(a.Uid, out s) ? s : g.Seats[a.Uid] = new();
 		Dictionary<string, object> o = new() { ["result"] = 0 };
 		int top = a.Coins[0] + (s.Paid ? 0 : s.Bets.Sum()) < g.MinCoins ? 0 : g.Cap;
@@ -96,8 +96,8 @@ public partial class GameServer
 				top = a.Coins[0] < g.MinCoins ? 0 : g.Cap;
 				var players = g.Seats.Values.Where(x => x.Round == g.Round).ToList();
 				long all = players.Sum(x => x.Bets.Sum());
-				o = new() { ["result"] = 0, ["status"] = 0, ["uname"] = a.Nick, ["p_number"] = players.Count, ["p_count"] = players.Count(x => x.Bets.Sum() > 0),
-					["p_total"] = all, ["gold"] = a.Coins[0], ["top"] = top, ["all"] = all, ["ntime"] = Now, ["stime"] = g.Start };
+				(o["status"], o["uname"], o["p_number"], o["p_count"], o["p_total"], o["gold"], o["top"], o["all"], o["ntime"], o["stime"]) =
+					(0, a.Nick, players.Count, players.Count(x => x.Bets.Sum() > 0), all, a.Coins[0], top, all, Now, g.Start);
 				for (int i = 0; i < g.Phases.Length; i++) o["stime" + (i + 1)] = g.Phases[i];
 				for (int i = 1; i <= g.HistoryLength; i++) o["h" + i] = g.Shown(Result(g, g.Round - i));
 				Rank(g, o);

@@ -59,6 +59,9 @@ public class SideGameTests
 		Assert.Equal(0, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", bet)["result"].GetInt32());
 		Assert.Equal(0, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", bet)["result"].GetInt32());
 		Assert.Equal(250000, a.Coins[0]);
+		fixture.Server.Dice.Start = int.MinValue;
+		Assert.Equal(200000, Ask("URL_SaiZi", "arr1", "1", "arr2", uid)["top"].GetInt32());
+		Assert.Equal(3, Ask("URL_SaiZi", "arr1", "2", "arr2", uid, "arr8", JsonSerializer.Serialize(Bets(30, (20, 210000), (29, 210000))))["result"].GetInt32());
 		Assert.Equal(4, Ask("URL_ZhuanPan", "arr1", "3", "arr2", uid)["result"].GetInt32());
 
 		var seat = fixture.Server.Wheel.Seats[a.Uid];
@@ -86,7 +89,8 @@ public class SideGameJobTests
 	// The guest's seat at the game, after its run; both rounds kept in its history.
 	server::SideSeat Seat(server::SideGame g, string screen, long coins)
 	{
-		var a = fixture.Server.Accounts.Values.Single(x => screen.Contains(" = " + x.Nick + "\n"));
+		string nick = screen.Split("lbUserName = ")[1].Split('\n')[0];
+		var a = fixture.Server.Accounts.Values.Single(x => x.Nick == nick);
 		Assert.Equal(coins, a.Coins[0]);
 		return g.Seats[a.Uid];
 	}
@@ -108,7 +112,6 @@ public class SideGameJobTests
 				"click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1", "show", "wait 20", "show");
 		}
 		finally { fixture.Server.StartCoins = 20000; }
-		System.IO.File.WriteAllText("/tmp/zp-test.txt", output);
 		PlayRunner.NoException(output);
 		string[] s = Screens(output);
 		Assert.Contains("lbxiazhu = 下注总额 1万 X 3 = 3万\n", s[0]);
@@ -135,7 +138,6 @@ public class SideGameJobTests
 			"click UIGameSZ/myxiazhuFrm Edu1", "click UIGameSZ/mychoumaxiazhuFrm/20", "click UIGameSZ/mychoumaxiazhuFrm/20", "click UIGameSZ/mychoumaxiazhuFrm/20",
 			"show", "wait 18.5", "show", "wait 7.5", "click UIGameSZ/myxiazhuFrm Edu0", "click UIGameSZ/mychoumaxiazhuFrm/28",
 			"click UIGameSZ/mychoumaxiazhuFrm/0", "click UIGameSZ/mychoumaxiazhuFrm/0", "show", "wait 17.5", "show");
-		System.IO.File.WriteAllText("/tmp/sz-test.txt", output);
 		PlayRunner.NoException(output);
 		string[] s = Screens(output);
 		Assert.Contains("txtMsg = 您的投注超过封顶值", s[0]);
