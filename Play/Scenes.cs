@@ -14,14 +14,14 @@ static class Scenes
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Type script = typeof(UIManage).Assembly.GetType(name) ?? typeof(UIManage).Assembly.GetType(name.TrimEnd("0123456789".ToCharArray()));
             go.AddComponent<UIPanel>();
-            foreach (string extra in Extras(name)) go.AddComponent(typeof(UIManage).Assembly.GetType(extra) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + extra));
+            foreach (string extra in Extras(name)) go.AddComponent(TypeOf(extra));
             if (script != null) go.AddComponent(script);
             foreach (var (key, v) in paths)
                 if (key.StartsWith(name + "/"))
                 {
                     string at = key.Substring(name.Length + 1), field = v.StartsWith("+") ? null : at.Substring(at.LastIndexOf('.') + 1);
                     foreach (Transform t in At(go.transform, field == null ? at : at.Substring(0, at.Length - field.Length - 1), field == null))
-                        if (field == null) t.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(v.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + v.Substring(1)));
+                        if (field == null) t.gameObject.AddComponent(TypeOf(v.Substring(1)));
                         else foreach (Component c in t.GetComponents<Component>())
                             if (c.GetType().GetField(field) is FieldInfo f) f.SetValue(c, Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }
@@ -41,8 +41,9 @@ static class Scenes
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
         // a value field's value, "Class.field @path" the object at that path below the prefab (made if missing; a range a..b
-        // in the path makes an array), "Prefab +Component" a component the prefab carries besides UIPanel and its script, "Prefab/path +Component" one that the
-        // object at that path (made if missing) carries, "Prefab/path.field value" a value of a component there.
+        // in the path makes an array), "Prefab +Component" a component the prefab carries besides UIPanel and its script,
+        // "Prefab/path +Component" one that the object at that path (made if missing) carries, "Prefab/path.field value" a
+        // value of a component there.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
@@ -101,6 +102,8 @@ static class Scenes
         }
         return at;
     }
+
+    static Type TypeOf(string name) => typeof(UIManage).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);
 
     static readonly System.Collections.Generic.List<(string, string)> paths = new System.Collections.Generic.List<(string, string)>();
     static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
