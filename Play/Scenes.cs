@@ -15,14 +15,14 @@ static class Scenes
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Type script = typeof(UIManage).Assembly.GetType(name) ?? typeof(UIManage).Assembly.GetType(name.TrimEnd("0123456789".ToCharArray()));
             go.AddComponent<UIPanel>();
-            foreach (string extra in Extras(name)) go.AddComponent(typeof(UIManage).Assembly.GetType(extra) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + extra));
+            foreach (string extra in Extras(name)) go.AddComponent(TypeOf(extra));
             if (script != null) go.AddComponent(script);
             foreach (var (key, v) in paths)
                 if (key.StartsWith(name + "/"))
                 {
                     string at = key.Substring(name.Length + 1), field = v.StartsWith("+") ? null : at.Substring(at.LastIndexOf('.') + 1);
                     foreach (Transform t in At(go.transform, field == null ? at : at.Substring(0, at.Length - field.Length - 1), field == null))
-                        if (field == null) t.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(v.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + v.Substring(1)));
+                        if (field == null) t.gameObject.AddComponent(TypeOf(v.Substring(1)));
                         else foreach (Component c in t.GetComponents<Component>())
                             if (c.GetType().GetField(field) is FieldInfo f) f.SetValue(c, Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }
@@ -96,8 +96,8 @@ static class Scenes
             if (!(v is string path) || !path.StartsWith("@")) { f.SetValue(c, v); continue; }
             Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             var found = new System.Collections.Generic.List<object>();
-            foreach (Transform t in At(root, path.Substring(1), false))
-                found.Add(et == typeof(GameObject) ? t.gameObject : et == typeof(Transform) ? t : (object)t.GetComponent(et));
+            foreach (Transform t in At(root, path.Substring(1), true))
+                found.Add(et == typeof(GameObject) ? t.gameObject : et == typeof(Transform) ? t : (object)(t.GetComponent(et) ?? t.gameObject.AddComponent(et)));
             foreach (object old in f.GetValue(c) as Array ?? new[] { f.GetValue(c) }) // the blank placeholder it replaces
                 if (old is Component oc && oc.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(oc.gameObject);
                 else if (old is GameObject og && og.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(og);
@@ -134,6 +134,8 @@ static class Scenes
         }
         return at;
     }
+
+    static Type TypeOf(string name) => typeof(UIManage).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);
 
     static readonly System.Collections.Generic.List<(string, string)> paths = new System.Collections.Generic.List<(string, string)>();
     static readonly System.Collections.Generic.List<string> extras = new System.Collections.Generic.List<string>();
