@@ -59,6 +59,10 @@ public static class ProxyActivity
 	public static string getShareString() => "Share title|Share text";
 	public static void CaptureScreenshot(string path) => Print("share " + path);
 	public static void printScreen(string path) => Print("save picture " + path);
-	public static void startLocation(string obj, string method) =>
-		Send(obj, method, Host.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + Host.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	public static void startLocation(string obj, string method)
+	{
+		string at = FormattableString.Invariant($"{Host.Latitude}|{Host.Longitude}");
+		Print("location " + at);
+		Send(obj, method, at);
+	}
 }

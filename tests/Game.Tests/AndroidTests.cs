@@ -45,6 +45,43 @@ public class AndroidTests
 		PlayRunner.NoException(output);
 	}
 
+	// Job 10: the gallery hands back a picture file, which is uploaded as the head.
+	[Fact]
+	public void GalleryPictureBecomesTheHead()
+	{
+		string pic = Path.Combine(PlayRunner.NewData(), "pic.png");
+		File.WriteAllBytes(pic, new UnityEngine.Texture2D(4, 4).EncodeToPNG());
+		string output = Android(" --gallery " + pic, Hall, NoUpdate, "click UIFrmSystem sm_PlayerClick", "wait 1", "click UIFrmPlayerinfo sm_btn0_click",
+			"wait 1", "click UIFrmEditHead sm_btnimg_click", "wait 2", "show");
+		Assert.Contains("[UIFrmPlayerinfo]", PlayRunner.Screen(output));
+		Assert.Equal(1, Newest.CustomHead);
+	}
+
+	// Jobs 47 and 61: the radar takes its position from the Android location; a game from the list is launched there.
+	[Fact]
+	public void RadarPositionAndLaunchAnotherGame()
+	{
+		string output = Android(" --location 30.5,114.25", Hall, NoUpdate, "click UIFrmSystem sm_leida_click", "wait 4",
+			"click UiFrmNewLBS sm_click_Game", "wait 2", "show", "click MyFriendPanel/GameItems[0] sm_click", "click MyFriendPanel/GameItems[1] sm_click", "wait 1");
+		Assert.Contains("Android: location 30.5|114.25", output);
+		Assert.Contains("[MyInfo]", PlayRunner.Screen(output));
+		Assert.DoesNotContain("strMissGps", output);
+		Assert.Contains("Android: open game 2 for " + Newest.Name, output);
+		PlayRunner.NoException(output);
+	}
+
+	// Job 43: at the table, share and save the screenshot through the Android side, with its share texts.
+	[Fact]
+	public void ShareScreenshotAtTheTable()
+	{
+		string output = Android("", Hall, NoUpdate, "click UIFrmAds sm_close_click", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click",
+			"wait 3", "click uiBtnFunction sm_share_click", "wait 1", "click uiBtnFunction sm_pic_click", "wait 1", "show");
+		Assert.Matches("Android: share .*/mjhall.png", output);
+		Assert.Matches("Android: save picture .*/mjhall.png", output);
+		Assert.Contains("shareText[1] = Share text", PlayRunner.Screen(output));
+		PlayRunner.NoException(output);
+	}
+
 	const string Recharge = "click UIFrmSystem sm_chongzhi_click", Quick = "click UIFrmSystem sm_kchong_click", Pack = "click UIFrmSystem sm_exit_click";
 
 	// Jobs 19, 20, 22: the billing never pays; the pay frames stay, no coins change.
