@@ -15,7 +15,7 @@ static class Scenes
             Type script = typeof(UIManage).Assembly.GetType(name) ?? typeof(UIManage).Assembly.GetType(name.TrimEnd("0123456789".ToCharArray()));
             go.AddComponent<UIPanel>();
             foreach (string extra in Extras(name)) go.AddComponent(typeof(UIManage).Assembly.GetType(extra) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + extra));
-            if (script != null) SetFields(go.AddComponent(script));
+            if (script != null) foreach (MonoBehaviour c in go.AddComponent(script).GetComponentsInChildren<MonoBehaviour>(true)) SetFields(c);
             if (name == "backCollider") // the click-away background that UIFrmBase puts behind a frame
             {
                 GameObject back = new GameObject("back", typeof(UISprite), typeof(BoxCollider));

@@ -26,7 +26,7 @@ public class MoneyTests
 		string o = PlayRunner.Run(data, Lines("wait 6", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnIn_click", Keys("5000"), "show",
 			"click UIFrmBank sm_btnIn_click", Keys("3500"), "show", "click UIFrmInputNum sm_del_click", "click UIFrmInputNum sm_del_click",
 			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", "click UIFrmInputNum sm_ok_click",
-			"click UIFrmInputNum sm_close_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
+			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
 			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
 			Pwd("secret2"), "show"));
 		string[] screens = o.Split("== screen ==");
@@ -42,7 +42,7 @@ public class MoneyTests
 		a.Coins[0] = 1000000;
 		o = PlayRunner.Run(data, Lines("wait 6", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnIn_click", Keys("600000"),
 			"click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("100000"), "show", "click UIFrmInputNum sm_close_click",
-			"click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("550000"), "show"));
+			"click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("550000"), "show"));
 		screens = o.Split("== screen ==");
 		Assert.Contains("lbVal = 100000", screens[1]);
 		Assert.Contains("lbHaveCoin = 950,000\n  lbBankCoin = 50,000", screens[2]);
