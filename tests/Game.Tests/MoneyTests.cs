@@ -73,7 +73,7 @@ public class MoneyTests
 			"click UIFrmSystem sm_shop_click", "set UIFrmShop/UIShopType[1] False", "set UIFrmShop/UIShopType[0] True", "wait 1",
 			"click " + Row + "3 BtnBuy_OnClick", "click UIFrmShopBuyItem btnBuyItem", "wait 1", "show", "click UIFrmSystem sm_PlayerClick",
 			"click UIFrmPlayerinfo sm_Bag_click", "click UIFrmBagItem/bagItemRoot/bagItemPrfb(Clone)#2 SelectItem", "click UIFrmBagItem btnUseOnClick",
-			"wait 1", "show", "click UIFrmSystem sm_PlayerClick", "show");
+			"wait 1", "show");
 		screens = o.Split("== screen ==");
 		Assert.Contains("lbName = Mute\n", screens[1]);
 		Assert.Contains("lbMyCoin = strNiHaiYou 100 coinNameList_1", screens[1]);
@@ -81,7 +81,7 @@ public class MoneyTests
 		Assert.Contains("lbName = Car  x1", screens[3]);
 		Assert.Contains("lbItemInfo = strBagCarUse", screens[4]);
 		string until = DateTimeOffset.FromUnixTimeSeconds(a.Bag[20]).LocalDateTime.ToString("yyyy-MM-dd");
-		Assert.Contains("carTime = strCarTime " + until, screens[5]);
+		Assert.Contains("carTime = strCarTime " + until, screens[4]);
 		Assert.Equal((67000L, 90L, 1, (short)20), (a.Coins[0], a.Coins[1], a.Bag[4], a.Car));
 		PlayRunner.NoException(o);
 
