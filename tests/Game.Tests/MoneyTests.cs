@@ -27,7 +27,7 @@ public class MoneyTests
 			"click UIFrmBank sm_btnIn_click", Keys("3500"), "show", "click UIFrmInputNum sm_del_click", "click UIFrmInputNum sm_del_click",
 			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", "click UIFrmInputNum sm_ok_click",
 			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
-			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
+			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
 			Pwd("secret2"), "show"));
 		string[] screens = o.Split("== screen ==");
 		Assert.Contains("lbHaveCoin = 15,000\n  lbBankCoin = 5,000", screens[1]);
@@ -127,7 +127,7 @@ public class MoneyTests
 		Assert.Contains("lbNum[0] = +10000\n  lbNum[1] = +2", screens[1]);
 		Assert.Contains("lbMsg = no VIP gift to claim", screens[2]);
 		Assert.Contains("lbinfo[0] = 25kg\n  lbinfo[1] = 25,000", screens[3]);
-		Assert.Contains("msg = strGetCoin 25000", screens[4]);
+		Assert.Contains("msg = strGetCoin 25,000", screens[4]);
 		Assert.Equal((55000L, 2, (byte)0, (byte)0), (a.Coins[0], a.Bag[1], a.VipPrizeCount, a.KingHuCount));
 		PlayRunner.NoException(o);
 	}
