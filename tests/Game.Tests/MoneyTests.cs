@@ -9,7 +9,7 @@ using Acct = server::Account;
 public class MoneyTests
 {
 	readonly ServerFixture fixture;
-	public MoneyTests(ServerFixture fixture) { this.fixture = fixture; }
+	public MoneyTests(ServerFixture fixture) { this.fixture = fixture; fixture.Server.StartCoins = 20000; }
 
 	Acct Me(string output) => fixture.Server.Accounts[int.Parse(Regex.Match(output, @"nickName = Guest(\d+)").Groups[1].Value)];
 
@@ -137,7 +137,7 @@ public class MoneyTests
 	{
 		const string Row = "UIFrmTask/TaskItemRoot/TaskItemPrb(Clone)#";
 		string o = PlayRunner.Run(PlayRunner.NewData(), "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "0 btnPrizeOnClick", "wait 1", "show",
-			"click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
+			"click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
 			"wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
 		Assert.Contains("lbMsg = task not finished", screens[1]);
@@ -157,7 +157,7 @@ public class MoneyTests
 		using var http = new HttpClient();
 		var report = new FormUrlEncodedContent(new Dictionary<string, string> { ["arr0"] = "1", ["arr1"] = a.Uid + "", ["arr7"] = "1", ["arr8"] = "1,3" });
 		await http.PostAsync("http://127.0.0.1:18080/URL_Daytask", report);
-		string o = PlayRunner.Run(data, "wait 6", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click", "wait 3", "click UIFrmGameMatch sm_test",
+		string o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_shop_click", "click UIFrmShop btnClose", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click", "wait 3", "click UIFrmGameMatch sm_test",
 			"wait 1", "show", "click UIFrmDayTask/myDayTaskItem[1] sm_click", "click UIFrmDayTask/myDayTaskItem[0] sm_click", "wait 1", "show",
 			"click UIFrmDayTask sm_click_btnPrizeItem", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
