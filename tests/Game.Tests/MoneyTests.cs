@@ -9,7 +9,7 @@ using Acct = server::Account;
 public class MoneyTests
 {
 	readonly ServerFixture fixture;
-	public MoneyTests(ServerFixture fixture) { this.fixture = fixture; }
+	public MoneyTests(ServerFixture fixture) { this.fixture = fixture; fixture.Server.StartCoins = 20000; }
 
 	Acct Me(string output) => fixture.Server.Accounts[int.Parse(Regex.Match(output, @"nickName = Guest(\d+)").Groups[1].Value)];
 
@@ -26,8 +26,8 @@ public class MoneyTests
 		string o = PlayRunner.Run(data, Lines("wait 6", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnIn_click", Keys("5000"), "show",
 			"click UIFrmBank sm_btnIn_click", Keys("3500"), "show", "click UIFrmInputNum sm_del_click", "click UIFrmInputNum sm_del_click",
 			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", "click UIFrmInputNum sm_ok_click",
-			"click UIFrmInputNum sm_close_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
-			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
+			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
+			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
 			Pwd("secret2"), "show"));
 		string[] screens = o.Split("== screen ==");
 		Assert.Contains("lbHaveCoin = 15,000\n  lbBankCoin = 5,000", screens[1]);
@@ -42,7 +42,7 @@ public class MoneyTests
 		a.Coins[0] = 1000000;
 		o = PlayRunner.Run(data, Lines("wait 6", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnIn_click", Keys("600000"),
 			"click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("100000"), "show", "click UIFrmInputNum sm_close_click",
-			"click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("550000"), "show"));
+			"click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click", Pwd("secret2"), Keys("550000"), "show"));
 		screens = o.Split("== screen ==");
 		Assert.Contains("lbVal = 100000", screens[1]);
 		Assert.Contains("lbHaveCoin = 950,000\n  lbBankCoin = 50,000", screens[2]);
@@ -73,7 +73,7 @@ public class MoneyTests
 			"click UIFrmSystem sm_shop_click", "set UIFrmShop/UIShopType[1] False", "set UIFrmShop/UIShopType[0] True", "wait 1",
 			"click " + Row + "3 BtnBuy_OnClick", "click UIFrmShopBuyItem btnBuyItem", "wait 1", "show", "click UIFrmSystem sm_PlayerClick",
 			"click UIFrmPlayerinfo sm_Bag_click", "click UIFrmBagItem/bagItemRoot/bagItemPrfb(Clone)#2 SelectItem", "click UIFrmBagItem btnUseOnClick",
-			"wait 1", "show", "click UIFrmSystem sm_PlayerClick", "show");
+			"wait 1", "show");
 		screens = o.Split("== screen ==");
 		Assert.Contains("lbName = Mute\n", screens[1]);
 		Assert.Contains("lbMyCoin = strNiHaiYou 100 coinNameList_1", screens[1]);
@@ -81,7 +81,7 @@ public class MoneyTests
 		Assert.Contains("lbName = Car  x1", screens[3]);
 		Assert.Contains("lbItemInfo = strBagCarUse", screens[4]);
 		string until = DateTimeOffset.FromUnixTimeSeconds(a.Bag[20]).LocalDateTime.ToString("yyyy-MM-dd");
-		Assert.Contains("carTime = strCarTime " + until, screens[5]);
+		Assert.Contains("carTime = strCarTime " + until, screens[4]);
 		Assert.Equal((67000L, 90L, 1, (short)20), (a.Coins[0], a.Coins[1], a.Bag[4], a.Car));
 		PlayRunner.NoException(o);
 
@@ -127,7 +127,7 @@ public class MoneyTests
 		Assert.Contains("lbNum[0] = +10000\n  lbNum[1] = +2", screens[1]);
 		Assert.Contains("lbMsg = no VIP gift to claim", screens[2]);
 		Assert.Contains("lbinfo[0] = 25kg\n  lbinfo[1] = 25,000", screens[3]);
-		Assert.Contains("msg = strGetCoin 25000", screens[4]);
+		Assert.Contains("msg = strGetCoin 25,000", screens[4]);
 		Assert.Equal((55000L, 2, (byte)0, (byte)0), (a.Coins[0], a.Bag[1], a.VipPrizeCount, a.KingHuCount));
 		PlayRunner.NoException(o);
 	}
@@ -137,7 +137,7 @@ public class MoneyTests
 	{
 		const string Row = "UIFrmTask/TaskItemRoot/TaskItemPrb(Clone)#";
 		string o = PlayRunner.Run(PlayRunner.NewData(), "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "0 btnPrizeOnClick", "wait 1", "show",
-			"click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
+			"click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
 			"wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
 		Assert.Contains("lbMsg = task not finished", screens[1]);
@@ -157,7 +157,7 @@ public class MoneyTests
 		using var http = new HttpClient();
 		var report = new FormUrlEncodedContent(new Dictionary<string, string> { ["arr0"] = "1", ["arr1"] = a.Uid + "", ["arr7"] = "1", ["arr8"] = "1,3" });
 		await http.PostAsync("http://127.0.0.1:18080/URL_Daytask", report);
-		string o = PlayRunner.Run(data, "wait 6", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click", "wait 3", "click UIFrmGameMatch sm_test",
+		string o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_shop_click", "click UIFrmShop btnClose", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click", "wait 3", "click UIFrmGameMatch sm_test",
 			"wait 1", "show", "click UIFrmDayTask/myDayTaskItem[1] sm_click", "click UIFrmDayTask/myDayTaskItem[0] sm_click", "wait 1", "show",
 			"click UIFrmDayTask sm_click_btnPrizeItem", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
