@@ -104,4 +104,53 @@ public class SocialTests
 		Assert.Empty(Server.Socials[a].Gifts);
 		Assert.Equal(1, Server.Accounts[a].Received[5]);
 	}
+
+	// 57 radar upgrade (and refused for coins), 58 god of wealth (win, lose, limit), 59 activities, 60 venues, 61 game list.
+	[Fact]
+	public void RadarUpgradeGodPostsVenuesAndGames()
+	{
+		string d = PlayRunner.NewData();
+		Server.GodOdds = 1;
+		var (o, u) = Play(d, "click RightPanel sm_click_Upleida", "click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1.5", "show",
+			"click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1", "show",
+			"click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
+			"click MyFriendPanel sm_click_FBHD", "click LbsbtnActivity sm_p0Confirm", "click LbsbtnActivity btnsendSms", "show",
+			"set LbsbtnActivity/inputName Party", "set LbsbtnActivity/inputphone 13800000000", "set LbsbtnActivity/inputdizhi Here",
+			"set LbsbtnActivity/inputSend Come along", "click LbsbtnActivity btnsendSms", "wait 1.5",
+			"click UiFrmNewLBS sm_click_HD", "wait 1.5", "click MyFriendPanel/HDItems[0] sm_click", "show",
+			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show");
+		string[] s = Screens(o);
+		Assert.Contains("lbtip = radar upgraded to level 2", s[0]);
+		Assert.Contains("lbleida = strLeiDa2strJi", s[0]);
+		Assert.Contains("lbnomoney = coinNameList_0strBuZu", s[1]);
+		Assert.Equal(2, Server.Socials[u].Radar);
+		Assert.Matches("lbbingo = [2468]000coinNameList_0", s[2]);
+		Assert.Contains("[UIFrmGetCoin]", s[2]);
+		Assert.Contains("lbtip = strShuruHDName", s[3]);
+		Assert.Contains("[HDTip]\n  lbname = Party", s[4]);
+		Assert.Contains("lbtip = coinNameList_0strBuZu", s[5]);
+		var act = Server.Acts.Single(x => x.Uid == u);
+		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
+		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[2], "lbbingo = (\\d+)").Groups[1].Value);
+		Assert.Equal(Server.StartCoins - 5000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
+
+		Server.Accounts[u].Coins[0] = 2000000;
+		Server.GodOdds = 0;
+		Server.Socials[u].Gods = 4;
+		s = Screens(PlayRunner.Run(d, "wait 6", Radar, "wait 4", "click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
+			"click Caishen btnBai", "wait 2.5", "show",
+			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "wait 1.5",
+			"click UiFrmNewLBS sm_click_QPS", "wait 1.5", "click MyFriendPanel/QPSItems[0] sm_click", "show",
+			"click UiFrmNewLBS sm_click_Game", "wait 2", "show"));
+		Assert.Contains("lbbingo = no luck this time", s[0]);
+		Assert.Contains("lbnomoeny = strCTip2 \\n", s[1]);
+		Assert.Equal(1, Server.Acts.Single(x => x.Uid == u && x.Name == "Club").Type);
+		Assert.Equal(2000000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
+		Assert.Contains("[QPSTip]\n  lbnick = Club\n  lbphone = 13800000001", s[2]);
+		Assert.Contains("lbnick = Venue A", s[2]);
+		Assert.Contains("lbgame = Mahjong\n  lbNum = 1", s[3]);
+		Assert.Contains("lbguanggao = Other games\\nPlay with your friends", s[3]);
+	}
 }
