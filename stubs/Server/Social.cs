@@ -270,15 +270,17 @@ public partial class GameServer
 	[Web("URL_GetgameNum")]
 	object GameNum(WebRequest r) => "<root><g gid=\"1\" gn=\"" + Sessions.Count + "\"/><g gid=\"2\" gn=\"0\"/></root>";
 
-	// Multipart upload of field "sound"; the file is served back unchanged at the name it gets.
+	// Multipart upload (fields uid, utime, pwdmd5, file "sound"); the file is served back unchanged at the name it gets.
 	[Web("URL_UpLoadYuYin")]
 	object VoiceUpload(WebRequest r)
 	{
 		string body = Encoding.Latin1.GetString(r.Body), sep = "--" + r.ContentType.Split("boundary=")[1].Trim('"');
-		string part = body.Split(sep).First(p => p.Contains("name=\"sound\""));
-		int start = part.IndexOf("\r\n\r\n") + 4;
-		string name = r["uid"] + "_" + Voices.Count;
-		Voices[name] = Encoding.Latin1.GetBytes(part[start..^2]);
+		Dictionary<string, string> parts = new();
+		foreach (string p in body.Split(sep).Where(p => p.Contains("\r\n\r\n")))
+			parts[System.Text.RegularExpressions.Regex.Match(p, "name=\"?([^\";\r]+)").Groups[1].Value] = p[(p.IndexOf("\r\n\r\n") + 4)..^2];
+		if (!parts.ContainsKey("sound")) return Json(new { ret = 1, msg = "no file", name = "" });
+		string name = parts.GetValueOrDefault("uid") + "_" + Voices.Count;
+		Voices[name] = Encoding.Latin1.GetBytes(parts["sound"]);
 		return Json(new { ret = 0, msg = "", name = WebBase + "/Voice/" + name });
 	}
 

@@ -7,7 +7,11 @@ using GameServer = server::GameServer;
 public class SocialTests
 {
 	readonly ServerFixture fixture;
-	public SocialTests(ServerFixture fixture) { this.fixture = fixture; }
+	public SocialTests(ServerFixture fixture)
+	{
+		this.fixture = fixture;
+		lock (Server.Lock) { Server.Socials.Clear(); Server.Acts.Clear(); }
+	}
 	GameServer Server => fixture.Server;
 
 	const string Radar = "click UIFrmSystem sm_leida_click";
@@ -47,7 +51,7 @@ public class SocialTests
 		Assert.Contains("[InfoTip]\n  lbnick = " + nickA, screens[3]);
 		Assert.Contains("[MyFriendItem]\n  lbnick = " + nickA, screens[4]);
 		Assert.Equal([a], Server.Socials[b].Friends);
-		Assert.Contains("[MyChatItem]", screens[5]);
+		Assert.Contains("lbsms1 = hello A", screens[5]);
 		Assert.Single(Server.Socials[a].Inbox);
 		Assert.Contains("υσξhello Aυσξ" + b + "υσξ", Server.Socials[a].Inbox[0].Sms);
 		Assert.Contains("hello A", System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
@@ -152,5 +156,27 @@ public class SocialTests
 		Assert.Contains("lbnick = Venue A", s[2]);
 		Assert.Contains("lbgame = Mahjong\n  lbNum = 1", s[3]);
 		Assert.Contains("lbguanggao = Other games\\nPlay with your friends", s[3]);
+	}
+
+	// 51 voice: a VIP records (the stand-in microphone), the clip is uploaded and sent; the other side downloads and plays it.
+	[Fact]
+	public void VoiceChat()
+	{
+		string da = PlayRunner.NewData(), db = PlayRunner.NewData();
+		int a = Play(da).Uid;
+		int b = Play(db).Uid;
+		Server.Accounts[b].Vip = 1000;
+		string ob = Play(db, "click RightPanel Sm_click_AddUid", "set AddUid/input " + a, "click AddUid sm_click_find", "wait 1", "click AddUid sm_click_add",
+			"click Confirm sm_click_yes", "wait 2", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
+			"click ChatTip sm_click_yuyin", "click ChatTip Begin_RecordSound", "wait 8", "show").Out;
+		string oa = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "show", "click Email/MsgItems[0]", "wait 0.5", "click MsgTip sm_yuyin", "wait 2", "show").Out;
+		Assert.Contains("lbsms1 = strBoFangYuYin", Screens(ob)[0]);
+		string clip = Server.WebBase + "/Voice/" + b + "_";
+		Assert.Contains(clip, System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
+		string[] s = Screens(oa);
+		Assert.Contains("lbmsg = strYuYin", s[0]);
+		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick, s[1]);
+		Assert.Contains("lbmsg = strBoFangYuYin1", s[1]);
+		Assert.Contains("url=" + clip + "0www.bytes=" + Server.Voices[b + "_0"].Length, oa);
 	}
 }
