@@ -166,17 +166,42 @@ public class SocialTests
 		int a = Play(da).Uid;
 		int b = Play(db).Uid;
 		Server.Accounts[b].Vip = 1000;
+		string M10(int t, string text) => string.Join("υσξ", "nick", "0", "0", t, text, b, "0", "0", "1", "null");
+		int now = (int)DateTimeOffset.Now.ToUnixTimeSeconds();
+		Directory.CreateDirectory(Path.Combine(db, "jalrevexdata1", b.ToString()));
+		File.WriteAllText(Path.Combine(db, "jalrevexdata1", b.ToString(), a.ToString()), LitJson.JsonMapper.ToJson(new Smsdetail { fuid = a.ToString(),
+			msgs = [new smstotime { msg = M10(now - 8 * 86400, "last week"), ToOrRecive = "To", stime = (now - 8 * 86400).ToString() }, new smstotime { msg = M10(now - 86400, "yesterday"), ToOrRecive = "To", stime = (now - 86400).ToString() }] }));
 		string ob = Play(db, "click RightPanel Sm_click_AddUid", "set AddUid/input " + a, "click AddUid sm_click_find", "wait 1", "click AddUid sm_click_add",
 			"click Confirm sm_click_yes", "wait 2", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
 			"click ChatTip sm_click_yuyin", "click ChatTip Begin_RecordSound", "wait 8", "show").Out;
 		string oa = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "show", "click Email/MsgItems[0]", "wait 0.5", "click MsgTip sm_yuyin", "wait 2", "show").Out;
 		Assert.Contains("lbsms1 = strBoFangYuYin", Screens(ob)[0]);
-		string clip = Server.WebBase + "/Voice/" + b + "_";
-		Assert.Contains(clip, System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
+		Assert.Contains("lbsms1 = yesterday", Screens(ob)[0]);
+		string clip = Server.WebBase + "/Voice/" + b + "_", history = System.Text.RegularExpressions.Regex.Unescape(History(db, b, a));
+		Assert.Contains(clip, history);
+		Assert.Contains("yesterday", history);
+		Assert.DoesNotContain("last week", history);
 		string[] s = Screens(oa);
 		Assert.Contains("lbmsg = strYuYin", s[0]);
 		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick, s[1]);
 		Assert.Contains("lbmsg = strBoFangYuYin1", s[1]);
 		Assert.Contains("url=" + clip + "0www.bytes=" + Server.Voices[b + "_0"].Length, oa);
+	}
+}
+
+// The chat history record of a friend: OperWWW.MergerJson adds a received message once.
+public class ChatHistoryTests
+{
+	[Fact]
+	public void MergerJsonAddsEachMessageOnce()
+	{
+		OperWWW w = new UnityEngine.GameObject().AddComponent<OperWWW>();
+		string sms = string.Join("υσξ", "nick", "0", "0", "100", "hi", "7", "0", "0", "1", "null");
+		Smsdetail first = LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "100" }, null));
+		Assert.Equal(("7", sms, "100"), (first.fuid, first.msgs.Single().msg, first.msgs[0].stime));
+		Assert.Single(LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "100" }, first)).msgs);
+		Smsdetail two = LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "200" }, first));
+		Assert.Equal(["100", "200"], two.msgs.Select(m => m.stime));
+		Assert.Null(w.MergerJson(new Msginfo { fuid = "8", sms = sms, stime = "300" }, two));
 	}
 }
