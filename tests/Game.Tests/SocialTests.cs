@@ -7,7 +7,11 @@ using GameServer = server::GameServer;
 public class SocialTests
 {
 	readonly ServerFixture fixture;
-	public SocialTests(ServerFixture fixture) { this.fixture = fixture; }
+	public SocialTests(ServerFixture fixture)
+	{
+		this.fixture = fixture;
+		lock (Server.Lock) { Server.Socials.Clear(); Server.Acts.Clear(); }
+	}
 	GameServer Server => fixture.Server;
 
 	const string Radar = "click UIFrmSystem sm_leida_click";
@@ -47,7 +51,7 @@ public class SocialTests
 		Assert.Contains("[InfoTip]\n  lbnick = " + nickA, screens[3]);
 		Assert.Contains("[MyFriendItem]\n  lbnick = " + nickA, screens[4]);
 		Assert.Equal([a], Server.Socials[b].Friends);
-		Assert.Contains("[MyChatItem]", screens[5]);
+		Assert.Contains("lbsms1 = hello A", screens[5]);
 		Assert.Single(Server.Socials[a].Inbox);
 		Assert.Contains("υσξhello Aυσξ" + b + "υσξ", Server.Socials[a].Inbox[0].Sms);
 		Assert.Contains("hello A", System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
@@ -103,5 +107,101 @@ public class SocialTests
 		Assert.Contains("lbtip = strShouLiwu Flower desc2", s[1]);
 		Assert.Empty(Server.Socials[a].Gifts);
 		Assert.Equal(1, Server.Accounts[a].Received[5]);
+	}
+
+	// 57 radar upgrade (and refused for coins), 58 god of wealth (win, lose, limit), 59 activities, 60 venues, 61 game list.
+	[Fact]
+	public void RadarUpgradeGodPostsVenuesAndGames()
+	{
+		string d = PlayRunner.NewData();
+		Server.GodOdds = 1;
+		var (o, u) = Play(d, "click RightPanel sm_click_Upleida", "click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1.5", "show",
+			"click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1", "show",
+			"click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
+			"click MyFriendPanel sm_click_FBHD", "click LbsbtnActivity sm_p0Confirm", "click LbsbtnActivity btnsendSms", "show",
+			"set LbsbtnActivity/inputName Party", "set LbsbtnActivity/inputphone 13800000000", "set LbsbtnActivity/inputdizhi Here",
+			"set LbsbtnActivity/inputSend Come along", "click LbsbtnActivity btnsendSms", "wait 1.5",
+			"click UiFrmNewLBS sm_click_HD", "wait 1.5", "click MyFriendPanel/HDItems[0] sm_click", "show",
+			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show");
+		string[] s = Screens(o);
+		Assert.Contains("lbtip = radar upgraded to level 2", s[0]);
+		Assert.Contains("lbleida = strLeiDa2strJi", s[0]);
+		Assert.Contains("lbnomoney = coinNameList_0strBuZu", s[1]);
+		Assert.Equal(2, Server.Socials[u].Radar);
+		Assert.Matches("lbbingo = [2468]000coinNameList_0", s[2]);
+		Assert.Contains("[UIFrmGetCoin]", s[2]);
+		Assert.Contains("lbtip = strShuruHDName", s[3]);
+		Assert.Contains("[HDTip]\n  lbname = Party", s[4]);
+		Assert.Contains("lbtip = coinNameList_0strBuZu", s[5]);
+		var act = Server.Acts.Single(x => x.Uid == u);
+		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
+		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[2], "lbbingo = (\\d+)").Groups[1].Value);
+		Assert.Equal(Server.StartCoins - 5000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
+
+		Server.Accounts[u].Coins[0] = 2000000;
+		Server.GodOdds = 0;
+		Server.Socials[u].Gods = 4;
+		s = Screens(PlayRunner.Run(d, "wait 6", Radar, "wait 4", "click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
+			"click Caishen btnBai", "wait 2.5", "show",
+			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "wait 1.5",
+			"click UiFrmNewLBS sm_click_QPS", "wait 1.5", "click MyFriendPanel/QPSItems[0] sm_click", "show",
+			"click UiFrmNewLBS sm_click_Game", "wait 2", "show"));
+		Assert.Contains("lbbingo = no luck this time", s[0]);
+		Assert.Contains("lbnomoeny = strCTip2 \\n", s[1]);
+		Assert.Equal(1, Server.Acts.Single(x => x.Uid == u && x.Name == "Club").Type);
+		Assert.Equal(2000000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
+		Assert.Contains("[QPSTip]\n  lbnick = Club\n  lbphone = 13800000001", s[2]);
+		Assert.Contains("lbnick = Venue A", s[2]);
+		Assert.Contains("lbgame = Mahjong\n  lbNum = 1", s[3]);
+		Assert.Contains("lbguanggao = Other games\\nPlay with your friends", s[3]);
+	}
+
+	// 51 voice: a VIP records (the stand-in microphone), the clip is uploaded and sent; the other side downloads and plays it.
+	[Fact]
+	public void VoiceChat()
+	{
+		string da = PlayRunner.NewData(), db = PlayRunner.NewData();
+		int a = Play(da).Uid;
+		int b = Play(db).Uid;
+		Server.Accounts[b].Vip = 1000;
+		string M10(int t, string text) => string.Join("υσξ", "nick", "0", "0", t, text, b, "0", "0", "1", "null");
+		int now = (int)DateTimeOffset.Now.ToUnixTimeSeconds();
+		Directory.CreateDirectory(Path.Combine(db, "jalrevexdata1", b.ToString()));
+		File.WriteAllText(Path.Combine(db, "jalrevexdata1", b.ToString(), a.ToString()), LitJson.JsonMapper.ToJson(new Smsdetail { fuid = a.ToString(),
+			msgs = [new smstotime { msg = M10(now - 8 * 86400, "last week"), ToOrRecive = "To", stime = (now - 8 * 86400).ToString() }, new smstotime { msg = M10(now - 86400, "yesterday"), ToOrRecive = "To", stime = (now - 86400).ToString() }] }));
+		string ob = Play(db, "click RightPanel Sm_click_AddUid", "set AddUid/input " + a, "click AddUid sm_click_find", "wait 1", "click AddUid sm_click_add",
+			"click Confirm sm_click_yes", "wait 2", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
+			"click ChatTip sm_click_yuyin", "click ChatTip Begin_RecordSound", "wait 8", "show").Out;
+		string oa = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "show", "click Email/MsgItems[0]", "wait 0.5", "click MsgTip sm_yuyin", "wait 2", "show").Out;
+		Assert.Contains("lbsms1 = strBoFangYuYin", Screens(ob)[0]);
+		Assert.Contains("lbsms1 = yesterday", Screens(ob)[0]);
+		string clip = Server.WebBase + "/Voice/" + b + "_", history = System.Text.RegularExpressions.Regex.Unescape(History(db, b, a));
+		Assert.Contains(clip, history);
+		Assert.Contains("yesterday", history);
+		Assert.DoesNotContain("last week", history);
+		string[] s = Screens(oa);
+		Assert.Contains("lbmsg = strYuYin", s[0]);
+		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick, s[1]);
+		Assert.Contains("lbmsg = strBoFangYuYin1", s[1]);
+		Assert.Contains("url=" + clip + "0www.bytes=" + Server.Voices[b + "_0"].Length, oa);
+	}
+}
+
+// The chat history record of a friend: OperWWW.MergerJson adds a received message once.
+public class ChatHistoryTests
+{
+	[Fact]
+	public void MergerJsonAddsEachMessageOnce()
+	{
+		OperWWW w = new UnityEngine.GameObject().AddComponent<OperWWW>();
+		string sms = string.Join("υσξ", "nick", "0", "0", "100", "hi", "7", "0", "0", "1", "null");
+		Smsdetail first = LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "100" }, null));
+		Assert.Equal(("7", sms, "100"), (first.fuid, first.msgs.Single().msg, first.msgs[0].stime));
+		Assert.Single(LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "100" }, first)).msgs);
+		Smsdetail two = LitJson.JsonMapper.ToObject<Smsdetail>(w.MergerJson(new Msginfo { fuid = "7", sms = sms, stime = "200" }, first));
+		Assert.Equal(["100", "200"], two.msgs.Select(m => m.stime));
+		Assert.Null(w.MergerJson(new Msginfo { fuid = "8", sms = sms, stime = "300" }, two));
 	}
 }
