@@ -130,6 +130,12 @@ static class Scenes
         }
         foreach (uiUserfrm f in ui.GetComponentsInChildren<uiUserfrm>(true))
             for (int i = 0; i < 6; i++) Kid(Kid(((Transform)Field(f, "transShoudao")).gameObject, "g" + i, typeof(UITexture)), "txt", typeof(UILabel));
+        foreach (uiHuPai h in ui.GetComponentsInChildren<uiHuPai>(true))
+            foreach (string name in new[] { "txtHuname", "txtHufan" })
+            {
+                UILabel[] labels = (UILabel[])Field(h, name);
+                for (int i = 0; i < labels.Length; i++) labels[i] = Kid(h.gameObject, name + "[" + i + "]", typeof(UILabel)).GetComponent<UILabel>();
+            }
         foreach (MonoBehaviour m in ui.GetComponentsInChildren<MonoBehaviour>(true))
             if (m is uiFenFrm || m is uiJiabeiFrm) m.gameObject.AddComponent<TweenTransform>();
             else if (m is uiGameLaba) ((UILabel)Field(m, "txtmsg")).gameObject.AddComponent<TweenPosition>();

@@ -1,0 +1,109 @@
+extern alias server;
+using System.Diagnostics;
+using System.Text;
+using Xunit;
+using GameServer = server::GameServer;
+
+// Play driven line by line, looking at the screen between lines (the table deals tiles to places the client shuffles).
+sealed class LivePlay : IDisposable
+{
+	readonly Process p;
+	readonly StringBuilder output = new();
+
+	public LivePlay(string data)
+	{
+		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "Game.Tests"), "Play"), "Play.dll"));
+		psi.ArgumentList.Add("--data"); psi.ArgumentList.Add(data);
+		p = Process.Start(psi);
+		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		p.OutputDataReceived += add; p.ErrorDataReceived += add;
+		p.BeginOutputReadLine(); p.BeginErrorReadLine();
+	}
+
+	public string Output { get { lock (output) return output.ToString(); } }
+
+	public void Do(params string[] lines) { foreach (string l in lines) p.StandardInput.WriteLine(l); }
+
+	// Shows the screen every half second (after the line "each", if given) until it holds the text; returns that screen.
+	public string Until(string text, int seconds = 60, string each = null)
+	{
+		for (var sw = Stopwatch.StartNew(); sw.Elapsed.TotalSeconds < seconds; Thread.Sleep(500))
+		{
+			int shown = Output.Split("== screen ==").Length;
+			if (each != null) Do(each, "wait 0.2");
+			Do("show");
+			while (Output.Split("\n--\n").Length <= shown && sw.Elapsed.TotalSeconds < seconds) Thread.Sleep(50);
+			string screen = PlayRunner.Screen(Output);
+			if (screen.Contains(text)) return screen;
+		}
+		Assert.Fail("no " + text + " on the screen:\n" + Output);
+		return null;
+	}
+
+	// The path of a hand tile of the given value, as `show` prints it.
+	public static string Tile(string screen, int value) =>
+		"GameRun/" + screen.Split('\n').First(l => l.Trim().StartsWith("HandsPai0/") && l.EndsWith("= tile " + value)).Trim().Split(" = ")[0];
+
+	public void Dispose()
+	{
+		Do("quit");
+		p.StandardInput.Close();
+		if (!p.WaitForExit(30000)) p.Kill(true);
+	}
+}
+
+// Jobs 34-44: the mahjong table, played from Play against the stand-in server and its two players.
+[Collection("Server")]
+public class TableTests
+{
+	readonly ServerFixture fixture;
+	public TableTests(ServerFixture fixture) { this.fixture = fixture; }
+
+	// A wall that deals and draws the given tiles first, then the rest of the set (or nothing more).
+	static List<byte> Wall(bool rest, params byte[] first)
+	{
+		var all = GameServer.Kinds.SelectMany(k => Enumerable.Repeat(k, 4)).ToList();
+		foreach (byte p in first) all.Remove(p);
+		return first.Concat(rest ? all : new List<byte>()).ToList();
+	}
+
+	static readonly string[] Sit = { "wait 6", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click" };
+
+	[Fact]
+	public void SitPlayAHandToASelfDrawnWinThenAHandToAnEmptyWall()
+	{
+		fixture.Server.RigWalls.Enqueue(Wall(true, 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5, 6,
+			17, 35, 37, 39, 7, 11, 13, 15, 33, 38, 40, 18, 32,
+			12, 14, 16, 34, 36, 38, 40, 17, 33, 35, 37, 39, 7,
+			6, 6, 5));
+		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
+		fixture.Server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).Concat(new byte[] { 13, 15, 17 }).ToArray()));
+		using var play = new LivePlay(PlayRunner.NewData());
+		play.Do(Sit);
+		string table = play.Until("lbNick = Robot");
+		Assert.Contains("lbNick = Guest", table);
+		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+		play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
+		play.Until("objBtnArr/btnHu = Hu");
+		play.Do("click uiGameOper sm_hu_click");
+		string hu = play.Until("[uiHuPai]");
+		play.Until("[uiSfItem]");
+		play.Do("wait 4");
+		string sheet = play.Until("[uiSfItem]");
+		Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
+		Assert.Contains("lbNick = Guest100001\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
+		Assert.Contains("txtDefen = -100", sheet);
+		var server = fixture.Server;
+		var me = server.Accounts.Values.Single(a => a.Nick == "Guest100001");
+		Assert.Equal(20200, me.Coins[0]);
+		var desk = server.TableOf(me);
+		for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
+		play.Do("wait 5");
+		string sheet2 = play.Until("[uiSfItem]");
+		Assert.DoesNotContain("txt01 = +", sheet2);
+		Assert.DoesNotContain("txt01 = -", sheet2);
+		Assert.Equal(20200, me.Coins[0]);
+		PlayRunner.NoException(play.Output);
+	}
+}
