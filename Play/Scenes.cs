@@ -88,7 +88,8 @@ static class Scenes
     static void BuildGame()
     {
         GameObject table = new GameObject("GameRun"), ui = new GameObject("GameUI"), pai = new GameObject("pai");
-        foreach (GameObject g in new[] { table, ui, pai }) g.SetActive(false);
+        foreach (GameObject g in new[] { table, pai }) g.SetActive(false);
+        ui.transform.parent = table.transform; // GameRun.Hide/Show hide and show the whole table
         pai.AddComponent<Majiang>();
         foreach (Type t in new[] { typeof(GameRun), typeof(DeskPai), typeof(HandsPai), typeof(DachuPai), typeof(CpgPai), typeof(BuhuaPai) })
         {
@@ -128,6 +129,8 @@ static class Scenes
                 for (int j = 0; j < 9; j++) Kid(t, "num" + j, typeof(UILabel));
             }
         }
+        foreach (uiMainOper o in ui.GetComponentsInChildren<uiMainOper>(true))
+            foreach (GameObject b in (GameObject[])Field(o, "btnArr")) b.AddComponent<UILabel>();
         foreach (uiUserfrm f in ui.GetComponentsInChildren<uiUserfrm>(true))
             for (int i = 0; i < 6; i++) Kid(Kid(((Transform)Field(f, "transShoudao")).gameObject, "g" + i, typeof(UITexture)), "txt", typeof(UILabel));
         foreach (uiHuPai h in ui.GetComponentsInChildren<uiHuPai>(true))
@@ -139,11 +142,9 @@ static class Scenes
         foreach (MonoBehaviour m in ui.GetComponentsInChildren<MonoBehaviour>(true))
             if (m is uiFenFrm || m is uiJiabeiFrm) m.gameObject.AddComponent<TweenTransform>();
             else if (m is uiGameLaba) ((UILabel)Field(m, "txtmsg")).gameObject.AddComponent<TweenPosition>();
-        foreach (GameObject g in new[] { table, ui })
-            foreach (Majiang m in g.GetComponentsInChildren<Majiang>(true)) Tile(m);
+        foreach (Majiang m in table.GetComponentsInChildren<Majiang>(true)) Tile(m);
         Tile(pai.GetComponent<Majiang>());
         table.SetActive(true);
-        ui.SetActive(true);
     }
 
     static object Field(object o, string name, object value = null)

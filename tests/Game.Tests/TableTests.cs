@@ -106,4 +106,41 @@ public class TableTests
 		Assert.Equal(20200, me.Coins[0]);
 		PlayRunner.NoException(play.Output);
 	}
+
+	[Fact]
+	public void LeavingRefusedInAHandThenAfterHandsContinueChangeTableAndBackToTheHall()
+	{
+		var server = fixture.Server;
+		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
+		for (int i = 0; i < 3; i++) server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).ToArray()));
+		server.HandsPerGame = 1;
+		try
+		{
+			using var play = new LivePlay(PlayRunner.NewData());
+			play.Do(Sit);
+			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Do("click uiBtnFunction sm_btnBack_click");
+			Assert.Contains("strNoLeave", play.Until("[UIFrmGirlTips]"));
+			var me = server.Accounts.Values.Single(a => a.Nick == "Guest" + (server.Accounts.Keys.Max()));
+			var first = server.TableOf(me);
+			play.Do("click UIFrmGirlTips sm_ok_click");
+			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
+			play.Do("click uiMainOper sm_Ready_Click");
+			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
+			Assert.Equal(2, first.Hands);
+			play.Do("click uiMainOper sm_Leave_Click");
+			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
+			var second = server.TableOf(me);
+			Assert.NotSame(first, second);
+			Assert.DoesNotContain(first, server.Tables);
+			Assert.Equal(1, second.Hands);
+			play.Do("click uiBtnFunction sm_btnBack_click");
+			string hall = play.Until("[UIFrmSystem]");
+			Assert.DoesNotContain("[uiGameOper]", hall);
+			Assert.Null(server.TableOf(me));
+			Assert.Equal(0, me.RoomIndex);
+			PlayRunner.NoException(play.Output);
+		}
+		finally { server.HandsPerGame = 2; server.RigWalls.Clear(); }
+	}
 }
