@@ -25,7 +25,8 @@ public class MoneyTests
 		string data = PlayRunner.NewData();
 		string o = PlayRunner.Run(data, Lines("wait 6", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnIn_click", Keys("5000"), "show",
 			"click UIFrmBank sm_btnIn_click", Keys("3500"), "show", "click UIFrmInputNum sm_del_click", "click UIFrmInputNum sm_del_click",
-			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", "click UIFrmInputNum sm_ok_click",
+			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", Keys("99999").SkipLast(2).ToArray(), "show",
+			Enumerable.Repeat("click UIFrmInputNum sm_del_click", 5).ToArray(), "click UIFrmInputNum sm_ok_click",
 			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
 			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
 			Pwd("secret2"), "show"));
@@ -33,9 +34,10 @@ public class MoneyTests
 		Assert.Contains("lbHaveCoin = 15,000\n  lbBankCoin = 5,000", screens[1]);
 		Assert.Contains("lbVal = 3500", screens[2]);
 		Assert.Contains("lbHaveCoin = 12,000\n  lbBankCoin = 8,000", screens[3]);
+		Assert.Contains("lbVal = 12000", screens[4]);
 		Assert.Contains("FormatException", o);
-		Assert.Contains("lbMsg = strSafeBoxTip17", screens[4]);
-		Assert.Contains("lbHaveCoin = 20,000\n  lbBankCoin = 0", screens[5]);
+		Assert.Contains("lbMsg = strSafeBoxTip17", screens[5]);
+		Assert.Contains("lbHaveCoin = 20,000\n  lbBankCoin = 0", screens[6]);
 		Acct a = Me(o);
 		Assert.Equal((20000L, 0L, MessageDate.JalrevexPwdMd5("secret2")), (a.Coins[0], a.Coins[2], a.BankPwd));
 
