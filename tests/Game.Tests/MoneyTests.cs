@@ -138,7 +138,8 @@ public class MoneyTests
 	public void DoATaskAndClaimItsReward()
 	{
 		const string Row = "UIFrmTask/TaskItemRoot/TaskItemPrb(Clone)#";
-		string o = PlayRunner.Run(PlayRunner.NewData(), "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "0 btnPrizeOnClick", "wait 1", "show",
+		string data = PlayRunner.NewData();
+		string o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "0 btnPrizeOnClick", "wait 1", "show",
 			"click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
 			"wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
@@ -149,6 +150,11 @@ public class MoneyTests
 		Acct a = Me(o);
 		Assert.Equal((20500L, (byte)2, false), (a.Coins[0], a.Tasks[7], a.Tasks.ContainsKey(1)));
 		PlayRunner.NoException(o);
+
+		o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
+		Assert.DoesNotContain("[UIFrmGetCoin]", PlayRunner.Screen(o));
+		Assert.DoesNotContain("[UIFrmGirlTips]", PlayRunner.Screen(o));
+		Assert.Equal(20500L, a.Coins[0]);
 	}
 
 	[Fact]
