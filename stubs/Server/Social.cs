@@ -19,7 +19,7 @@ public class GiftRec
 public class Act
 {
 	public int Uid, Type, Time, End;
-	public string Name, Tel, Addr, Detail, Text;
+	public string Name, Tel, Addr, Detail;
 	public double X, Y;
 }
 
@@ -179,13 +179,9 @@ public partial class GameServer
 		{
 			case "1":
 				(s.X, s.Y, s.PosTime, s.Placed) = (D(r["arr7"]), D(r["arr8"]), Now, true);
-				if (r["arr9"] != "")
-					Acts.Add(new Act { Uid = a.Uid, Type = 9, Text = r["arr9"], X = s.X, Y = s.Y, Time = Now, End = Now + 3600 * int.Parse(r["arr10"] == "" ? "24" : r["arr10"]) });
 				return Json(Std(r));
 			case "3":
 				double x = D(r["arr7"]), y = D(r["arr8"]), range = Range(a.Uid);
-				if (r["arr10"] == "1")
-					return Join(Std(r), new { sum = "0", arr7 = "", userarr = Acts.Where(p => p.Type == 9 && p.End > Now && Meters(p.X, p.Y, x, y) <= range).Select(p => new { id = p.Uid.ToString(), j = F(p.X), w = F(p.Y), s = p.Text, ot = p.End.ToString(), t = p.Time.ToString() }) });
 				var near = Socials.Where(kv => kv.Value.Placed && kv.Key != a.Uid && Meters(kv.Value.X, kv.Value.Y, x, y) <= range).ToList();
 				return Join(Std(r), new { sum = near.Count.ToString(), no1 = "", arr7 = "", userarr = near.Select(kv => new { id = kv.Key.ToString(), sex = Accounts[kv.Key].Sex.ToString(), j = F(kv.Value.X), w = F(kv.Value.Y), t = kv.Value.PosTime.ToString() }) });
 			case "4":

@@ -28,7 +28,7 @@ public class SocialTests
 
 	static string History(string data, int uid, int friend) => File.ReadAllText(Path.Combine(data, "jalrevexdata1", uid.ToString(), friend.ToString()));
 
-	// 47 map and nearby, 56 pickups, 55 card, 49 add from the nearby list, 48 friend list, 51 text chat, 52 messages.
+	// 47 map and nearby, 56 pickups, 55 card, 49 add from the nearby list and from a message, 48 friend list, 51 text chat, 52 messages.
 	[Fact]
 	public void NearbyPlayerPickupCardFriendChatAndMessages()
 	{
@@ -57,12 +57,13 @@ public class SocialTests
 		Assert.Contains("hello A", System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
 
 		var (oa, _) = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email/MsgItems[0]", "wait 0.5", "show",
-			"click MsgTip sm_click_huifu", "set MsgTip/myInput hi B", "click MsgTip sm_click_sendsms", "wait 1", "click MsgTip sm_click_del", "wait 1", "show");
+			"click MsgTip sm_click_add", "wait 1.5", "click MsgTip sm_click_huifu", "set MsgTip/myInput hi B", "click MsgTip sm_click_sendsms", "wait 1", "click MsgTip sm_click_del", "wait 1", "show");
 		screens = Screens(oa);
 		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick + "\n  lbid = " + b, screens[0]);
 		Assert.Contains("lbmsg = hello A", screens[0]);
 		Assert.Contains("lbtip = message deleted", screens[1]);
 		Assert.Empty(Server.Socials[a].Inbox);
+		Assert.Equal([b], Server.Socials[a].Friends);
 		Assert.Contains("υσξhi Bυσξ", Server.Socials[b].Inbox.Single().Sms);
 		string history = System.Text.RegularExpressions.Regex.Unescape(History(da, a, b));
 		Assert.Contains("hello A", history);
