@@ -36,7 +36,15 @@ public class SocialTests
 		var (_, a) = Play(da);
 		Assert.True(Server.Socials[a].Placed);
 		string nickA = Server.Accounts[a].Nick;
-		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
+		lock (Server.Lock)
+		{
+			var c = Server.NewAccount();
+			(c.Nick, c.Sex) = ("Lily", 2);
+			var sc = Server.S(c.Uid);
+			(sc.X, sc.Y, sc.Placed) = (Server.IpX, Server.IpY + 0.001, true);
+		}
+		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
+			"click RightPanel sm_click_nan", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
@@ -44,7 +52,10 @@ public class SocialTests
 			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
 			"set ChatTip/myInput υσξ", "click ChatTip sm_click_SendChat", "set ChatTip/myInput hello A", "click ChatTip sm_click_SendChat", "wait 1", "show");
 		string[] screens = Screens(ob);
-		Assert.Contains("[NearItem]\n  lbnick = " + nickA, screens[0]);
+		Assert.Contains("[InfoTip]\n  lbnick = Lily", screens[0]);
+		Assert.Contains("[NearItem]\n  lbnick = Lily\n  lbdis = 111strMi\n  lbsex = strNv", screens[0]);
+		screens = screens[1..];
+		Assert.Contains("[NearItem]\n  lbnick = " + nickA + "\n  lbdis = 0strMi\n  lbsex = strNan", screens[0]);
 		Assert.Contains("msg = strGetCoin 100", screens[1]);
 		Assert.Contains("lbtip = already picked up here today", screens[2]);
 		Assert.Equal(Server.StartCoins + 100, Server.Accounts[b].Coins[0]);
