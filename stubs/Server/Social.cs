@@ -3,35 +3,20 @@
 using System.IO.Compression;
 using System.Text;
 
-public class Mail
-{
-	public int From, Time;
-	public string Sms;
-	public bool Read;
-}
-
-public class GiftRec
-{
-	public int Id, From, Tool, Num, Time;
-	public string Str;
-}
-
-public class Act
-{
-	public int Uid, Type, Time, End;
-	public string Name, Tel, Addr, Detail;
-	public double X, Y;
-}
-
 // One account's social state: position (X longitude, Y latitude), radar level, friends, inbox, gifts, daily counts.
 public class Social
 {
+	public class Mail { public int From, Time; public string Sms; public bool Read; }
+	public class Gift { public int Id, From, Tool, Num, Time; public string Str; }
+	// An activity (Type 0) or a VIP venue (Type 1) posted at a place, shown until End.
+	public class Post { public int Uid, Type, Time, End; public string Name, Tel, Addr, Detail; public double X, Y; }
+
 	public double X, Y;
 	public int PosTime, Radar = 1, Day, Picks, Gods;
 	public bool Placed;
 	public List<int> Friends = new(), Picked = new();
 	public List<Mail> Inbox = new();
-	public List<GiftRec> Gifts = new();
+	public List<Gift> Gifts = new();
 }
 
 public partial class GameServer
@@ -43,7 +28,7 @@ public partial class GameServer
 	public readonly int[][] RadarLevels = { [5, 3, 100, 0, 0, 5000, 0, 3], [10, 5, 200, 1, 0, 20000, 10, 5], [20, 8, 300, 2, 1, 50000, 20, 8], [30, 10, 500, 3, 2, 100000, 50, 10], [50, 15, 1000, 4, 3, 0, 100, 15] };
 	static readonly float[] RadarRange = { 625.6f, 1564f, 3128f, 6256f, 15640f };
 	public readonly Dictionary<int, Social> Socials = new();
-	public readonly List<Act> Acts = new();
+	public readonly List<Social.Post> Posts = new();
 	public readonly List<(string Name, string Addr, string Tel, double X, double Y)> Places = new() { ("Venue A", "1 Main St", "02700000001", 114.318, 30.572), ("Venue B", "2 Main St", "02700000002", 114.316, 30.570) };
 	public readonly Dictionary<string, byte[]> Voices = new();
 	int nextGift = 1;
@@ -84,7 +69,7 @@ public partial class GameServer
 		coin1 = a.Coins[0].ToString(), credit = a.Coins[6].ToString()
 	};
 
-	void Pay(Account a, int coin, long v)
+	void Credit(Account a, int coin, long v)
 	{
 		a.Coins[coin] += v;
 		Push(a.Uid, MoneyRecord(a, 1));
@@ -120,7 +105,7 @@ public partial class GameServer
 				if (f == null) return Json(Std(r, "1", "no such player"));
 				if (r["arr8"].Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Length != 10) return Json(Std(r, "1", "bad message"));
 				int t = Math.Max(Now, S(f.Uid).Inbox.Select(m => m.Time + 1).DefaultIfEmpty(0).Max());
-				S(f.Uid).Inbox.Add(new Mail { From = a.Uid, Time = t, Sms = r["arr8"] });
+				S(f.Uid).Inbox.Add(new Social.Mail { From = a.Uid, Time = t, Sms = r["arr8"] });
 				return Join(Std(r), new { arr8 = new { stime = t.ToString() } });
 			case "6":
 				var found = r["arr7"].Split(',').Select(Acc).Where(x => x != null).Select(Uinfo).ToList();
@@ -145,7 +130,7 @@ public partial class GameServer
 			case "3":
 				return Join(Std(r), new { arr8 = s.Gifts.Select(g => new { autoid = g.Id.ToString(), senduserid = g.From.ToString(), toolid = g.Tool.ToString(), num = g.Num.ToString(), sendt = g.Time.ToString(), str = g.Str }) });
 			case "4":
-				GiftRec g = s.Gifts.Find(x => x.Id.ToString() == r["arr7"]);
+				Social.Gift g = s.Gifts.Find(x => x.Id.ToString() == r["arr7"]);
 				if (g == null) return Json(Std(r, "1", "no such gift"));
 				s.Gifts.Remove(g);
 				a.Received[g.Tool] = a.Received.GetValueOrDefault(g.Tool) + g.Num;
@@ -155,7 +140,7 @@ public partial class GameServer
 				if (f == null) return Json(Std(r, "1", "no such player"));
 				if (a.Bag.GetValueOrDefault(tool) < n) return Json(Std(r, "1", "not in the bag"));
 				a.Bag[tool] -= n;
-				S(f.Uid).Gifts.Add(new GiftRec { Id = nextGift++, From = a.Uid, Tool = tool, Num = n, Time = Now, Str = r["arr8"] });
+				S(f.Uid).Gifts.Add(new Social.Gift { Id = nextGift++, From = a.Uid, Tool = tool, Num = n, Time = Now, Str = r["arr8"] });
 				return Join(Std(r, "0", "gift sent"), new { arr8 = new { tid = tool.ToString(), sms = r["arr8"], stime = Now.ToString() } });
 		}
 		return null;
@@ -189,7 +174,7 @@ public partial class GameServer
 				return Join(Std(r), new
 				{
 					placearr = Places.Where(p => Meters(p.X, p.Y, x, y) <= range).Select(p => new { name = p.Name, address = p.Addr, telephone = p.Tel, location = F(p.X) + "," + F(p.Y) }),
-					acts = ActList(1, x, y, range)
+					acts = PostList(1, x, y, range)
 				});
 			case "6":
 				return Radar(r, s);
@@ -197,8 +182,8 @@ public partial class GameServer
 				if (s.Radar == RadarLevels.Length) return Radar(r, s, "1", "the radar is at its top level");
 				int[] next = RadarLevels[s.Radar];
 				if (r["arr7"] == "1" ? a.Coins[1] < next[6] : a.Coins[0] < lv[5]) return Radar(r, s, "1", "not enough coins");
-				if (r["arr7"] == "1") Pay(a, 1, -next[6]);
-				else Pay(a, 0, -lv[5]);
+				if (r["arr7"] == "1") Credit(a, 1, -next[6]);
+				else Credit(a, 0, -lv[5]);
 				s.Radar++;
 				return Radar(r, s, "0", "radar upgraded to level " + s.Radar);
 			case "8":
@@ -208,29 +193,29 @@ public partial class GameServer
 				if (s.Picked.Contains(f.Uid)) return Json(Std(r, "1", "already picked up here today"));
 				s.Picks++;
 				s.Picked.Add(f.Uid);
-				Pay(a, 0, lv[2]);
+				Credit(a, 0, lv[2]);
 				return Join(Std(r), new { get_coin = lv[2] });
 		}
 		return null;
 	}
 
-	IEnumerable<object> ActList(int type, double x, double y, double range) =>
-		Acts.Where(p => p.Type == type && p.End > Now && Meters(p.X, p.Y, x, y) <= range).Select(p => new
+	IEnumerable<object> PostList(int type, double x, double y, double range) =>
+		Posts.Where(p => p.Type == type && p.End > Now && Meters(p.X, p.Y, x, y) <= range).Select(p => new
 		{
 			uid = p.Uid.ToString(), type = p.Type.ToString(), actname = p.Name, tel = p.Tel, addr = p.Addr, detail = p.Detail,
 			stime = p.Time.ToString(), otime = p.End.ToString(), jingd = F(p.X), weid = F(p.Y)
 		});
 
 	[Web("URL_FBHD")]
-	object Posts(WebRequest r)
+	object PostRoute(WebRequest r)
 	{
 		Account a = Acc(r["arr1"]);
-		if (r["arr0"] == "2") return Join(Std(r), new { acts = ActList(0, D(r["arr7"]), D(r["arr8"]), Range(a.Uid)) });
+		if (r["arr0"] == "2") return Join(Std(r), new { acts = PostList(0, D(r["arr7"]), D(r["arr8"]), Range(a.Uid)) });
 		int days = int.Parse(r["arr12"]), type = int.Parse(r["arr7"]);
 		if (days < 1 || days > 30) return Json(Std(r, "1", "1 to 30 days"));
 		if (a.Coins[0] < days * PostCost) return Json(Std(r, "1", "not enough coins"));
-		Pay(a, 0, -days * PostCost);
-		Acts.Add(new Act { Uid = a.Uid, Type = type, Name = r["arr8"], Tel = r["arr9"], Addr = r["arr10"], Detail = r["arr11"], X = D(r["arr13"]), Y = D(r["arr14"]), Time = Now, End = Now + days * 86400 });
+		Credit(a, 0, -days * PostCost);
+		Posts.Add(new Social.Post { Uid = a.Uid, Type = type, Name = r["arr8"], Tel = r["arr9"], Addr = r["arr10"], Detail = r["arr11"], X = D(r["arr13"]), Y = D(r["arr14"]), Time = Now, End = Now + days * 86400 });
 		return Json(Std(r, "0", "posted"));
 	}
 
@@ -243,7 +228,7 @@ public partial class GameServer
 		if (a.Coins[0] < GodCost) return Json(new { ret = 3, value = 0, type = "0", result = "1", msg = "not enough coins" });
 		s.Gods++;
 		int win = Random.Shared.NextDouble() < GodOdds ? (int)GodCost * Random.Shared.Next(1, 4) : 0;
-		Pay(a, 0, win - GodCost);
+		Credit(a, 0, win - GodCost);
 		return Json(new { ret = win > 0 ? 0 : 1, value = win, type = "0", result = "0", msg = win > 0 ? "" : "no luck this time" });
 	}
 

@@ -10,7 +10,7 @@ public class SocialTests
 	public SocialTests(ServerFixture fixture)
 	{
 		this.fixture = fixture;
-		lock (Server.Lock) { Server.Socials.Clear(); Server.Acts.Clear(); }
+		lock (Server.Lock) { Server.Socials.Clear(); Server.Posts.Clear(); }
 	}
 	GameServer Server => fixture.Server;
 
@@ -146,7 +146,7 @@ public class SocialTests
 		Assert.Contains("lbtip = strShuruHDName", s[3]);
 		Assert.Contains("[HDTip]\n  lbname = Party", s[4]);
 		Assert.Contains("lbtip = coinNameList_0strBuZu", s[5]);
-		var act = Server.Acts.Single(x => x.Uid == u);
+		var act = Server.Posts.Single(x => x.Uid == u);
 		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
 		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[2], "lbbingo = (\\d+)").Groups[1].Value);
 		Assert.Equal(Server.StartCoins - 5000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
@@ -162,7 +162,7 @@ public class SocialTests
 			"click UiFrmNewLBS sm_click_Game", "wait 2", "show"));
 		Assert.Contains("lbbingo = no luck this time", s[0]);
 		Assert.Contains("lbnomoeny = strCTip2 \\n", s[1]);
-		Assert.Equal(1, Server.Acts.Single(x => x.Uid == u && x.Name == "Club").Type);
+		Assert.Equal(1, Server.Posts.Single(x => x.Uid == u && x.Name == "Club").Type);
 		Assert.Equal(2000000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
 		Assert.Contains("[QPSTip]\n  lbnick = Club\n  lbphone = 13800000001", s[2]);
 		Assert.Contains("lbnick = Venue A", s[2]);
