@@ -14,7 +14,7 @@ public class Social
 	public double X, Y;
 	public int PosTime, Radar = 1, Day, Picks, Gods;
 	public bool Placed;
-	public List<int> Friends = new(), Picked = new();
+	public List<int> Friends = new();
 	public List<Mail> Inbox = new();
 	public List<Gift> Gifts = new();
 }
@@ -36,7 +36,7 @@ public partial class GameServer
 	public Social S(int uid)
 	{
 		Social s = Socials.TryGetValue(uid, out s) ? s : Socials[uid] = new Social();
-		if (s.Day != Now / 86400) { s.Day = Now / 86400; s.Picks = s.Gods = 0; s.Picked.Clear(); }
+		if (s.Day != Now / 86400) { s.Day = Now / 86400; s.Picks = s.Gods = 0; }
 		return s;
 	}
 
@@ -190,9 +190,7 @@ public partial class GameServer
 				Account f = Acc(r["arr7"]);
 				if (f == null) return Json(Std(r, "1", "no such player"));
 				if (s.Picks >= lv[1]) return Json(Std(r, "121", "daily pickups used up"));
-				if (s.Picked.Contains(f.Uid)) return Json(Std(r, "1", "already picked up here today"));
 				s.Picks++;
-				s.Picked.Add(f.Uid);
 				Credit(a, 0, lv[2]);
 				return Join(Std(r), new { get_coin = lv[2] });
 		}

@@ -42,6 +42,7 @@ public class SocialTests
 			(c.Nick, c.Sex) = ("Lily", 2);
 			var sc = Server.S(c.Uid);
 			(sc.X, sc.Y, sc.Placed) = (Server.IpX, Server.IpY + 0.001, true);
+			Server.RadarLevels[0][1] = 1;
 		}
 		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
 			"click RightPanel sm_click_nan", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
@@ -57,7 +58,9 @@ public class SocialTests
 		screens = screens[1..];
 		Assert.Contains("[NearItem]\n  lbnick = " + nickA + "\n  lbdis = 0strMi\n  lbsex = strNan", screens[0]);
 		Assert.Contains("msg = strGetCoin 100", screens[1]);
-		Assert.Contains("lbtip = already picked up here today", screens[2]);
+		Assert.Contains("[LeiDaUp]", screens[2]);
+		Assert.Contains("lbshengji = strNoJianJinBi\\nstrLeiDaUp3", screens[2]);
+		Server.RadarLevels[0][1] = 3;
 		Assert.Equal(Server.StartCoins + 100, Server.Accounts[b].Coins[0]);
 		Assert.Contains("[InfoTip]\n  lbnick = " + nickA, screens[3]);
 		Assert.Contains("[MyFriendItem]\n  lbnick = " + nickA, screens[4]);
