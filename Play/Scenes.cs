@@ -30,7 +30,8 @@ static class Scenes
         Host.AssetTypes["mjMaterial/"] = typeof(Material);
         Host.AssetTypes["game/"] = Host.AssetTypes["gameset"] = typeof(TextAsset);
         // What the missing prefabs hold that the code relies on: "Class.field n" gives a placeholder array's length or
-        // a value field's value, "Class prefab" a nested prefab (its placeholder gets its fields filled), "Prefab +Component" a component the prefab carries besides UIPanel and its script.
+        // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
+        // "Class prefab" a nested prefab (its placeholders are filled as a prefab's; its children's fields of it reach it).
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
             foreach (string line in File.ReadAllLines(data))
