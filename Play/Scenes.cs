@@ -52,7 +52,7 @@ static class Scenes
         // "Class.field n Component" n children named Component0.. carrying Component below the field's object.
         // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
         // that the onChange of the field's toggle(s) calls.
-        // "Class prefab" a nested prefab (its placeholder gets its fields filled).
+        // "Class prefab" a nested prefab (its placeholders are filled as a prefab's; its children's fields of it reach it).
         // "Class child:Component": a placeholder of Class holds a child of that name carrying Component (found by name, not by a field).
         // "Class.field @path" the object at that path below the prefab (a range a..b in the path makes an array),
         // "Prefab/path +Component" a component that the object at that path (made if missing) carries,

@@ -10,7 +10,7 @@ public class SocialTests
 	public SocialTests(ServerFixture fixture)
 	{
 		this.fixture = fixture;
-		lock (Server.Lock) { Server.Socials.Clear(); Server.Acts.Clear(); }
+		lock (Server.Lock) { Server.Socials.Clear(); Server.Posts.Clear(); }
 	}
 	GameServer Server => fixture.Server;
 
@@ -28,7 +28,7 @@ public class SocialTests
 
 	static string History(string data, int uid, int friend) => File.ReadAllText(Path.Combine(data, "jalrevexdata1", uid.ToString(), friend.ToString()));
 
-	// 47 map and nearby, 56 pickups, 55 card, 49 add from the nearby list, 48 friend list, 51 text chat, 52 messages.
+	// 47 map and nearby, 56 pickups, 55 card, 49 add from the nearby list and from a message, 48 friend list, 51 text chat, 52 messages.
 	[Fact]
 	public void NearbyPlayerPickupCardFriendChatAndMessages()
 	{
@@ -36,7 +36,16 @@ public class SocialTests
 		var (_, a) = Play(da);
 		Assert.True(Server.Socials[a].Placed);
 		string nickA = Server.Accounts[a].Nick;
-		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
+		lock (Server.Lock)
+		{
+			var c = Server.NewAccount();
+			(c.Nick, c.Sex) = ("Lily", 2);
+			var sc = Server.S(c.Uid);
+			(sc.X, sc.Y, sc.Placed) = (Server.IpX, Server.IpY + 0.001, true);
+			Server.RadarLevels[0][1] = 1;
+		}
+		var (ob, b) = Play(db, "click RightPanel sm_click_nv", "click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
+			"click RightPanel sm_click_nan", "click UiFrmNewLBS sm_click_MapZoomIn", "wait 3", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn0", "wait 1", "show",
 			"click MyFriendPanel/NearItems[0] sm_click", "click NearBtns sm_click_btn1", "wait 1", "show",
@@ -44,9 +53,14 @@ public class SocialTests
 			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 0.5",
 			"set ChatTip/myInput υσξ", "click ChatTip sm_click_SendChat", "set ChatTip/myInput hello A", "click ChatTip sm_click_SendChat", "wait 1", "show");
 		string[] screens = Screens(ob);
-		Assert.Contains("[NearItem]\n  lbnick = " + nickA, screens[0]);
+		Assert.Contains("[InfoTip]\n  lbnick = Lily", screens[0]);
+		Assert.Contains("[NearItem]\n  lbnick = Lily\n  lbdis = 111strMi\n  lbsex = strNv", screens[0]);
+		screens = screens[1..];
+		Assert.Contains("[NearItem]\n  lbnick = " + nickA + "\n  lbdis = 0strMi\n  lbsex = strNan", screens[0]);
 		Assert.Contains("msg = strGetCoin 100", screens[1]);
-		Assert.Contains("lbtip = already picked up here today", screens[2]);
+		Assert.Contains("[LeiDaUp]", screens[2]);
+		Assert.Contains("lbshengji = strNoJianJinBi\\nstrLeiDaUp3", screens[2]);
+		Server.RadarLevels[0][1] = 3;
 		Assert.Equal(Server.StartCoins + 100, Server.Accounts[b].Coins[0]);
 		Assert.Contains("[InfoTip]\n  lbnick = " + nickA, screens[3]);
 		Assert.Contains("[MyFriendItem]\n  lbnick = " + nickA, screens[4]);
@@ -57,12 +71,13 @@ public class SocialTests
 		Assert.Contains("hello A", System.Text.RegularExpressions.Regex.Unescape(History(db, b, a)));
 
 		var (oa, _) = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email/MsgItems[0]", "wait 0.5", "show",
-			"click MsgTip sm_click_huifu", "set MsgTip/myInput hi B", "click MsgTip sm_click_sendsms", "wait 1", "click MsgTip sm_click_del", "wait 1", "show");
+			"click MsgTip sm_click_add", "wait 1.5", "click MsgTip sm_click_huifu", "set MsgTip/myInput hi B", "click MsgTip sm_click_sendsms", "wait 1", "click MsgTip sm_click_del", "wait 1", "show");
 		screens = Screens(oa);
 		Assert.Contains("[MsgTip]\n  lbnick = " + Server.Accounts[b].Nick + "\n  lbid = " + b, screens[0]);
 		Assert.Contains("lbmsg = hello A", screens[0]);
 		Assert.Contains("lbtip = message deleted", screens[1]);
 		Assert.Empty(Server.Socials[a].Inbox);
+		Assert.Equal([b], Server.Socials[a].Friends);
 		Assert.Contains("υσξhi Bυσξ", Server.Socials[b].Inbox.Single().Sms);
 		string history = System.Text.RegularExpressions.Regex.Unescape(History(da, a, b));
 		Assert.Contains("hello A", history);
@@ -134,7 +149,7 @@ public class SocialTests
 		Assert.Contains("lbtip = strShuruHDName", s[3]);
 		Assert.Contains("[HDTip]\n  lbname = Party", s[4]);
 		Assert.Contains("lbtip = coinNameList_0strBuZu", s[5]);
-		var act = Server.Acts.Single(x => x.Uid == u);
+		var act = Server.Posts.Single(x => x.Uid == u);
 		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
 		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[2], "lbbingo = (\\d+)").Groups[1].Value);
 		Assert.Equal(Server.StartCoins - 5000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
@@ -150,7 +165,7 @@ public class SocialTests
 			"click UiFrmNewLBS sm_click_Game", "wait 2", "show"));
 		Assert.Contains("lbbingo = no luck this time", s[0]);
 		Assert.Contains("lbnomoeny = strCTip2 \\n", s[1]);
-		Assert.Equal(1, Server.Acts.Single(x => x.Uid == u && x.Name == "Club").Type);
+		Assert.Equal(1, Server.Posts.Single(x => x.Uid == u && x.Name == "Club").Type);
 		Assert.Equal(2000000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
 		Assert.Contains("[QPSTip]\n  lbnick = Club\n  lbphone = 13800000001", s[2]);
 		Assert.Contains("lbnick = Venue A", s[2]);
