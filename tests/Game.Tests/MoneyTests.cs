@@ -140,8 +140,8 @@ public class MoneyTests
 		const string Row = "UIFrmTask/TaskItemRoot/TaskItemPrb(Clone)#";
 		string data = PlayRunner.NewData();
 		string o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "0 btnPrizeOnClick", "wait 1", "show",
-			"click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick",
-			"wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
+			"click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_task_click", "click " + Row + "5 btnDoTaskOnClick", "wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "5 btnPrizeOnClick",
+			"wait 1", "show", "click UIFrmSystem sm_task_click", "click " + Row + "5 btnPrizeOnClick", "wait 1", "show");
 		string[] screens = o.Split("== screen ==");
 		Assert.Contains("lbMsg = task not finished", screens[1]);
 		Assert.Contains("[UIFrmShop]", screens[2]);
@@ -151,7 +151,7 @@ public class MoneyTests
 		Assert.Equal((20500L, (byte)2, false), (a.Coins[0], a.Tasks[7], a.Tasks.ContainsKey(1)));
 		PlayRunner.NoException(o);
 
-		o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "1 btnPrizeOnClick", "wait 1", "show");
+		o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_task_click", "wait 1", "click " + Row + "5 btnPrizeOnClick", "wait 1", "show");
 		Assert.DoesNotContain("[UIFrmGetCoin]", PlayRunner.Screen(o));
 		Assert.DoesNotContain("[UIFrmGirlTips]", PlayRunner.Screen(o));
 		Assert.Equal(20500L, a.Coins[0]);
