@@ -243,7 +243,7 @@ public partial class GameServer
 	object GameList(WebRequest r) => Json(new
 	{
 		logourl = WebBase + "/URL_GameIco/banner.png", logostr = "Other games|Play with your friends",
-		Gamelist = new[] { new { id = "1", name = "Mahjong", ico = "1.png", num = Sessions.Count, state = "1" }, new { id = "2", name = "Landlord", ico = "2.png", num = 0, state = "1" }, new { id = "3", name = "Poker", ico = "3.png", num = 0, state = "0" } }
+		Gamelist = new[] { new { id = "1", name = "Mahjong", ico = "1.png", num = Sessions.Count, state = "1" }, new { id = "2", name = "Landlord", ico = "2.png", num = 0, state = "2" }, new { id = "3", name = "Poker", ico = "3.png", num = 0, state = "0" } }
 	});
 
 	[Web("URL_GetgameNum")]
