@@ -139,10 +139,12 @@ public partial class GameServer
 		lock (Lock)
 		{
 			conns.Remove(c);
-			if (c.Account != null && Sessions.GetValueOrDefault(c.Account.Uid) == c) Sessions.Remove(c.Account.Uid);
+			if (c.Account != null && Sessions.GetValueOrDefault(c.Account.Uid) == c) { Sessions.Remove(c.Account.Uid); Closed(c.Account); }
 		}
 		c.Close();
 	}
+
+	partial void Closed(Account a);
 
 	void Run(Action a, string what)
 	{

@@ -143,4 +143,45 @@ public class TableTests
 		}
 		finally { server.HandsPerGame = 2; server.RigWalls.Clear(); }
 	}
+
+	[Fact]
+	public void ChatLookAtAPlayerThrowItemsScreenshotAnd3D()
+	{
+		var server = fixture.Server;
+		string data = PlayRunner.NewData();
+		using (var play = new LivePlay(data))
+		{
+			play.Do(Sit);
+			play.Until("lbNick = Robot");
+			play.Do("click UIFrmGameChat ShowChatPanel", "set UIFrmGameChat/Input_Chat hello desk", "click UIFrmGameChat btnSend",
+				"click UIFrmGameChat ShowChatPanel", "set UIFrmGameChat/Input_Chat  ", "click UIFrmGameChat btnSend");
+			string chat = play.Until("hello desk");
+			Assert.Equal(2, chat.Split('\n').Count(l => l.EndsWith("hello desk"))); // the bubble and the history; the empty text sent nothing
+			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Do("click uiUserinfo/userArr[1] sm_userClick");
+			string card = play.Until("[uiUserfrm]");
+			Assert.Contains("txtNick = Robot", card);
+			play.Do("click uiUserfrm sm_flower_click");
+			Assert.Contains("[UIFrmShopBuyItem]", play.Until("[UIFrmShopBuyItem]"));
+			play.Do("click uiBtnFunction sm_pic_click", "wait 1", "click uiBtnFunction sm_3d_click", "wait 1");
+			play.Until("[uiBtnFunction]");
+			Assert.NotEmpty(Directory.GetFiles(data, "*.png"));
+			PlayRunner.NoException(play.Output);
+		}
+		var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+		me.Bag[5] = 2; me.Bag[4] = 1;
+		using (var play = new LivePlay(data))
+		{
+			play.Do(Sit);
+			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			var robot = server.TableOf(me).Seats[1].Acc;
+			play.Until("[uiUserfrm]", 30, "click uiUserinfo/userArr[1] sm_userClick");
+			play.Do("click uiUserfrm sm_flower_click", "wait 1", "click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_nospeak_click", "wait 2");
+			for (int i = 0; i < 20 && me.Bag.ContainsKey(4); i++) Thread.Sleep(500);
+			Assert.Equal(1, me.Bag[5]);
+			Assert.False(me.Bag.ContainsKey(4));
+			Assert.True(robot.Extra.ContainsKey("muted"));
+			PlayRunner.NoException(play.Output);
+		}
+	}
 }
