@@ -34,7 +34,8 @@ public class TableScoringTests
 		Assert.Equal(fan, GameServer.Fan(f, false));
 		Assert.Equal(fan, sheet.Allfanshu[1]);
 		Assert.Equal(fan * 2, GameServer.Fan(f, true));
-		Assert.Equal(how == 0 ? 1 : how == 3 ? 1 : 0, sheet.zimo == 1 ? 1 : sheet.isdianpao ? 1 : 0);
+		Assert.Equal(how == 0, sheet.zimo == 1);
+		Assert.Equal(how != 0, sheet.isdianpao);
 	}
 
 	[Theory]
