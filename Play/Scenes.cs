@@ -29,6 +29,17 @@ static class Scenes
             go.SetActive(false);
             for (int v = 1; v <= 43; v++) Kid(go, v.ToString(), typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = new Mesh { name = v.ToString() };
         });
+        Host.AddPrefabRule((path, go) =>
+        {
+            if (path != "UIPrefabs/UIFrmCharteredRoom") return; // its create buttons' backgrounds and colliders
+            foreach (UIPlayAnimation b in (UIPlayAnimation[])Field(go.GetComponent<UIFrmCharteredRoom>(), "btnCreates"))
+            {
+                GameObject g = b.gameObject;
+                foreach (string part in "animation/back/root".Split('/')) g = Kid(g, part);
+                Kid(g, "Background", typeof(UISprite));
+                b.gameObject.AddComponent<BoxCollider>();
+            }
+        });
         Host.AddPlaceholderRule((type, go) => { if (typeof(UIFrmBase).IsAssignableFrom(type)) go.AddComponent<UIPanel>(); });
         Host.RegisterScene("Game", BuildGame);
         foreach (string prefix in new[] { "headImg/", "ComIco/", "Libao/" }) Host.AssetTypes[prefix] = typeof(Texture2D);

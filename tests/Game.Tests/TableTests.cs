@@ -184,4 +184,30 @@ public class TableTests
 			PlayRunner.NoException(play.Output);
 		}
 	}
+
+	[Fact]
+	public void CreateAPrivateRoomThenJoinItByNumber()
+	{
+		var server = fixture.Server;
+		string[] charter = { "wait 6", "click UIFrmRoom sm_roomitem3", "wait 1" };
+		using var owner = new LivePlay(PlayRunner.NewData());
+		owner.Do(charter.Concat(new[] { "click UIFrmCharteredRoom btnAdd1OnClick", "click UIFrmCharteredRoom btnCreate1OnClick" }).ToArray());
+		string tip = owner.Until("strCreateDeskTip");
+		var desk = server.Tables.Single(t => t.Pwd > 0);
+		Assert.Contains("strCreateDeskTip " + desk.Pwd, tip);
+		Assert.Equal(2 * server.Rooms[0].DiJin, desk.Stake);
+		using var guest = new LivePlay(PlayRunner.NewData());
+		guest.Do(charter.Concat(new[] { "click UIFrmCharteredRoom btnFindOnClick", "wait 1" }).ToArray());
+		guest.Do("99999".Select(d => "click UIFrmInputNum sm_" + d + "_click").Append("click UIFrmInputNum sm_ok_click").ToArray());
+		Assert.Contains("no desk has the number 99999", guest.Until("[UIFrmGirlTips]"));
+		guest.Do("click UIFrmGirlTips sm_ok_click", "wait 1", "click UIFrmCharteredRoom btnFindOnClick", "wait 1");
+		guest.Do(desk.Pwd.ToString().Select(d => "click UIFrmInputNum sm_" + d + "_click").Append("click UIFrmInputNum sm_ok_click").ToArray());
+		guest.Until("[UIFrmFindDesk]");
+		guest.Do("click UIFrmFindDesk btnEnterOnClick");
+		guest.Until("HandsPai0/pai(Clone)#13 = tile", 60);
+		owner.Until("HandsPai0/pai(Clone)#13 = tile", 30);
+		Assert.Equal(2, desk.Seats.Count(s => !s.Bot));
+		PlayRunner.NoException(owner.Output);
+		PlayRunner.NoException(guest.Output);
+	}
 }
