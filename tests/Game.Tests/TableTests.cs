@@ -210,4 +210,34 @@ public class TableTests
 		PlayRunner.NoException(owner.Output);
 		PlayRunner.NoException(guest.Output);
 	}
+
+	[Fact]
+	public void PengAndGangOnDiscardsThenTheLastScoreSheetAgain()
+	{
+		var server = fixture.Server;
+		server.RigWalls.Enqueue(Wall(false, 5, 5, 6, 6, 6, 10, 12, 14, 16, 32, 36, 40, 7, 18,
+			11, 11, 11, 13, 13, 13, 15, 15, 15, 33, 33, 33, 17,
+			12, 12, 12, 14, 14, 14, 16, 16, 16, 34, 34, 38, 38,
+			5, 6, 17, 39));
+		using var play = new LivePlay(PlayRunner.NewData());
+		play.Do(Sit);
+		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+		play.Until("DachuPai0/pai(Clone)#0 = tile 7", 30, "click " + LivePlay.Tile(dealt, 7));
+		play.Until("objBtnArr/btnPeng = Peng");
+		play.Do("click uiGameOper sm_peng_click");
+		var desk = server.TableOf(server.Accounts.Values.OrderBy(a => a.Uid).Last());
+		play.Until("DachuPai0/pai(Clone)#1 = tile 18", 30, "click " + LivePlay.Tile(dealt, 18));
+		Assert.Contains((7, (byte)5), desk.Seats[0].Melds);
+		play.Until("objBtnArr/btnGang = Gang");
+		play.Do("click uiGameOper sm_gang_click");
+		string melds = play.Until("CpgPai0/pai(Clone)#6 = tile 6");
+		Assert.Contains((8, (byte)6), desk.Seats[0].Melds);
+		Assert.Equal(2 * desk.Stake, desk.Seats[0].Gang);
+		Assert.Contains("CpgPai0/pai(Clone)#0 = tile 5", melds);
+		for (int i = 0; i < 60 && desk.Phase != server::Table.Over; i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#0", "click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(500); }
+		string sheet = play.Until("Sf_GangQian\n  objItem[2]/txt01 = +200");
+		play.Do("wait 12", "click uiBtnFunction sm_zhanji_click", "wait 2");
+		Assert.Contains("objItem[2]/txt01 = +200", play.Until("[uiSfItem]"));
+		PlayRunner.NoException(play.Output);
+	}
 }
