@@ -140,6 +140,16 @@ static class Scenes
                 for (int j = 0; j < 9; j++) Kid(t, "num" + j, typeof(UILabel));
             }
         }
+        foreach (UIPiaoFen p in ui.GetComponentsInChildren<UIPiaoFen>(true)) // its three piao buttons, each with its caption
+        {
+            Array list = Array.CreateInstance(typeof(UIPiaoFen).Assembly.GetType("BtnList"), 3);
+            for (int i = 0; i < 3; i++)
+            {
+                list.SetValue(Activator.CreateInstance(list.GetType().GetElementType()), i);
+                Kid((GameObject)Field(list.GetValue(i), "GbtnList", Kid(p.gameObject, "btn" + i, typeof(BoxCollider))), "txt", typeof(UILabel));
+            }
+            Field(p, "Abtnlist", list);
+        }
         foreach (uiMainOper o in ui.GetComponentsInChildren<uiMainOper>(true))
             foreach (GameObject b in (GameObject[])Field(o, "btnArr")) b.AddComponent<UILabel>();
         foreach (uiUserfrm f in ui.GetComponentsInChildren<uiUserfrm>(true))

@@ -79,9 +79,12 @@ public class TableTests
 			6, 6, 5));
 		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
 		fixture.Server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).Concat(new byte[] { 13, 15, 17 }).ToArray()));
+		fixture.Server.PiaoMax = 2;
 		using var play = new LivePlay(PlayRunner.NewData());
 		play.Do(Sit);
 		string table = play.Until("lbNick = Robot");
+		play.Until("[UIPiaoFen]", 30);
+		play.Do("click UIPiaoFen/3");
 		Assert.Contains("lbNick = Guest", table);
 		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
 		play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
@@ -93,17 +96,20 @@ public class TableTests
 		string sheet = play.Until("[uiSfItem]");
 		Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
 		Assert.Contains("lbNick = Guest100001\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
-		Assert.Contains("txtDefen = -100", sheet);
+		Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
+		Assert.Contains("txtDefen = +600", sheet);
+		Assert.Equal(2, sheet.Split("txtDefen = -300").Length - 1);
 		var server = fixture.Server;
 		var me = server.Accounts.Values.Single(a => a.Nick == "Guest100001");
-		Assert.Equal(20200, me.Coins[0]);
+		Assert.Equal(20600, me.Coins[0]);
+		fixture.Server.PiaoMax = 0;
 		var desk = server.TableOf(me);
 		for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
 		play.Do("wait 5");
 		string sheet2 = play.Until("[uiSfItem]");
 		Assert.DoesNotContain("txt01 = +", sheet2);
 		Assert.DoesNotContain("txt01 = -", sheet2);
-		Assert.Equal(20200, me.Coins[0]);
+		Assert.Equal(20600, me.Coins[0]);
 		PlayRunner.NoException(play.Output);
 	}
 
