@@ -163,6 +163,8 @@ public class TableTests
 				"click UIFrmGameChat ShowChatPanel", "set UIFrmGameChat/Input_Chat  ", "click UIFrmGameChat btnSend");
 			string chat = play.Until("hello desk");
 			Assert.Equal(2, chat.Split('\n').Count(l => l.EndsWith("hello desk"))); // the bubble and the history; the empty text sent nothing
+			play.Do("click UIFrmGameChat Begin_RecordSound");
+			play.Until("strVipChat"); // voice chat is for VIP players
 			play.Until("HandsPai0/pai(Clone)#13 = tile");
 			play.Do("click uiUserinfo/userArr[1] sm_userClick");
 			string card = play.Until("[uiUserfrm]");
