@@ -80,37 +80,40 @@ public class TableTests
 		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
 		fixture.Server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).Concat(new byte[] { 13, 15, 17 }).ToArray()));
 		fixture.Server.PiaoMax = 2;
-		using var play = new LivePlay(PlayRunner.NewData());
-		play.Do(Sit);
-		string table = play.Until("lbNick = Robot");
-		play.Until("[UIPiaoFen]", 30);
-		play.Do("click UIPiaoFen/3");
-		Assert.Contains("lbNick = Guest", table);
-		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
-		play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
-		play.Until("objBtnArr/btnHu = Hu");
-		play.Do("click uiGameOper sm_hu_click");
-		string hu = play.Until("[uiHuPai]");
-		play.Until("[uiSfItem]");
-		play.Do("wait 4");
-		string sheet = play.Until("[uiSfItem]");
-		Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
-		Assert.Contains("lbNick = Guest100001\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
-		Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
-		Assert.Contains("txtDefen = +600", sheet);
-		Assert.Equal(2, sheet.Split("txtDefen = -300").Length - 1);
-		var server = fixture.Server;
-		var me = server.Accounts.Values.Single(a => a.Nick == "Guest100001");
-		Assert.Equal(20600, me.Coins[0]);
-		fixture.Server.PiaoMax = 0;
-		var desk = server.TableOf(me);
-		for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
-		play.Do("wait 5");
-		string sheet2 = play.Until("[uiSfItem]");
-		Assert.DoesNotContain("txt01 = +", sheet2);
-		Assert.DoesNotContain("txt01 = -", sheet2);
-		Assert.Equal(20600, me.Coins[0]);
-		PlayRunner.NoException(play.Output);
+		try
+		{
+			using var play = new LivePlay(PlayRunner.NewData());
+			play.Do(Sit);
+			string table = play.Until("lbNick = Robot");
+			play.Until("[UIPiaoFen]", 30);
+			play.Do("click UIPiaoFen/3");
+			Assert.Contains("lbNick = Guest", table);
+			string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
+			play.Until("objBtnArr/btnHu = Hu");
+			play.Do("click uiGameOper sm_hu_click");
+			string hu = play.Until("[uiHuPai]");
+			play.Until("[uiSfItem]");
+			play.Do("wait 4");
+			string sheet = play.Until("[uiSfItem]");
+			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
+			var server = fixture.Server;
+			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
+			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
+			Assert.Contains("txtDefen = +600", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -300").Length - 1);
+			Assert.Equal(20600, me.Coins[0]);
+			var desk = server.TableOf(me);
+			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
+			play.Do("wait 5");
+			string sheet2 = play.Until("[uiSfItem]");
+			Assert.DoesNotContain("txt01 = +", sheet2);
+			Assert.DoesNotContain("txt01 = -", sheet2);
+			Assert.Equal(20600, me.Coins[0]);
+			PlayRunner.NoException(play.Output);
+		}
+		finally { fixture.Server.PiaoMax = 0; fixture.Server.RigWalls.Clear(); }
 	}
 
 	[Fact]
@@ -127,7 +130,7 @@ public class TableTests
 			play.Until("HandsPai0/pai(Clone)#13 = tile");
 			play.Do("click uiBtnFunction sm_btnBack_click");
 			Assert.Contains("strNoLeave", play.Until("[UIFrmGirlTips]"));
-			var me = server.Accounts.Values.Single(a => a.Nick == "Guest" + (server.Accounts.Keys.Max()));
+			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
 			var first = server.TableOf(me);
 			play.Do("click UIFrmGirlTips sm_ok_click");
 			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
@@ -223,6 +226,7 @@ public class TableTests
 	public void PengAndGangOnDiscardsThenTheLastScoreSheetAgain()
 	{
 		var server = fixture.Server;
+		server.RigWalls.Clear();
 		server.RigWalls.Enqueue(Wall(false, 5, 5, 6, 6, 6, 10, 12, 14, 16, 32, 36, 40, 7, 18,
 			11, 11, 11, 13, 13, 13, 15, 15, 15, 33, 33, 33, 17,
 			12, 12, 12, 14, 14, 14, 16, 16, 16, 34, 34, 38, 38,
