@@ -71,7 +71,7 @@ public class TableTests
 	static readonly string[] Sit = { "wait 6", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click" };
 
 	[Fact]
-	public void SitPlayAHandToASelfDrawnWinThenAHandToAnEmptyWall()
+	public void SitChoosePiaoLiangdaoAndWinSelfDrawnThenPlayAHandToAnEmptyWall()
 	{
 		fixture.Server.RigWalls.Enqueue(Wall(true, 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5, 6,
 			17, 35, 37, 39, 7, 11, 13, 15, 33, 38, 40, 18, 32,
@@ -89,6 +89,8 @@ public class TableTests
 			play.Do("click UIPiaoFen/3");
 			Assert.Contains("lbNick = Guest", table);
 			string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Until("objBtnArr/btnLiangdao = Liangdao");
+			play.Do("click uiGameOper sm_Liangdao_click", "wait 0.5", "click uiGameOper sm_Anpu_click", "wait 0.5");
 			play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
 			play.Until("objBtnArr/btnHu = Hu");
 			play.Do("click uiGameOper sm_hu_click");
@@ -99,18 +101,18 @@ public class TableTests
 			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
 			var server = fixture.Server;
 			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
-			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +400", sheet);
 			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
-			Assert.Contains("txtDefen = +600", sheet);
-			Assert.Equal(2, sheet.Split("txtDefen = -300").Length - 1);
-			Assert.Equal(20600, me.Coins[0]);
+			Assert.Contains("txtDefen = +800", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -400").Length - 1);
+			Assert.Equal(20800, me.Coins[0]);
 			var desk = server.TableOf(me);
 			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
 			play.Do("wait 5");
 			string sheet2 = play.Until("[uiSfItem]");
 			Assert.DoesNotContain("txt01 = +", sheet2);
 			Assert.DoesNotContain("txt01 = -", sheet2);
-			Assert.Equal(20600, me.Coins[0]);
+			Assert.Equal(20800, me.Coins[0]);
 			PlayRunner.NoException(play.Output);
 		}
 		finally { fixture.Server.PiaoMax = 0; fixture.Server.RigWalls.Clear(); }
