@@ -39,6 +39,17 @@ static class Scenes
             go.SetActive(false);
             for (int v = 1; v <= 43; v++) Kid(go, v.ToString(), typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = new Mesh { name = v.ToString() };
         });
+        Host.AddPrefabRule((path, go) =>
+        {
+            if (path != "UIPrefabs/UIFrmCharteredRoom") return; // its create buttons' backgrounds and colliders
+            foreach (UIPlayAnimation b in (UIPlayAnimation[])Field(go.GetComponent<UIFrmCharteredRoom>(), "btnCreates"))
+            {
+                GameObject g = b.gameObject;
+                foreach (string part in "animation/back/root".Split('/')) g = Kid(g, part);
+                Kid(g, "Background", typeof(UISprite));
+                b.gameObject.AddComponent<BoxCollider>();
+            }
+        });
         Host.AddPlaceholderRule((type, go) => { if (typeof(UIFrmBase).IsAssignableFrom(type)) go.AddComponent<UIPanel>(); });
         Host.RegisterScene("Game", BuildGame);
         foreach (string prefix in new[] { "headImg/", "ComIco/", "Libao/" }) Host.AssetTypes[prefix] = typeof(Texture2D);
@@ -206,6 +217,16 @@ static class Scenes
                 Tiles(t, 9);
                 for (int j = 0; j < 9; j++) Kid(t, "num" + j, typeof(UILabel));
             }
+        }
+        foreach (UIPiaoFen p in ui.GetComponentsInChildren<UIPiaoFen>(true)) // its three piao buttons, each with its caption
+        {
+            Array list = Array.CreateInstance(typeof(UIPiaoFen).Assembly.GetType("BtnList"), 3);
+            for (int i = 0; i < 3; i++)
+            {
+                list.SetValue(Activator.CreateInstance(list.GetType().GetElementType()), i);
+                Kid((GameObject)Field(list.GetValue(i), "GbtnList", Kid(p.gameObject, "btn" + i, typeof(BoxCollider))), "txt", typeof(UILabel));
+            }
+            Field(p, "Abtnlist", list);
         }
         foreach (uiMainOper o in ui.GetComponentsInChildren<uiMainOper>(true))
             foreach (GameObject b in (GameObject[])Field(o, "btnArr")) b.AddComponent<UILabel>();

@@ -71,7 +71,7 @@ public class TableTests
 	static readonly string[] Sit = { "wait 6", "click UIFrmRoom sm_roomItem0", "wait 1", "click UIFrmRoomInfo sm_ok_click" };
 
 	[Fact]
-	public void SitPlayAHandToASelfDrawnWinThenAHandToAnEmptyWall()
+	public void SitChoosePiaoLiangdaoAndWinSelfDrawnThenPlayAHandToAnEmptyWall()
 	{
 		fixture.Server.RigWalls.Enqueue(Wall(true, 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5, 6,
 			17, 35, 37, 39, 7, 11, 13, 15, 33, 38, 40, 18, 32,
@@ -79,32 +79,43 @@ public class TableTests
 			6, 6, 5));
 		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
 		fixture.Server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).Concat(new byte[] { 13, 15, 17 }).ToArray()));
-		using var play = new LivePlay(PlayRunner.NewData());
-		play.Do(Sit);
-		string table = play.Until("lbNick = Robot");
-		Assert.Contains("lbNick = Guest", table);
-		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
-		play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
-		play.Until("objBtnArr/btnHu = Hu");
-		play.Do("click uiGameOper sm_hu_click");
-		string hu = play.Until("[uiHuPai]");
-		play.Until("[uiSfItem]");
-		play.Do("wait 4");
-		string sheet = play.Until("[uiSfItem]");
-		Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
-		Assert.Contains("lbNick = Guest100001\n  objItem[0]/txt00 = Sf_zimo Hu_PiHu \n  objItem[0]/txt01 = +200", sheet);
-		Assert.Contains("txtDefen = -100", sheet);
-		var server = fixture.Server;
-		var me = server.Accounts.Values.Single(a => a.Nick == "Guest100001");
-		Assert.Equal(20200, me.Coins[0]);
-		var desk = server.TableOf(me);
-		for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
-		play.Do("wait 5");
-		string sheet2 = play.Until("[uiSfItem]");
-		Assert.DoesNotContain("txt01 = +", sheet2);
-		Assert.DoesNotContain("txt01 = -", sheet2);
-		Assert.Equal(20200, me.Coins[0]);
-		PlayRunner.NoException(play.Output);
+		fixture.Server.PiaoMax = 2;
+		try
+		{
+			using var play = new LivePlay(PlayRunner.NewData());
+			play.Do(Sit);
+			string table = play.Until("lbNick = Robot");
+			play.Until("[UIPiaoFen]", 30);
+			play.Do("click UIPiaoFen/3");
+			Assert.Contains("lbNick = Guest", table);
+			string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Until("objBtnArr/btnLiangdao = Liangdao");
+			play.Do("click uiGameOper sm_Liangdao_click", "wait 0.5", "click uiGameOper sm_Anpu_click", "wait 0.5");
+			play.Until("DachuPai0/pai(Clone)#0 = tile 6", 30, "click " + LivePlay.Tile(dealt, 6));
+			play.Until("objBtnArr/btnHu = Hu");
+			play.Do("click uiGameOper sm_hu_click");
+			string hu = play.Until("[uiHuPai]");
+			play.Until("[uiSfItem]");
+			play.Do("wait 4");
+			string sheet = play.Until("[uiSfItem]");
+			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
+			var server = fixture.Server;
+			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +400", sheet);
+			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
+			Assert.Contains("txtDefen = +800", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -400").Length - 1);
+			Assert.Equal(20800, me.Coins[0]);
+			var desk = server.TableOf(me);
+			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
+			play.Do("wait 5");
+			string sheet2 = play.Until("[uiSfItem]");
+			Assert.DoesNotContain("txt01 = +", sheet2);
+			Assert.DoesNotContain("txt01 = -", sheet2);
+			Assert.Equal(20800, me.Coins[0]);
+			PlayRunner.NoException(play.Output);
+		}
+		finally { fixture.Server.PiaoMax = 0; fixture.Server.RigWalls.Clear(); }
 	}
 
 	[Fact]
@@ -121,7 +132,7 @@ public class TableTests
 			play.Until("HandsPai0/pai(Clone)#13 = tile");
 			play.Do("click uiBtnFunction sm_btnBack_click");
 			Assert.Contains("strNoLeave", play.Until("[UIFrmGirlTips]"));
-			var me = server.Accounts.Values.Single(a => a.Nick == "Guest" + (server.Accounts.Keys.Max()));
+			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
 			var first = server.TableOf(me);
 			play.Do("click UIFrmGirlTips sm_ok_click");
 			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
@@ -142,5 +153,105 @@ public class TableTests
 			PlayRunner.NoException(play.Output);
 		}
 		finally { server.HandsPerGame = 2; server.RigWalls.Clear(); }
+	}
+
+	[Fact]
+	public void ChatLookAtAPlayerThrowItemsScreenshotAnd3D()
+	{
+		var server = fixture.Server;
+		string data = PlayRunner.NewData();
+		using (var play = new LivePlay(data))
+		{
+			play.Do(Sit);
+			play.Until("lbNick = Robot");
+			play.Do("click UIFrmGameChat ShowChatPanel", "set UIFrmGameChat/Input_Chat hello desk", "click UIFrmGameChat btnSend",
+				"click UIFrmGameChat ShowChatPanel", "set UIFrmGameChat/Input_Chat  ", "click UIFrmGameChat btnSend");
+			string chat = play.Until("hello desk");
+			Assert.Equal(2, chat.Split('\n').Count(l => l.EndsWith("hello desk"))); // the bubble and the history; the empty text sent nothing
+			play.Do("click UIFrmGameChat Begin_RecordSound");
+			play.Until("strVipChat"); // voice chat is for VIP players
+			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Do("click uiUserinfo/userArr[1] sm_userClick");
+			string card = play.Until("[uiUserfrm]");
+			Assert.Contains("txtNick = Robot", card);
+			play.Do("click uiUserfrm sm_flower_click");
+			Assert.Contains("[UIFrmShopBuyItem]", play.Until("[UIFrmShopBuyItem]"));
+			play.Do("click uiBtnFunction sm_pic_click", "wait 1", "click uiBtnFunction sm_3d_click", "wait 1");
+			play.Until("[uiBtnFunction]");
+			Assert.NotEmpty(Directory.GetFiles(data, "*.png"));
+			PlayRunner.NoException(play.Output);
+		}
+		var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+		me.Bag[5] = 2; me.Bag[4] = 1;
+		using (var play = new LivePlay(data))
+		{
+			play.Do(Sit);
+			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			var robot = server.TableOf(me).Seats[1].Acc;
+			play.Until("[uiUserfrm]", 30, "click uiUserinfo/userArr[1] sm_userClick");
+			play.Do("click uiUserfrm sm_flower_click", "wait 1", "click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_nospeak_click", "wait 2");
+			for (int i = 0; i < 20 && me.Bag.ContainsKey(4); i++) Thread.Sleep(500);
+			Assert.Equal(1, me.Bag[5]);
+			Assert.False(me.Bag.ContainsKey(4));
+			Assert.True(robot.Extra.ContainsKey("muted"));
+			PlayRunner.NoException(play.Output);
+		}
+	}
+
+	[Fact]
+	public void CreateAPrivateRoomThenJoinItByNumber()
+	{
+		var server = fixture.Server;
+		string[] charter = { "wait 6", "click UIFrmRoom sm_roomitem3", "wait 1" };
+		using var owner = new LivePlay(PlayRunner.NewData());
+		owner.Do(charter.Concat(new[] { "click UIFrmCharteredRoom btnAdd1OnClick", "click UIFrmCharteredRoom btnCreate1OnClick" }).ToArray());
+		string tip = owner.Until("strCreateDeskTip");
+		var desk = server.Tables.Single(t => t.Pwd > 0);
+		Assert.Contains("strCreateDeskTip " + desk.Pwd, tip);
+		Assert.Equal(2 * server.Rooms[0].DiJin, desk.Stake);
+		using var guest = new LivePlay(PlayRunner.NewData());
+		guest.Do(charter.Concat(new[] { "click UIFrmCharteredRoom btnFindOnClick", "wait 1" }).ToArray());
+		guest.Do("99999".Select(d => "click UIFrmInputNum sm_" + d + "_click").Append("click UIFrmInputNum sm_ok_click").ToArray());
+		Assert.Contains("no desk has the number 99999", guest.Until("[UIFrmGirlTips]"));
+		guest.Do("click UIFrmGirlTips sm_ok_click", "wait 1", "click UIFrmCharteredRoom btnFindOnClick", "wait 1");
+		guest.Do(desk.Pwd.ToString().Select(d => "click UIFrmInputNum sm_" + d + "_click").Append("click UIFrmInputNum sm_ok_click").ToArray());
+		guest.Until("[UIFrmFindDesk]");
+		guest.Do("click UIFrmFindDesk btnEnterOnClick");
+		guest.Until("HandsPai0/pai(Clone)#13 = tile", 60);
+		owner.Until("HandsPai0/pai(Clone)#13 = tile", 30);
+		Assert.Equal(2, desk.Seats.Count(s => !s.Bot));
+		PlayRunner.NoException(owner.Output);
+		PlayRunner.NoException(guest.Output);
+	}
+
+	[Fact]
+	public void PengAndGangOnDiscardsThenTheLastScoreSheetAgain()
+	{
+		var server = fixture.Server;
+		server.RigWalls.Clear();
+		server.RigWalls.Enqueue(Wall(false, 5, 5, 6, 6, 6, 10, 12, 14, 16, 32, 36, 40, 7, 18,
+			11, 11, 11, 13, 13, 13, 15, 15, 15, 33, 33, 33, 17,
+			12, 12, 12, 14, 14, 14, 16, 16, 16, 34, 34, 38, 38,
+			5, 6, 17, 39));
+		using var play = new LivePlay(PlayRunner.NewData());
+		play.Do(Sit);
+		string dealt = play.Until("HandsPai0/pai(Clone)#13 = tile");
+		play.Until("DachuPai0/pai(Clone)#0 = tile 7", 30, "click " + LivePlay.Tile(dealt, 7));
+		play.Until("objBtnArr/btnPeng = Peng");
+		play.Do("click uiGameOper sm_peng_click");
+		var desk = server.TableOf(server.Accounts.Values.OrderBy(a => a.Uid).Last());
+		play.Until("DachuPai0/pai(Clone)#1 = tile 18", 30, "click " + LivePlay.Tile(dealt, 18));
+		Assert.Contains((7, (byte)5), desk.Seats[0].Melds);
+		play.Until("objBtnArr/btnGang = Gang");
+		play.Do("click uiGameOper sm_gang_click");
+		string melds = play.Until("CpgPai0/pai(Clone)#6 = tile 6");
+		Assert.Contains((8, (byte)6), desk.Seats[0].Melds);
+		Assert.Equal(2 * desk.Stake, desk.Seats[0].Gang);
+		Assert.Contains("CpgPai0/pai(Clone)#0 = tile 5", melds);
+		for (int i = 0; i < 60 && desk.Phase != server::Table.Over; i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#0", "click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(500); }
+		string sheet = play.Until("Sf_GangQian\n  objItem[2]/txt01 = +200");
+		play.Do("wait 12", "click uiBtnFunction sm_zhanji_click", "wait 2");
+		Assert.Contains("objItem[2]/txt01 = +200", play.Until("[uiSfItem]"));
+		PlayRunner.NoException(play.Output);
 	}
 }
