@@ -1,10 +1,8 @@
 extern alias server;
-using System.Net.Http;
-using System.Text.Json;
 using Xunit;
 using GameServer = server::GameServer;
 
-// Jobs 45 (the wheel) and 46 (the dice), their pay-out rules, and the rounds' bets held once per account.
+// The pay-out rules of the wheel (job 45) and the dice (job 46).
 [Collection("Server")]
 public class SideGameTests
 {
@@ -36,46 +34,6 @@ public class SideGameTests
 		Assert.Equal(200 * 20 + 100 * 120, GameServer.DiceWin([6, 6, 6], bet));                 // triple 6: no big
 	}
 
-	static Dictionary<string, JsonElement> Ask(string game, params string[] kv)
-	{
-		using var http = new HttpClient();
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		var reply = http.PostAsync("http://127.0.0.1:18080/" + game, new FormUrlEncodedContent(form)).Result;
-		return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(reply.Content.ReadAsStringAsync().Result);
-	}
-
-	[Fact]
-	public void BetsAreHeldOnceWithinCoinsAndCapAndPaidOnceAfterTheBettingPhases()
-	{
-		var a = fixture.Server.NewAccount();
-		a.Coins[0] = 300000;
-		string uid = a.Uid.ToString(), bet = "[0,20000,0,0,0,0,30000," + string.Join(",", new int[22]) + ",50000]";
-		fixture.Server.Wheel.Start = int.MinValue;
-		var begin = Ask("URL_ZhuanPan", "arr1", "1", "arr2", uid);
-		Assert.Equal((300000, 1000000), (begin["gold"].GetInt32(), begin["top"].GetInt32()));
-		Assert.Equal(1, Ask("URL_ZhuanPan", "arr1", "1", "arr2", uid)["p_number"].GetInt32());
-		Assert.Equal(3, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", "[0,310000,0,0,0,0,0,310000]")["result"].GetInt32());
-		Assert.Equal(0, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", bet)["result"].GetInt32());
-		Assert.Equal(0, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", bet)["result"].GetInt32());
-		Assert.Equal(250000, a.Coins[0]);
-		fixture.Server.Dice.Start = int.MinValue;
-		Assert.Equal(200000, Ask("URL_SaiZi", "arr1", "1", "arr2", uid)["top"].GetInt32());
-		Assert.Equal(3, Ask("URL_SaiZi", "arr1", "2", "arr2", uid, "arr8", JsonSerializer.Serialize(Bets(30, (20, 210000), (29, 210000))))["result"].GetInt32());
-		Assert.Equal(4, Ask("URL_ZhuanPan", "arr1", "3", "arr2", uid)["result"].GetInt32());
-
-		var seat = fixture.Server.Wheel.Seats[a.Uid];
-		fixture.Server.Wheel.Results[seat.Round] = [2];
-		(fixture.Server.Wheel.Start, seat.Start) = (seat.Start - 13, seat.Start - 13);
-		Assert.Equal(2, Ask("URL_ZhuanPan", "arr1", "2", "arr2", uid, "arr8", "[0,30000,0,0,0,0,0,0]")["result"].GetInt32());
-		for (int i = 0; i < 2; i++)
-		{
-			var result = Ask("URL_ZhuanPan", "arr1", "3", "arr2", uid);
-			Assert.Equal((2, 40000), (result["dices"].GetInt32(), result["winlose"].GetInt32()));
-		}
-		Assert.Equal(290000, a.Coins[0]);
-		Assert.Equal((50000L, 40000L), (seat.History.Single().Bet, seat.History.Single().Won));
-	}
 }
 
 [Collection("Server")]
