@@ -75,24 +75,6 @@ public partial class GameServer
 		c.Send(r);
 	}
 
-	[Tcp(2, 20)]
-	void MatchList(Conn c, MessageDate m)
-	{
-		MessageDate r = Msg(2, 20);
-		r.WriteDate(m.ReadByte());
-		r.WriteDate((short)0);
-		c.Send(r);
-	}
-
-	[Tcp(2, 24)]
-	void MyMatches(Conn c, MessageDate m)
-	{
-		MessageDate r = Msg(2, 24);
-		r.WriteDate((byte)1);
-		r.WriteDate((byte)0);
-		c.Send(r);
-	}
-
 	[Tcp(2, 32)]
 	void PhoneBinding(Conn c, MessageDate m)
 	{
