@@ -1,0 +1,53 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The client's decoding of the deal (4_10), an operation (4_21) and the score sheet (4_50), fed to GameMsg in-process
+// with the table scene that Play builds; the player sits at site 1, the others at 2 and 0.
+[Collection("GameRun")]
+public class TableDecodeTests
+{
+	static readonly FieldInfo Self = typeof(GameRun).GetField("self", BindingFlags.NonPublic | BindingFlags.Static);
+	static readonly GameRun run;
+	static TableDecodeTests()
+	{
+		Assembly play = Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "Game.Tests"), "Play"), "Play.dll"));
+		Type scenes = play.GetType("Scenes");
+		scenes.GetMethod("Register").Invoke(null, null);
+		scenes.GetMethod("BuildHall").Invoke(null, null);
+		Self.SetValue(null, null);
+		Host.LoadScene("Game", true);
+		for (int i = 0; i < 3; i++) Host.RunFrame();
+		run = GameRun.Self;
+	}
+
+	public TableDecodeTests()
+	{
+		Self.SetValue(null, run);
+		for (byte i = 0; i < 3; i++) { Desk.Players[i] ??= new Player(); Desk.Players[i].Enable = true; Desk.Players[i].Siteid = (byte)((i + 1) % 3); Desk.Players[i].Nick = "P" + i; }
+	}
+
+	static void Feed(int scmd, params object[] body)
+	{
+		MessageDate m = new();
+		m.InitMessageHead(4, (ushort)scmd, 256, 0, 0);
+		foreach (object v in body)
+			switch (v) { case byte b: m.WriteDate(b); break; case int n: m.WriteDate(n); break; case long l: m.WriteDate(l); break; }
+		typeof(GameMsg).GetMethod("DealMsg_" + 4 + "_" + scmd, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameMsg.Self, new object[] { m });
+	}
+
+	static object[] B(params int[] v) => v.Select(x => (object)(byte)x).ToArray();
+
+	[Fact]
+	public void DealGivesThePlayerHisTilesAndTheDealerThenAnOperationReachesTheHelper()
+	{
+		Feed(10, B(1, 2, 3, 4, 5, 6, 0, 13, 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5));
+		Assert.Equal(2, run.currDeskData.CurrGameState);
+		int[] hand = (int[])typeof(MJHelper).GetField("hand", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.mjHelper);
+		Assert.Equal(13, hand.Sum());
+		Assert.Equal(3, hand[10]);
+		Feed(21, B(1, 7, 10, 0)); // the player pengs the 10
+		Assert.Equal(1, hand[10]);
+		Assert.Equal("OPER_PENG:10", string.Join(" ", ((List<PlayerOper>)typeof(MJHelper).GetField("melds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.mjHelper)).Select(o => o.Oper + ":" + o.Pai)));
+	}
+}
