@@ -182,11 +182,15 @@ public class TableTests
 			PlayRunner.NoException(play.Output);
 		}
 		var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
-		me.Bag[5] = 2; me.Bag[4] = 1;
+		me.Bag[5] = 2; me.Bag[4] = 1; me.Vip = 1000;
 		using (var play = new LivePlay(data))
 		{
 			play.Do(Sit);
 			play.Until("HandsPai0/pai(Clone)#13 = tile");
+			play.Do("click UIFrmGameChat Begin_RecordSound", "wait 2", "click UIFrmGameChat End_RecordSound"); // VIP: silence recorded, uploaded, 3_11 to the desk, played back
+			for (int i = 0; i < 20 && !play.Output.Contains("www.bytes="); i++) Thread.Sleep(500);
+			Assert.Contains("/Voice/" + me.Uid + "_", play.Output);
+			Assert.Contains(server.Voices.Keys, k => k.StartsWith(me.Uid + "_"));
 			var robot = server.TableOf(me).Seats[1].Acc;
 			play.Until("[uiUserfrm]", 30, "click uiUserinfo/userArr[1] sm_userClick");
 			play.Do("click uiUserfrm sm_flower_click", "wait 1", "click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_nospeak_click", "wait 2");
@@ -196,6 +200,16 @@ public class TableTests
 			Assert.True(robot.Extra.ContainsKey("muted"));
 			PlayRunner.NoException(play.Output);
 		}
+		server.StartCoins = 0;
+		try
+		{
+			using var poor = new LivePlay(PlayRunner.NewData());
+			poor.Do(Sit);
+			poor.Until("[UIFrmPayOne]"); // too few coins for the room: the quick recharge opens, no seat is taken
+			Assert.Null(server.TableOf(server.Accounts.Values.OrderBy(a => a.Uid).Last()));
+			PlayRunner.NoException(poor.Output);
+		}
+		finally { server.StartCoins = 20000; }
 	}
 
 	[Fact]
