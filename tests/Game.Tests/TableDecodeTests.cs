@@ -1,3 +1,4 @@
+extern alias server;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -49,5 +50,32 @@ public class TableDecodeTests
 		Feed(21, B(1, 7, 10, 0)); // the player pengs the 10
 		Assert.Equal(1, hand[10]);
 		Assert.Equal("OPER_PENG:10", string.Join(" ", ((List<PlayerOper>)typeof(MJHelper).GetField("melds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.mjHelper)).Select(o => o.Oper + ":" + o.Pai)));
+	}
+
+	[Fact]
+	public void ScoreSheetTakesEachSitesLineToItsPlayer()
+	{
+		Room.RoomList.Add(new RoomType { RoomIndex = 77, LimitCoin = { new Limit_RoomCoin { type = 0, limitMin = 1000 } } });
+		Room.currRoomInfo.roomIndex = 77;
+		Desk.Players[0].m_Coin0 = 5000; Desk.Players[1].m_Coin0 = 1500; Desk.Players[2].m_Coin0 = 1000;
+		var seat = new server::TableSeat();
+		seat.Hand.AddRange(new byte[] { 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5, 5 });
+		long[] f = server::GameServer.Flags(seat, 5, null, false, 0);
+		var body = new List<object>(B(3, 0)) { 100, 2, 0, 64, 0 };
+		body.AddRange(B(0, 0, 0, 3));
+		for (int site = 0; site < 3; site++)
+		{
+			bool won = site == 1;
+			body.AddRange(new object[] { (byte)site, (byte)0, 0L, site == 2 ? 200L : 0L, won ? 1L : 0L, (byte)0, won ? f[0] : 0L, won ? f[1] : 0L, won ? f[2] : 0L, (byte)0,
+				won ? 400L : site == 2 ? -100L : -300L, 0L, (byte)9, (byte)9, (byte)0, (byte)0, (byte)0 });
+		}
+		Feed(50, body.ToArray());
+		Assert.Equal(3, run.currDeskData.CurrGameState);
+		for (var sw = System.Diagnostics.Stopwatch.StartNew(); sw.Elapsed.TotalSeconds < 6; Thread.Sleep(20)) Host.RunFrame();
+		var rows = run.GetComponentsInChildren<uiSfItem>(true).Select(r => string.Join(" ", r.GetComponentsInChildren<UILabel>(true).Select(l => l.text).Where(t => t != ""))
+			+ (((UISprite)typeof(uiSfItem).GetField("imgDafei", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(r)).enabled ? " broke" : "")).ToArray();
+		Assert.Matches("^P0 Sf_zimo Hu_PiHu +\\+1 .*Sf_GangQian 0 \\+400$", rows[0]);
+		Assert.Matches("^P1 .*Sf_GangQian \\+200 -100$", rows[1]);
+		Assert.Matches("^P2 .* -300 broke$", rows[2]);
 	}
 }
