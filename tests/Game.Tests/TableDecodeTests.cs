@@ -40,7 +40,7 @@ public class TableDecodeTests
 	static object[] B(params int[] v) => v.Select(x => (object)(byte)x).ToArray();
 
 	[Fact]
-	public void DealGivesThePlayerHisTilesAndTheDealerThenAnOperationReachesTheHelper()
+	public void DealGivesThePlayerHisTilesThenHisPengTakesTwoFromTheHand()
 	{
 		Feed(10, B(1, 2, 3, 4, 5, 6, 0, 13, 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5));
 		Assert.Equal(2, run.currDeskData.CurrGameState);
