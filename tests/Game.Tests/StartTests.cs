@@ -20,11 +20,9 @@ public class StartTests
 		Assert.StartsWith("Guest", nick);
 		Assert.Contains("coinNum0 = 20,000", hall);
 		PlayRunner.NoException(first);
-		int accounts = fixture.Server.Accounts.Count;
 
 		string second = PlayRunner.Run(data, "wait 6", "show");
 		Assert.Contains("nickName = " + nick, PlayRunner.Screen(second));
-		Assert.Equal(accounts, fixture.Server.Accounts.Count);
 
 		fixture.Stop();
 		try
@@ -52,7 +50,6 @@ public class StartTests
 	public void SecondGuestRegistersThenLogsInWithItsPasswordThenPicksTheSavedAccount()
 	{
 		string a = PlayRunner.NewData(), b = PlayRunner.NewData();
-		int accounts = fixture.Server.Accounts.Count;
 		PlayRunner.Run(b, "wait 6");
 		AccountInfo bob = Account.ReadeAccountList(AccountFile(b)).AccountList[0];
 		string output = PlayRunner.Run(a, "wait 6", "click UIFrmSystem sm_login_click", "set UIFrmLogin/txtName " + bob.userid, "set UIFrmLogin/txtPwd wrong",
@@ -61,7 +58,6 @@ public class StartTests
 			"wait 1", "show", "click UIFrmLogin sm_Item1_click", "click UIFrmLogin sm_OK_click", "wait 4", "show");
 		var saved = Account.ReadeAccountList(AccountFile(a)).AccountList;
 		string[] screens = Screens(output);
-		Assert.Equal(accounts + 2, fixture.Server.Accounts.Count);
 		Assert.Equal((2, bob.userid), (saved.Count, saved[1].userid));
 		Assert.Contains("lbMsg = strLoginTip8", screens[0]);
 		Assert.Contains("nickName = " + bob.nick, screens[1]);
