@@ -23,14 +23,17 @@ public class HallServicesTests
 		string data = PlayRunner.NewData();
 		string o = PlayRunner.Run(data, "wait 6", "click UIFrmSystem sm_exit_click", "wait 1", "show", "click UIFrmLibaoDl close_click", "wait 1", "show",
 			"click UIFrmExit sm_btnRelogin_click", "wait 1", "show", "click UIFrmLogin sm_close_click", "click UIFrmSystem sm_exit_click", "wait 1", "show",
-			"click UIFrmExit sm_btnExit_click", "wait 1", "show");
+			"click UIFrmExit sm_btnClose_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_close_click", "click UIFrmRoom sm_roomItem0", "wait 1",
+			"click UIFrmRoomInfo sm_close_click", "click UIFrmRoom sm_roomItem1", "wait 1", "show", // the room list stays under the closed frames
+			"click UIFrmSystem sm_exit_click", "wait 1", "click UIFrmExit sm_btnExit_click", "wait 1", "show");
 		string[] s = Screens(o);
-		Assert.Equal(4, s.Length);
+		Assert.Equal(5, s.Length);
 		Assert.Contains("txtDes[0] = exit pack", s[0]);
 		Assert.Contains("[UIFrmExit]", s[1]);
 		Assert.Contains("txtName = " + Guest(o).Name, s[2]);
 		Assert.Contains("[UIFrmExit]", s[3]);
 		Assert.DoesNotContain("[UIFrmLibaoDl]", s[3]);
+		Assert.Contains("[UIFrmRoomInfo]", s[4]);
 		PlayRunner.NoException(o);
 
 		o = PlayRunner.RunOn("WindowsEditor", data, "wait 6", "key Escape", "wait 1", "show", "click UIFrmLibaoDl close_click", "wait 1", "show",
