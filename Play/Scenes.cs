@@ -62,7 +62,7 @@ static class Scenes
         // a value field's value, "Prefab +Component" a component the prefab carries besides UIPanel and its script,
         // "Class.field n Component" n children named Component0.. carrying Component below the field's object.
         // "Class.field +Component" one that the field's object(s) carry, "Class.field >Method" the method of the script
-        // that the onChange of the field's toggle(s) calls.
+        // that the onChange of the field's toggle(s) calls, "Class.field -" the field's object(s) start inactive (a list's template).
         // "Class prefab" a nested prefab (its placeholders are filled as a prefab's; its children's fields of it reach it).
         // "Class child:Component": a placeholder of Class holds a child of that name carrying Component (found by name, not by a field).
         // "Class.field @path" the object at that path below the prefab (a range a..b in the path makes an array),
@@ -89,7 +89,7 @@ static class Scenes
                 for (Type t = typeof(UIManage).Assembly.GetType(cf[0]); f == null && t != null; t = t.BaseType)
                     f = t.GetField(cf[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 if (kv.Length == 3) children.Add((cf[0], f, int.Parse(kv[1]), typeof(UIManage).Assembly.GetType(kv[2])));
-                else if (kv[1][0] == '+' || kv[1][0] == '>') wires.Add((cf[0], f, kv[1]));
+                else if (kv[1][0] == '+' || kv[1][0] == '>' || kv[1] == "-") wires.Add((cf[0], f, kv[1]));
                 else if (kv[1].StartsWith("@")) values.Add((cf[0], f, kv[1]));
                 else if (f.FieldType.IsArray || f.FieldType.IsGenericType) Host.ArrayLengths[kv[0]] = int.Parse(kv[1]);
                 else values.Add((cf[0], f, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
@@ -121,6 +121,7 @@ static class Scenes
             if (c != null && cls == c.GetType().Name)
                 foreach (Component o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
                     if (s[0] == '+') o.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(s.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + s.Substring(1)));
+                    else if (s == "-") o.gameObject.SetActive(false);
                     else EventDelegate.Add(((UIToggle)o).onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, s.Substring(1)));
     }
 
