@@ -20,9 +20,10 @@ static class Scenes
             foreach (var (key, v) in paths)
                 if (key.StartsWith(name + "/"))
                 {
-                    string at = key.Substring(name.Length + 1), field = v.StartsWith("+") ? null : at.Substring(at.LastIndexOf('.') + 1);
+                    string at = key.Substring(name.Length + 1), field = v[0] == '+' || v[0] == '>' ? null : at.Substring(at.LastIndexOf('.') + 1);
                     foreach (Transform t in At(go.transform, field == null ? at : at.Substring(0, at.Length - field.Length - 1), field == null))
-                        if (field == null) t.gameObject.AddComponent(TypeOf(v.Substring(1)));
+                        if (v[0] == '>') EventDelegate.Add(t.GetComponent<UIToggle>().onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), go.GetComponent(script), v.Substring(1)));
+                        else if (field == null) t.gameObject.AddComponent(TypeOf(v.Substring(1)));
                         else foreach (Component c in t.GetComponents<Component>())
                             if (c.GetType().GetField(field) is FieldInfo f) f.SetValue(c, Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }
@@ -67,6 +68,7 @@ static class Scenes
         // "Class child:Component": a placeholder of Class holds a child of that name carrying Component (found by name, not by a field).
         // "Class.field @path" the object at that path below the prefab (a range a..b in the path makes an array),
         // "Prefab/path +Component" a component that the object at that path (made if missing) carries,
+        // "Prefab/path >Method" the method of the prefab's script that the onChange of the toggle(s) there calls,
         // "Prefab/path.field value" a value of a component there.
         string data = Path.Combine(Host.ResourcesPath, "placeholders.txt");
         if (File.Exists(data))
@@ -74,7 +76,7 @@ static class Scenes
             {
                 string[] kv = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (kv.Length < 2) continue;
-                if (kv[0].Contains('/') && (kv[1].StartsWith("+") || kv[0].Contains('.'))) { paths.Add((kv[0], kv[1])); continue; }
+                if (kv[0].Contains('/') && (kv[1].StartsWith("+") || kv[1].StartsWith(">") || kv[0].Contains('.'))) { paths.Add((kv[0], kv[1])); continue; }
                 if (kv[1].StartsWith("+") && !kv[0].Contains(".")) { extras.Add(kv[0] + " " + kv[1].Substring(1)); continue; }
                 if (kv[1] == "prefab") { Host.NestedPrefabs.Add(kv[0]); continue; }
                 string[] cc = kv[1].Split(':');
