@@ -546,7 +546,7 @@ public class UIGameZP : UIFrmBase
         {
             if (i < XiazhuCounts.Length)
             {
-                jsonbet.Add(XiazhuCounts[i] * myEdufrm.GetCurrEdu()*10000);
+                jsonbet.Add(XiazhuCounts[i] * XiazhuEdu*10000);
             }
             else
             {
