@@ -77,6 +77,7 @@ public partial class GameServer
 		s.Won = g.Win(d, s.Bets);
 		s.Total += s.Won;
 		a.Coins[0] += s.Won;
+		Push(a.Uid, MoneyRecord(a, 1));
 		s.Paid = true;
 		s.History.Add((s.Round, d, s.Bets.Sum(), s.Won));
 		return true;
@@ -110,6 +111,7 @@ public partial class GameServer
 				else
 				{
 					a.Coins[0] -= more;
+					Push(a.Uid, MoneyRecord(a, 1));
 					s.Bets = bet;
 					o["bet"] = s.Bets;
 				}
