@@ -64,26 +64,30 @@ public class SideGameJobTests
 		try
 		{
 			output = PlayRunner.Run(PlayRunner.NewData(), "wait 6", "click UIFrmRoom sm_PlayRoomClick", "click UIFrmPlayRoom sm_Zhuanp_click", "wait 2",
-				"click UIGameZP/myXiaZhu XiazhuCount0", "click UIGameZP/myXiaZhu XiazhuCount0", "click UIGameZP/myXiaZhu XiazhuCount6", "wait 1", "show", "wait 22", "show",
-				"click UIGameZP sm_Edu_click", "click UIGameZP/myEdufrm/currTog[2]", "click UIGameZP sm_Togg_change",
-				"click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1",
+				"click UIGameZP sm_Edu_click", "click UIGameZP/myEdufrm/currTog[2]", "click UIGameZP/myXiaZhu XiazhuCount0", "click UIGameZP/myXiaZhu XiazhuCount0",
+				"click UIGameZP/myXiaZhu XiazhuCount6", "click UIGameZP/myXiaZhu XiazhuCount2", "click UIGameZP/myXiaZhu XiazhuCount2", "click UIGameZP/myXiaZhu XiazhuCount2",
+				"wait 1", "show", "wait 22", "show", "click UIGameZP/function onExitButtonClicked", "wait 1", "show",
+				"click UIFrmRoom sm_PlayRoomClick", "click UIFrmPlayRoom sm_Zhuanp_click", "wait 2", // back at the wheel: the chip is 1万 again, the toggle stays
 				"click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1", "click UIGameZP/myXiaZhu XiazhuCount1", "show", "wait 20", "show");
 		}
 		finally { fixture.Server.StartCoins = 20000; }
 		PlayRunner.NoException(output);
 		string[] s = Screens(output);
-		Assert.Contains("lbxiazhu = 下注总额 1万 X 3 = 3万\n", s[0]);
-		Assert.Contains("lbMoney = 470000\n", s[0]);
+		Assert.Contains("txtMsg = 您的金币余额不足", s[0]);
+		Assert.Contains("lbxiazhu = 下注总额 10万 X 5 = 50万\n", s[0]);
+		Assert.Contains("lbMoney = 0\n", s[0]);
+		Assert.Contains("lbedu = 额度\\n10万\n", s[0]);
 		Assert.Contains("prize id:1\n", output);
-		Assert.Contains("gold:4\n", output);
-		Assert.Contains("lbMoney = 510000\n", s[1]);
-		Assert.Contains("lbscore = [C2F3EC]40000[-]", s[1]);
-		Assert.Contains("txtMsg = 您的金币余额不足", s[2]);
-		Assert.Contains("lbxiazhu = 下注总额 10万 X 5 = 50万\n", s[2]);
+		Assert.Contains("gold:40\n", output);
+		Assert.Contains("lbMoney = 400000\n", s[1]);
+		Assert.Contains("lbscore = [C2F3EC]400000[-]", s[1]);
+		Assert.Contains("coinNum0 = 400,000\n", s[2]);
+		Assert.Contains("currTog[2] = True\n", s[3]);
+		Assert.Contains("lbxiazhu = 下注总额 1万 X 3 = 3万\n", s[3]);
 		Assert.Contains("prize id:9\n", output);
-		Assert.Contains("lbMoney = 10000\n", s[3]);
-		var seat = Seat(g, s[3], 10000);
-		Assert.Equal(new[] { (30000L, 40000L), (500000L, 0L) }, seat.History.Select(h => (h.Bet, h.Won)));
+		Assert.Contains("lbMoney = 370000\n", s[4]);
+		var seat = Seat(g, s[4], 370000);
+		Assert.Equal(new[] { (500000L, 400000L), (30000L, 0L) }, seat.History.Select(h => (h.Bet, h.Won)));
 	}
 
 	[Fact]
@@ -95,7 +99,7 @@ public class SideGameJobTests
 		string output = PlayRunner.Run(PlayRunner.NewData(), "wait 6", "click UIFrmRoom sm_PlayRoomClick", "click UIFrmPlayRoom sm_Saiz_click", "wait 4",
 			"click UIGameSZ/myxiazhuFrm Edu1", "click UIGameSZ/mychoumaxiazhuFrm/20", "click UIGameSZ/mychoumaxiazhuFrm/20", "click UIGameSZ/mychoumaxiazhuFrm/20",
 			"show", "wait 18.5", "show", "wait 7.5", "click UIGameSZ/myxiazhuFrm Edu0", "click UIGameSZ/mychoumaxiazhuFrm/28",
-			"click UIGameSZ/mychoumaxiazhuFrm/0", "click UIGameSZ/mychoumaxiazhuFrm/0", "show", "wait 17.5", "show");
+			"click UIGameSZ/mychoumaxiazhuFrm/0", "click UIGameSZ/mychoumaxiazhuFrm/0", "show", "wait 17.5", "show", "click UIGameSZ/function onExitButtonClicked", "wait 1", "show");
 		PlayRunner.NoException(output);
 		string[] s = Screens(output);
 		Assert.Contains("txtMsg = 您的投注超过封顶值", s[0]);
@@ -107,6 +111,7 @@ public class SideGameJobTests
 		Assert.Contains("lbUserMoney = 34000\n", s[2]);
 		foreach (string line in new[] { "jiangxiangs0 = 大小15", "prizes0 = 4000", "jiangxiangs1 = ", "totalPrize = 4000金币", "rankValues0 = 4.4万", "lbUserMoney = 38000" })
 			Assert.Contains(line + "\n", s[3]);
+		Assert.Contains("coinNum0 = 38,000\n", s[4]);
 		var seat = Seat(g, s[3], 38000);
 		Assert.Equal(new[] { (20000L, 40000L), (6000L, 4000L) }, seat.History.Select(h => (h.Bet, h.Won)));
 	}
