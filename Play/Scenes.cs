@@ -119,8 +119,8 @@ static class Scenes
             for (int i = 0; c != null && cls == c.GetType().Name && i < n; i++) new GameObject(t.Name + i, t).transform.parent = ((Component)f.GetValue(c)).transform;
         foreach (var (cls, f, s) in wires)
             if (c != null && cls == c.GetType().Name)
-                foreach (Component o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
-                    if (s[0] == '+') o.gameObject.AddComponent(typeof(UIManage).Assembly.GetType(s.Substring(1)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + s.Substring(1)));
+                foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
+                    if (s[0] == '+') ((o as GameObject) ?? ((Component)o).gameObject).AddComponent(TypeOf(s.Substring(1)));
                     else EventDelegate.Add(((UIToggle)o).onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, s.Substring(1)));
     }
 
@@ -243,6 +243,7 @@ static class Scenes
             else if (m is uiGameLaba) ((UILabel)Field(m, "txtmsg")).gameObject.AddComponent<TweenPosition>();
         foreach (Majiang m in table.GetComponentsInChildren<Majiang>(true)) Tile(m);
         Tile(pai.GetComponent<Majiang>());
+        foreach (Component c in table.GetComponentsInChildren<Component>(true)) SetFields(table.transform, c); // the placeholder lines of its scripts
         table.SetActive(true);
     }
 

@@ -2,7 +2,7 @@
 // the web service's pay list and room advert names, asked for right after login.
 public class HallRoom
 {
-	public int Index, DiJin, Level, LimitMin, LimitMax, MaxDijing = 3;
+	public int Index, DiJin, Level, LimitMin, LimitMax, MaxDijing = 3, Piao;     // Piao: the most piao its desks offer (0 none)
 	public byte Type, CoinType;
 	public bool Create = true;
 }
@@ -17,7 +17,7 @@ public partial class GameServer
 	public readonly List<HallRoom> Rooms = new()
 	{
 		new HallRoom { Index = 1, DiJin = 100, LimitMin = 1000 },
-		new HallRoom { Index = 2, DiJin = 500, LimitMin = 10000 },
+		new HallRoom { Index = 2, DiJin = 500, LimitMin = 10000, Piao = 2 },
 		new HallRoom { Index = 3, DiJin = 2000, LimitMin = 100000 },
 	};
 

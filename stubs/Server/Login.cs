@@ -125,10 +125,11 @@ public partial class GameServer
 		c.Send(r);
 	}
 
-	// Sends 2_2 (logged in elsewhere) to the account's game session and forgets the session; its client closes.
+	// Sends 2_2 (logged in elsewhere) to the account's game session and forgets the session, as a closed one (a seat in a
+	// hand waits for the new session); its client closes.
 	public void Kick(int uid)
 	{
-		if (Sessions.Remove(uid, out Conn old)) old.Send(Msg(2, 2));
+		if (Sessions.Remove(uid, out Conn old)) { old.Send(Msg(2, 2)); Closed(old.Account); }
 	}
 
 	[Tcp(2, 1)]
@@ -169,6 +170,7 @@ public partial class GameServer
 		r.WriteDate(a.RoomIndex);
 		r.WriteDate((byte)1);
 		c.Send(r);
+		Rejoin(c);
 	}
 
 	[Tcp(100, 1)]

@@ -1,5 +1,6 @@
 // Stand-in for the game server's desk services: player cards (3_7), chat (3_10) and voice (3_11) relayed to the desk,
-// and the items used at a desk (2_74 hooks): double card 3, mute 4, flower 5, thrown object 6 (shown to the desk by 2_75).
+// and the items used at a desk (2_74 hooks): double card 3 (the number used multiplies the user's win in this hand),
+// mute 4, flower 5, thrown object 6 (shown to the desk by 2_75).
 public partial class GameServer
 {
 	[Tcp(3, 7)]
@@ -41,7 +42,7 @@ public partial class GameServer
 		ToAll(t, r);
 	}
 
-	string UseItem3(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => t.Phase == Table.Piao);
+	string UseItem3(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => t.Phase == Table.Piao && (Mine(c).Item2.Double = u.Num) > 0);
 	string UseItem4(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => true);
 	string UseItem5(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => true);
 	string UseItem6(Conn c, ItemUse u) => DeskEffect(c, u, 1, t => true);

@@ -79,12 +79,17 @@ public class TableTests
 			6, 6, 5));
 		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
 		fixture.Server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).Concat(new byte[] { 13, 15, 17 }).ToArray()));
-		fixture.Server.PiaoMax = 2;
 		try
 		{
 			using var play = new LivePlay(PlayRunner.NewData());
-			play.Do(Sit);
+			play.Do(Sit.Select(l => l.Replace("roomItem0", "roomItem1")).ToArray()); // the second room's desks offer piao
 			string table = play.Until("lbNick = Robot");
+			var server = fixture.Server;
+			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+			lock (server.Lock) me.Bag[3] = 2;
+			play.Do("click uiUserinfo/userArr[0] sm_userClick"); // the own card (3_7) brings the bag
+			play.Until("[uiJiabeiFrm]", 30);
+			play.Do("click uiJiabeiFrm sm_2_Click");
 			play.Until("[UIPiaoFen]", 30);
 			play.Do("click UIPiaoFen/3");
 			Assert.Contains("lbNick = Guest", table);
@@ -99,35 +104,39 @@ public class TableTests
 			play.Do("wait 4");
 			string sheet = play.Until("[uiSfItem]");
 			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
-			var server = fixture.Server;
-			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
-			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +400", sheet);
-			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +400", sheet);
-			Assert.Contains("txtDefen = +800", sheet);
-			Assert.Equal(2, sheet.Split("txtDefen = -400").Length - 1);
-			Assert.Equal(20800, me.Coins[0]);
+			Assert.Contains("txtHufan[4] = x2", hu);
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +4000", sheet);
+			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +2000", sheet);
+			Assert.Contains("txtDefen = +6000", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -3000").Length - 1);
+			Assert.Equal(26000, me.Coins[0]);
 			var desk = server.TableOf(me);
 			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
 			play.Do("wait 5");
 			string sheet2 = play.Until("[uiSfItem]");
 			Assert.DoesNotContain("txt01 = +", sheet2);
 			Assert.DoesNotContain("txt01 = -", sheet2);
-			Assert.Equal(20800, me.Coins[0]);
+			Assert.Equal(26000, me.Coins[0]);
 			PlayRunner.NoException(play.Output);
 		}
-		finally { fixture.Server.PiaoMax = 0; fixture.Server.RigWalls.Clear(); }
+		finally { fixture.Server.RigWalls.Clear(); }
 	}
 
 	[Fact]
-	public void LeavingRefusedInAHandThenAfterHandsContinueChangeTableAndBackToTheHall()
+	public void LeavingRefusedInAHandQuitAndBackAtTheTableThenAfterHandsContinueChangeTableWinTheDealtHandAndBackToTheHallDuringTheSheet()
 	{
 		var server = fixture.Server;
-		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 };
-		for (int i = 0; i < 3; i++) server.RigWalls.Enqueue(Wall(false, apart.Append((byte)11).Concat(apart).Concat(apart).ToArray()));
+		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 }, dealt = apart.Append((byte)11).Concat(apart).Concat(apart).ToArray();
+		server.RigWalls.Enqueue(Wall(false, dealt.Concat(new byte[] { 13, 15, 17, 33, 35, 37, 39, 13, 15 }).ToArray()));
+		server.RigWalls.Enqueue(Wall(false, dealt));
+		server.RigWalls.Enqueue(Wall(false, new byte[] { 10, 10, 10, 11, 12, 13, 14, 15, 16, 32, 33, 34, 5, 5 }.Concat(apart).Concat(apart).ToArray()));
 		server.HandsPerGame = 1;
+		server.BotDelay = 2;
+		string data = PlayRunner.NewData();
+		LivePlay play = null;
 		try
 		{
-			using var play = new LivePlay(PlayRunner.NewData());
+			play = new LivePlay(data);
 			play.Do(Sit);
 			play.Until("HandsPai0/pai(Clone)#13 = tile");
 			play.Do("click uiBtnFunction sm_btnBack_click");
@@ -135,24 +144,38 @@ public class TableTests
 			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
 			var first = server.TableOf(me);
 			play.Do("click UIFrmGirlTips sm_ok_click");
+			play.Dispose(); // quit mid-hand: the server plays the seat until the player is back
+			PlayRunner.NoException(play.Output);
+			play = null;
+			play = new LivePlay(data);
+			string back = play.Until("DachuPai0/pai(Clone)#0 = tile");
+			Assert.DoesNotContain("[UIFrmRoom]", back);
+			Assert.Same(first, server.TableOf(me));
 			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
 			play.Do("click uiMainOper sm_Ready_Click");
 			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
 			Assert.Equal(2, first.Hands);
 			play.Do("click uiMainOper sm_Leave_Click");
-			play.Until("btnArr[0] = ", 60, "click GameRun/HandsPai0/pai(Clone)#13");
+			play.Until("objBtnArr/btnHu = Hu");
+			play.Do("click uiGameOper sm_hu_click");
+			play.Until("[uiHuPai]");
 			var second = server.TableOf(me);
 			Assert.NotSame(first, second);
 			Assert.DoesNotContain(first, server.Tables);
 			Assert.Equal(1, second.Hands);
-			play.Do("click uiBtnFunction sm_btnBack_click");
+			Assert.True(second.Seats[0].Hu > 0); // the dealer's dealt winning hand was offered Hu and won
+			play.Until("[uiSfItem]", 30);
+			play.Do("click uiBtnFunction sm_btnBack_click"); // during the score sheet
 			string hall = play.Until("[UIFrmSystem]");
 			Assert.DoesNotContain("[uiGameOper]", hall);
 			Assert.Null(server.TableOf(me));
 			Assert.Equal(0, me.RoomIndex);
+			play.Do("wait 6");
+			play.Do(Sit.Skip(1).ToArray());
+			Assert.DoesNotContain("[uiSfItem]", play.Until("HandsPai0/pai(Clone)#13 = tile"));
 			PlayRunner.NoException(play.Output);
 		}
-		finally { server.HandsPerGame = 2; server.RigWalls.Clear(); }
+		finally { play?.Dispose(); server.HandsPerGame = 2; server.BotDelay = 0.5; server.RigWalls.Clear(); }
 	}
 
 	[Fact]
