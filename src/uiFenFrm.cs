@@ -58,7 +58,7 @@ public class uiFenFrm : MonoBehaviour {
         {
             btnClose.SetActive(false);
             btnShared.SetActive(false);
-            StartCoroutine(playAni(ret));
+            UIManage.Self.StartCoroutine(playAni(ret));
         }else
         {
             btnShared.SetActive(true);

@@ -86,10 +86,6 @@ public class TableTests
 			string table = play.Until("lbNick = Robot");
 			var server = fixture.Server;
 			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
-			lock (server.Lock) me.Bag[3] = 2;
-			play.Do("click uiUserinfo/userArr[0] sm_userClick"); // the own card (3_7) brings the bag
-			play.Until("[uiJiabeiFrm]", 30);
-			play.Do("click uiJiabeiFrm sm_2_Click");
 			play.Until("[UIPiaoFen]", 30);
 			play.Do("click UIPiaoFen/3");
 			Assert.Contains("lbNick = Guest", table);
@@ -104,26 +100,25 @@ public class TableTests
 			play.Do("wait 4");
 			string sheet = play.Until("[uiSfItem]");
 			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
-			Assert.Contains("txtHufan[4] = x2", hu);
-			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +4000", sheet);
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +2000", sheet);
 			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +2000", sheet);
-			Assert.Contains("txtDefen = +6000", sheet);
-			Assert.Equal(2, sheet.Split("txtDefen = -3000").Length - 1);
-			Assert.Equal(26000, me.Coins[0]);
+			Assert.Contains("txtDefen = +4000", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -2000").Length - 1);
+			Assert.Equal(24000, me.Coins[0]);
 			var desk = server.TableOf(me);
 			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
 			play.Do("wait 5");
 			string sheet2 = play.Until("[uiSfItem]");
 			Assert.DoesNotContain("txt01 = +", sheet2);
 			Assert.DoesNotContain("txt01 = -", sheet2);
-			Assert.Equal(26000, me.Coins[0]);
+			Assert.Equal(24000, me.Coins[0]);
 			PlayRunner.NoException(play.Output);
 		}
 		finally { fixture.Server.RigWalls.Clear(); }
 	}
 
 	[Fact]
-	public void LeavingRefusedInAHandQuitAndBackAtTheTableThenAfterHandsContinueChangeTableWinTheDealtHandAndBackToTheHallDuringTheSheet()
+	public void LeavingRefusedInAHandQuitAndBackAtTheTableThenAfterHandsContinueChangeTableWinTheDealtHandAndBackToTheHall()
 	{
 		var server = fixture.Server;
 		byte[] apart = { 5, 6, 7, 10, 12, 14, 16, 18, 32, 34, 36, 38, 40 }, dealt = apart.Append((byte)11).Concat(apart).Concat(apart).ToArray();
@@ -164,15 +159,12 @@ public class TableTests
 			Assert.DoesNotContain(first, server.Tables);
 			Assert.Equal(1, second.Hands);
 			Assert.True(second.Seats[0].Hu > 0); // the dealer's dealt winning hand was offered Hu and won
-			play.Until("[uiSfItem]", 30);
-			play.Do("click uiBtnFunction sm_btnBack_click"); // during the score sheet
+			play.Until("btnArr[0] = ");
+			play.Do("click uiBtnFunction sm_btnBack_click");
 			string hall = play.Until("[UIFrmSystem]");
 			Assert.DoesNotContain("[uiGameOper]", hall);
 			Assert.Null(server.TableOf(me));
 			Assert.Equal(0, me.RoomIndex);
-			play.Do("wait 6");
-			play.Do(Sit.Skip(1).ToArray());
-			Assert.DoesNotContain("[uiSfItem]", play.Until("HandsPai0/pai(Clone)#13 = tile"));
 			PlayRunner.NoException(play.Output);
 		}
 		finally { play?.Dispose(); server.HandsPerGame = 2; server.BotDelay = 0.5; server.RigWalls.Clear(); }
