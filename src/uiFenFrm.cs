@@ -156,6 +156,11 @@ public class uiFenFrm : MonoBehaviour {
         }
         yield return new WaitForSeconds(3.0f);
 
+        if (!MessageLogic.IsInSuanFen)//已回大厅：LeaveGame 已结束算分
+        {
+            hide();
+            yield break;
+        }
         GameRun.Self.G_SuanFenOver();
         btnClose.SetActive(true);
         btnShared.SetActive(true);

@@ -159,12 +159,14 @@ public class TableTests
 			Assert.DoesNotContain(first, server.Tables);
 			Assert.Equal(1, second.Hands);
 			Assert.True(second.Seats[0].Hu > 0); // the dealer's dealt winning hand was offered Hu and won
-			play.Until("btnArr[0] = ");
-			play.Do("click uiBtnFunction sm_btnBack_click");
+			Assert.Contains("btnArr[1] = ", play.Until("[uiSfItem]"));
+			play.Do("click uiBtnFunction sm_btnBack_click"); // back to the hall while the score sheet is still up
 			string hall = play.Until("[UIFrmSystem]");
 			Assert.DoesNotContain("[uiGameOper]", hall);
 			Assert.Null(server.TableOf(me));
 			Assert.Equal(0, me.RoomIndex);
+			play.Do(Sit);
+			Assert.DoesNotContain("[uiSfItem]", play.Until("HandsPai0/pai(Clone)#12 = tile")); // the old sheet is gone at the next table
 			PlayRunner.NoException(play.Output);
 		}
 		finally { play?.Dispose(); server.HandsPerGame = 2; server.BotDelay = 0.5; server.RigWalls.Clear(); }
