@@ -115,9 +115,9 @@ public class ChatTip : MonoBehaviour
         string[] strlist = sms.Split("υσξ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
         Smsdetail temp = new Smsdetail();
         smstotime temp1 = new smstotime();
+        temp.fuid = tempval.uid;
         if (strlist.Length == 9 || strlist.Length == 10)
         {
-            temp.fuid = tempval.uid;
             temp1.msg = sms;
             temp1.stime = time;
             temp1.ToOrRecive = "To";  

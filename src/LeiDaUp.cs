@@ -185,16 +185,16 @@ public class LeiDaUp : MonoBehaviour
 
     public void sm_click_btn1()
     {
-        // A coin upgrade needs the VIP level from m_Coin6 to reach MyLeidaInfo.level.vip and
-        // m_Coin0 to cover level.jb; either failure stops before the request.
+        // A coin upgrade needs the VIP level from m_Coin6 to reach MyLeidaInfo.uplevel.vip and
+        // m_Coin0 to cover uplevel.jb; either failure stops before the request.
         int vip=GameSDK.GetVipLevelByCoin6(Desk.Players[0].m_Coin6);
-        if (vip < LeiDaStore.MyLeidaInfo.level.vip)
+        if (vip < LeiDaStore.MyLeidaInfo.uplevel.vip)
         {
             UIManage.Self.ShowAllSuccesTips( ConstString.Constring.strHuiYuan
                 + ConstString.Constring.strMenRank+ConstString.Constring.strWeiDaDao,5);
             return;
         }
-        if (Desk.Players[0].m_Coin0 < LeiDaStore.MyLeidaInfo.level.jb)
+        if (Desk.Players[0].m_Coin0 < LeiDaStore.MyLeidaInfo.uplevel.jb)
         {
             nomoney.SetActive(true);
             lbnomoney.text = ConstString.CoinName[0] + ConstString.Constring.strBuZu;

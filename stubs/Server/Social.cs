@@ -181,9 +181,9 @@ public partial class GameServer
 			case "7":
 				if (s.Radar == RadarLevels.Length) return Radar(r, s, "1", "the radar is at its top level");
 				int[] next = RadarLevels[s.Radar];
-				if (r["arr7"] == "1" ? a.Coins[1] < next[6] : a.Coins[0] < lv[5]) return Radar(r, s, "1", "not enough coins");
+				if (r["arr7"] == "1" ? a.Coins[1] < next[6] : a.Coins[0] < next[5]) return Radar(r, s, "1", "not enough coins");
 				if (r["arr7"] == "1") Credit(a, 1, -next[6]);
-				else Credit(a, 0, -lv[5]);
+				else Credit(a, 0, -next[5]);
 				s.Radar++;
 				return Radar(r, s, "0", "radar upgraded to level " + s.Radar);
 			case "8":

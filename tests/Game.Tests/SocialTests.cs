@@ -82,6 +82,9 @@ public class SocialTests
 		string history = System.Text.RegularExpressions.Regex.Unescape(History(da, a, b));
 		Assert.Contains("hello A", history);
 		Assert.Contains("hi B", history);
+		string chat = PlayRunner.Screen(Play(db, "click MyFriendPanel Sm_click_Friend", "wait 1", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 1", "show").Out);
+		Assert.Contains("lbsms0 = hi B", chat);
+		Assert.Contains("lbsms1 = hello A", chat);
 	}
 
 	// 49 add by ID (and an unknown ID), 53 gifts (not owned opens the shop; owned is sent), 55 card with gift counts,
@@ -130,34 +133,37 @@ public class SocialTests
 	{
 		string d = PlayRunner.NewData();
 		Server.GodOdds = 1;
-		var (o, u) = Play(d, "click RightPanel sm_click_Upleida", "click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1.5", "show",
-			"click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1", "show",
+		Server.StartCoins = 10000;
+		string o; int u;
+		try { (o, u) = Play(d, "click RightPanel sm_click_Upleida", "click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1", "show",
 			"click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
 			"click MyFriendPanel sm_click_FBHD", "click LbsbtnActivity sm_p0Confirm", "click LbsbtnActivity btnsendSms", "show",
 			"set LbsbtnActivity/inputName Party", "set LbsbtnActivity/inputphone 13800000000", "set LbsbtnActivity/inputdizhi Here",
 			"set LbsbtnActivity/inputSend Come along", "click LbsbtnActivity btnsendSms", "wait 1.5",
 			"click UiFrmNewLBS sm_click_HD", "wait 1.5", "click MyFriendPanel/HDItems[0] sm_click", "show",
 			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
-			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show");
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show"); }
+		finally { Server.StartCoins = 20000; }
 		string[] s = Screens(o);
-		Assert.Contains("lbtip = radar upgraded to level 2", s[0]);
-		Assert.Contains("lbleida = strLeiDa2strJi", s[0]);
-		Assert.Contains("lbnomoney = coinNameList_0strBuZu", s[1]);
-		Assert.Equal(2, Server.Socials[u].Radar);
-		Assert.Matches("lbbingo = [2468]000coinNameList_0", s[2]);
-		Assert.Contains("[UIFrmGetCoin]", s[2]);
-		Assert.Contains("lbtip = strShuruHDName", s[3]);
-		Assert.Contains("[HDTip]\n  lbname = Party", s[4]);
-		Assert.Contains("lbtip = coinNameList_0strBuZu", s[5]);
+		Assert.Contains("lbcoin = 2coinScale_4coinNameList_0", s[0]);
+		Assert.Contains("lbnomoney = coinNameList_0strBuZu", s[0]);
+		Assert.Equal(1, Server.Socials[u].Radar);
+		s = s[1..];
+		Assert.Matches("lbbingo = [2468]000coinNameList_0", s[0]);
+		Assert.Contains("[UIFrmGetCoin]", s[0]);
+		Assert.Contains("lbtip = strShuruHDName", s[1]);
+		Assert.Contains("[HDTip]\n  lbname = Party", s[2]);
+		Assert.Contains("lbtip = coinNameList_0strBuZu", s[3]);
 		var act = Server.Posts.Single(x => x.Uid == u);
 		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
-		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[2], "lbbingo = (\\d+)").Groups[1].Value);
-		Assert.Equal(Server.StartCoins - 5000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
+		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[0], "lbbingo = (\\d+)").Groups[1].Value);
+		Assert.Equal(10000 - 2000 + won - 10000, Server.Accounts[u].Coins[0]);
 
 		Server.Accounts[u].Coins[0] = 2000000;
 		Server.GodOdds = 0;
 		Server.Socials[u].Gods = 4;
-		s = Screens(PlayRunner.Run(d, "wait 6", Radar, "wait 4", "click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
+		s = Screens(PlayRunner.Run(d, "wait 6", Radar, "wait 4", "click RightPanel sm_click_Upleida", "click LeiDaUp sm_click_ConfirmL1", "click LeiDaUp sm_click_btn1", "wait 1.5",
+			"click UiFrmNewLBS sm_click_caishen", "click Caishen btnBai", "wait 2.5", "show",
 			"click Caishen btnBai", "wait 2.5", "show",
 			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
 			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "wait 1.5",
@@ -166,7 +172,8 @@ public class SocialTests
 		Assert.Contains("lbbingo = no luck this time", s[0]);
 		Assert.Contains("lbnomoeny = strCTip2 \\n", s[1]);
 		Assert.Equal(1, Server.Posts.Single(x => x.Uid == u && x.Name == "Club").Type);
-		Assert.Equal(2000000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
+		Assert.Equal(2, Server.Socials[u].Radar);
+		Assert.Equal(2000000 - 20000 - 2000 - 300000, Server.Accounts[u].Coins[0]);
 		Assert.Contains("[QPSTip]\n  lbnick = Club\n  lbphone = 13800000001", s[2]);
 		Assert.Contains("lbnick = Venue A", s[2]);
 		Assert.Contains("lbgame = Mahjong\n  lbNum = 1", s[3]);
