@@ -34,7 +34,7 @@ public class UIFrmInputPwd : UIFrmBase {
     
     public void sm_ok_click()
     {
-        if (closeCallBack != null)
+        if (checkRet(txtVal.value.Trim()) && closeCallBack != null)
         {
             closeCallBack(txtVal.value.Trim(), 1);
         }

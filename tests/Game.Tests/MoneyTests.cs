@@ -27,7 +27,7 @@ public class MoneyTests
 			"click UIFrmBank sm_btnIn_click", Keys("3500"), "show", "click UIFrmInputNum sm_del_click", "click UIFrmInputNum sm_del_click",
 			"click UIFrmInputNum sm_del_click", Keys("000"), "show", "click UIFrmBank sm_btnIn_click", Keys("99999").SkipLast(2).ToArray(), "show",
 			Enumerable.Repeat("click UIFrmInputNum sm_del_click", 5).ToArray(), "click UIFrmInputNum sm_ok_click",
-			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
+			"click UIFrmInputNum sm_close_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_setpwd_click", Pwd("ab"), Pwd("secret1"), "click UIFrmBank sm_setpwd_click", Pwd("secret1"),
 			Pwd("secret2"), "click UIFrmBank sm_btnOut_click", Pwd("wrong99"), "show", "click UIFrmGirlTips sm_ok_click", "click UIFrmSystem sm_bank_click", "click UIFrmBank sm_btnOut_click",
 			Pwd("secret2"), "show"));
 		string[] screens = o.Split("== screen ==");
