@@ -60,7 +60,12 @@ public class MessageDate
 	public int ReadInt32() { return BinaryPrimitives.ReadInt32LittleEndian(Take(4)); }
 	public long ReadInt64() { return BinaryPrimitives.ReadInt64LittleEndian(Take(8)); }
 	public ulong ReadUInt64() { return BinaryPrimitives.ReadUInt64LittleEndian(Take(8)); }
-	public string ReadUTf8String(int len) { return Encoding.UTF8.GetString(Take(len)); }
+	public string ReadUTf8String(int len)
+	{
+		ReadOnlySpan<byte> s = Take(len);
+		int end = s.IndexOf((byte)0);
+		return Encoding.UTF8.GetString(end < 0 ? s : s.Slice(0, end));
+	}
 	public void ReadDate(ref byte[] buf) { Take(buf.Length).CopyTo(buf); }
 
 	public string ReadString(Encoding encoding)

@@ -1982,7 +1982,7 @@ public class MessageLogic : MonoBehaviour
             {
                 player.Newhead = string.Empty;
             }
-            player.Autograph = GameSDK.GetUTF8String(Msg.ReadUTf8String(120));
+            player.Autograph = Msg.ReadUTf8String(120);
             byte[] array = new byte[4];
             GameZXMath.Int32ToBytes(player.Token, array);
             array[0] = (byte)(~array[0]);

@@ -24,7 +24,7 @@ public class NetTests
 	{
 		Assert.Equal((2, scmd, 29), (m.MessageCmd, m.MessageSCmd, (int)m.MessageSize));
 		Assert.Equal((1, -2, v, -5L), (m.ReadByte(), m.ReadInt16(), m.ReadInt32(), m.ReadInt64()));
-		Assert.Equal(s + new string('\0', 8 - Encoding.UTF8.GetByteCount(s)), m.ReadUTf8String(8));
+		Assert.Equal(s, m.ReadUTf8String(8));
 		Assert.Equal("tail", m.ReadString(Encoding.UTF8));
 	}
 
