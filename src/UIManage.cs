@@ -1500,7 +1500,7 @@ public class UIManage : MonoBehaviour
     }
     public void payResult()
     {
-        GetFrm<UIFrmTips>().Show(ConstString.Constring.strWait);
+        GetFrm<UIFrmTips>().Show(ConstString.Constring.strWait, 3f);
     }
     #endregion
 }

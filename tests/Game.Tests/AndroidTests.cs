@@ -105,7 +105,7 @@ public class AndroidTests
 	}
 
 	// The same purchases with a billing that pays (set by the startup hook below): the server's 3_5 reaches
-	// UIFrmpay_finish with the beans, its 3_8 UIFrmLibaoRet.
+	// UIFrmpay_finish with the beans, which converts them (2_77); its 3_8 UIFrmLibaoRet, and the wait banner goes.
 	[Fact]
 	public void PaidPurchasesAreConfirmedByTheServer()
 	{
@@ -120,8 +120,8 @@ public class AndroidTests
 		string output;
 		try
 		{
-			output = Android("", Hall, NoUpdate, Recharge, "wait 2", "click PayItem btnbuy", "wait 1", "show",
-				Quick, "wait 2", "click UIFrmPayOne buyld", "wait 1", Pack, "wait 1", "click UIFrmLibaoDl ok_click", "wait 2", "show");
+			output = Android("", Hall, NoUpdate, Recharge, "wait 2", "click PayItem btnbuy", "wait 1", "show", "click UIFrmpay_finish ChangeCoin", "wait 1", "show",
+				Quick, "wait 2", "click UIFrmPayOne buyld", "wait 1", Pack, "wait 1", "click UIFrmLibaoDl ok_click", "wait 4", "show");
 		}
 		finally { Environment.SetEnvironmentVariable("DOTNET_STARTUP_HOOKS", null); fixture.Server.WebHandlers.Remove(("TestPaid", null)); }
 		server::Account a = Newest;
@@ -129,8 +129,12 @@ public class AndroidTests
 		string[] screens = output.Split("== screen ==");
 		Assert.Contains("[UIFrmpay_finish]", screens[1]);
 		Assert.Contains("strChongzhiChenggong 60", screens[1]);
-		Assert.Contains("[UIFrmLibaoRet]", screens[2]);
-		Assert.Equal(120, a.Coins[1]);
+		Assert.Contains("lbtip1 = 60 beans converted into 60000 coins", screens[2]);
+		Assert.Contains("coinNum0 = 80,000", screens[2]);
+		Assert.Contains("[UIFrmLibaoRet]", screens[3]);
+		Assert.DoesNotContain("[UIFrmTips]", screens[3]);
+		Assert.Null(fixture.Server.ExitPack(a));
+		Assert.Equal((80000L, 60L), (a.Coins[0], a.Coins[1]));
 		PlayRunner.NoException(output);
 	}
 }
