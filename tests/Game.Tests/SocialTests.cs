@@ -96,14 +96,14 @@ public class SocialTests
 		int a = Play(da).Uid;
 		var (ob, b) = Play(db, "click RightPanel Sm_click_AddUid", "set AddUid/input 99999999", "click AddUid sm_click_find", "wait 1", "show",
 			"set AddUid/input " + a, "click AddUid sm_click_find", "wait 1", "show", "click AddUid sm_click_add", "click Confirm sm_click_yes", "wait 2",
-			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[0] sm_click", "wait 0.5", "show");
+			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[0] sm_click", "wait 0.5", "show",
+			"click UIFrmShopBuyItem btnAdd", "click UIFrmShopBuyItem btnBuyItem", "wait 1");
 		string[] s = Screens(ob);
 		Assert.Contains("[AddUid]\n  lbnick = no such player", s[0]);
 		Assert.Contains("[AddUid]\n  lbnick = " + Server.Accounts[a].Nick, s[1]);
 		Assert.Equal([a], Server.Socials[b].Friends);
 		Assert.Contains("[UIFrmShopBuyItem]", s[2]);
 
-		Server.Accounts[b].Bag[5] = 2;
 		ob = Play(db, "click MyFriendPanel Sm_click_Friend", "wait 1", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[0] sm_click", "wait 0.3", "show",
 			"click Gift sm_confirm", "wait 1.5", "show", "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email sm_click_Sendgift", "wait 1", "show",
 			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn4", "click Confirm sm_click_yes", "wait 2", "show").Out;
