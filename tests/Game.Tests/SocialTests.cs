@@ -87,8 +87,8 @@ public class SocialTests
 		Assert.Contains("lbsms1 = hello A", chat);
 	}
 
-	// 49 add by ID (and an unknown ID), 53 gifts (not owned opens the shop; owned is sent), 55 card with gift counts,
-	// 54 sent gifts and claiming a received one, 50 remove a friend.
+	// 49 add by ID (and an unknown ID), 53 gifts (not owned opens the shop, bought there for coins; a Flower and an Egg are sent), 55 card with gift counts,
+	// 54 sent gifts and claiming the received ones, 50 remove a friend.
 	[Fact]
 	public void AddByIdGiftCardClaimAndRemove()
 	{
@@ -97,7 +97,8 @@ public class SocialTests
 		var (ob, b) = Play(db, "click RightPanel Sm_click_AddUid", "set AddUid/input 99999999", "click AddUid sm_click_find", "wait 1", "show",
 			"set AddUid/input " + a, "click AddUid sm_click_find", "wait 1", "show", "click AddUid sm_click_add", "click Confirm sm_click_yes", "wait 2",
 			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[0] sm_click", "wait 0.5", "show",
-			"click UIFrmShopBuyItem btnAdd", "click UIFrmShopBuyItem btnBuyItem", "wait 1");
+			"click UIFrmShopBuyItem btnAdd", "click UIFrmShopBuyItem btnBuyItem", "wait 1",
+			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[1] sm_click", "wait 0.5", "click UIFrmShopBuyItem btnBuyItem", "wait 1");
 		string[] s = Screens(ob);
 		Assert.Contains("[AddUid]\n  lbnick = no such player", s[0]);
 		Assert.Contains("[AddUid]\n  lbnick = " + Server.Accounts[a].Nick, s[1]);
@@ -105,7 +106,7 @@ public class SocialTests
 		Assert.Contains("[UIFrmShopBuyItem]", s[2]);
 
 		ob = Play(db, "click MyFriendPanel Sm_click_Friend", "wait 1", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[0] sm_click", "wait 0.3", "show",
-			"click Gift sm_confirm", "wait 1.5", "show", "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email sm_click_Sendgift", "wait 1", "show",
+			"click Gift sm_confirm", "wait 1.5", "show", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn3", "click Gift/myGiftItem[1] sm_click", "wait 0.5", "click Gift sm_confirm", "wait 1.5", "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email sm_click_Sendgift", "wait 1", "show",
 			"click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn4", "click Confirm sm_click_yes", "wait 2", "show").Out;
 		s = Screens(ob);
 		string nickA = Server.Accounts[a].Nick;
@@ -115,16 +116,18 @@ public class SocialTests
 		Assert.Contains("\"ToUid\":\"" + a + "\"", File.ReadAllText(Path.Combine(db, "jalrevexdata1", b.ToString(), "gift_send" + b)));
 		Assert.DoesNotContain("lbnick = " + nickA, s[3]);
 		Assert.Equal(1, Server.Accounts[b].Bag[5]);
-		Assert.Equal(5, Server.Socials[a].Gifts.Single().Tool);
+		Assert.Equal([5, 6], Server.Socials[a].Gifts.Select(g => g.Tool).Order());
+		Assert.Equal(2, s[2].Split("lbmsg = strSendTo" + nickA).Length - 1);
 		Assert.Empty(Server.Socials[b].Friends);
 
 		string oa = Play(da, "click UiFrmNewLBS sm_click_Email", "wait 1", "click Email sm_click_gift", "wait 0.5", "click Email/GiftListItems[0]", "wait 0.5", "show",
-			"click GiftTip sm_click_Shouqu", "wait 1.5", "show").Out;
+			"click GiftTip sm_click_Shouqu", "wait 1.5", "show",
+			"click Email/GiftListItems[0]", "wait 0.5", "click GiftTip sm_click_Shouqu", "wait 1.5").Out;
 		s = Screens(oa);
 		Assert.Contains("[GiftTip]\n  lbnick = " + Server.Accounts[b].Nick, s[0]);
 		Assert.Contains("lbtip = strShouLiwu Flower desc2", s[1]);
 		Assert.Empty(Server.Socials[a].Gifts);
-		Assert.Equal(1, Server.Accounts[a].Received[5]);
+		Assert.Equal((1, 1), (Server.Accounts[a].Received[5], Server.Accounts[a].Received[6]));
 	}
 
 	// 57 radar upgrade (and refused for coins), 58 god of wealth (win, lose, limit), 59 activities, 60 venues, 61 game list.
