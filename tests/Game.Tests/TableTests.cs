@@ -82,10 +82,14 @@ public class TableTests
 		try
 		{
 			using var play = new LivePlay(PlayRunner.NewData());
-			play.Do(Sit.Select(l => l.Replace("roomItem0", "roomItem1")).ToArray()); // the second room's desks offer piao
+			play.Do("wait 6", "click UIFrmSystem sm_shop_click", "wait 1", "click UIFrmShop/itemRoot/PrebShopItem(Clone)#2 BtnBuy_OnClick",
+				"click UIFrmShopBuyItem btnAdd", "click UIFrmShopBuyItem btnBuyItem", "wait 1"); // two double cards for 1,000 coins
+			play.Do(Sit.Skip(1).Select(l => l.Replace("roomItem0", "roomItem1")).ToArray()); // the second room's desks offer piao
 			string table = play.Until("lbNick = Robot");
 			var server = fixture.Server;
 			var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
+			play.Until("currHave = 2", 30);
+			play.Do("click uiJiabeiFrm sm_2_Click");
 			play.Until("[UIPiaoFen]", 30);
 			play.Do("click UIPiaoFen/3");
 			Assert.Contains("lbNick = Guest", table);
@@ -100,18 +104,19 @@ public class TableTests
 			play.Do("wait 4");
 			string sheet = play.Until("[uiSfItem]");
 			Assert.Contains("txtHuname[0] = Hu_PiHu", hu);
-			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +2000", sheet);
+			Assert.Contains("jiabeiArr[0] = 2 strLoginTip10", play.Output); // the two double cards on the own panel
+			Assert.Contains("lbNick = " + me.Nick + "\n  objItem[0]/txt00 = Sf_zimo Sf_LiangDao Hu_PiHu \n  objItem[0]/txt01 = +4000", sheet);
 			Assert.Contains("objItem[1]/txt00 = Sf_Piao2\n  objItem[1]/txt01 = +2000", sheet);
-			Assert.Contains("txtDefen = +4000", sheet);
-			Assert.Equal(2, sheet.Split("txtDefen = -2000").Length - 1);
-			Assert.Equal(24000, me.Coins[0]);
+			Assert.Contains("txtDefen = +6000", sheet);
+			Assert.Equal(2, sheet.Split("txtDefen = -3000").Length - 1);
+			Assert.Equal(25000, me.Coins[0]);
 			var desk = server.TableOf(me);
 			for (int i = 0; i < 90 && !(desk.Hands == 2 && desk.Phase == server::Table.Over); i++) { play.Do("click GameRun/HandsPai0/pai(Clone)#13"); Thread.Sleep(1000); }
 			play.Do("wait 5");
 			string sheet2 = play.Until("[uiSfItem]");
 			Assert.DoesNotContain("txt01 = +", sheet2);
 			Assert.DoesNotContain("txt01 = -", sheet2);
-			Assert.Equal(24000, me.Coins[0]);
+			Assert.Equal(25000, me.Coins[0]);
 			PlayRunner.NoException(play.Output);
 		}
 		finally { fixture.Server.RigWalls.Clear(); }
