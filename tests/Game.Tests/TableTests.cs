@@ -251,7 +251,10 @@ public class TableTests
 		Assert.Contains("no desk has the number 99999", guest.Until("[UIFrmGirlTips]"));
 		guest.Do("click UIFrmGirlTips sm_ok_click", "wait 1", "click UIFrmCharteredRoom btnFindOnClick", "wait 1");
 		guest.Do(desk.Pwd.ToString().Select(d => "click UIFrmInputNum sm_" + d + "_click").Append("click UIFrmInputNum sm_ok_click").ToArray());
-		guest.Until("[UIFrmFindDesk]");
+		string found = guest.Until("[UIFrmFindDesk]");
+		Assert.Contains("lbDijing = " + desk.Stake + "\n", found);
+		Assert.Contains("lbHost = " + desk.Seats[0].Acc.Nick + "\n", found);
+		Assert.Matches("lbMenkan = .+\n", found);
 		guest.Do("click UIFrmFindDesk btnEnterOnClick");
 		guest.Until("HandsPai0/pai(Clone)#13 = tile", 60);
 		owner.Until("HandsPai0/pai(Clone)#13 = tile", 30);
