@@ -204,7 +204,10 @@ public class TableTests
 			PlayRunner.NoException(play.Output);
 		}
 		var me = server.Accounts.Values.OrderBy(a => a.Uid).Last();
-		me.Bag[5] = 2; me.Bag[4] = 1; me.Vip = 1000;
+		server.BotDelay = 0.05; // the hand quit mid-way is played out by the server, so the next start is in the hall
+		for (int i = 0; i < 150 && server.TableOf(me) != null; i++) Thread.Sleep(200);
+		server.BotDelay = 0.5;
+		me.Bag[5] = 2; me.Bag[4] = 1; me.Bag[6] = 1; me.Vip = 1000;
 		using (var play = new LivePlay(data))
 		{
 			play.Do(Sit);
@@ -215,8 +218,10 @@ public class TableTests
 			Assert.Contains(server.Voices.Keys, k => k.StartsWith(me.Uid + "_"));
 			var robot = server.TableOf(me).Seats[1].Acc;
 			play.Until("[uiUserfrm]", 30, "click uiUserinfo/userArr[1] sm_userClick");
-			play.Do("click uiUserfrm sm_flower_click", "wait 1", "click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_nospeak_click", "wait 2");
-			for (int i = 0; i < 20 && me.Bag.ContainsKey(4); i++) Thread.Sleep(500);
+			play.Do("click uiUserfrm sm_flower_click", "wait 1", "click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_nospeak_click", "wait 2",
+				"click uiUserinfo/userArr[1] sm_userClick", "wait 1", "click uiUserfrm sm_egg_click", "wait 4"); // the egg's frames play and end
+			for (int i = 0; i < 20 && (me.Bag.ContainsKey(4) || me.Bag.ContainsKey(6)); i++) Thread.Sleep(500);
+			Assert.False(me.Bag.ContainsKey(6));
 			Assert.Equal(1, me.Bag[5]);
 			Assert.False(me.Bag.ContainsKey(4));
 			Assert.True(robot.Extra.ContainsKey("muted"));
