@@ -22,7 +22,7 @@ static class Scenes
                 {
                     string at = key.Substring(name.Length + 1), field = v[0] == '+' || v[0] == '>' ? null : at.Substring(at.LastIndexOf('.') + 1);
                     foreach (Transform t in At(go.transform, field == null ? at : at.Substring(0, at.Length - field.Length - 1), field == null))
-                        if (v[0] == '>') EventDelegate.Add(t.GetComponent<UIToggle>().onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), go.GetComponent(script), v.Substring(1)));
+                        if (v[0] == '>') OnChange(t.GetComponent<UIToggle>(), go.GetComponent(script), v.Substring(1));
                         else if (field == null) t.gameObject.AddComponent(TypeOf(v.Substring(1)));
                         else foreach (Component c in t.GetComponents<Component>())
                             if (c.GetType().GetField(field) is FieldInfo f) f.SetValue(c, Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
@@ -124,8 +124,12 @@ static class Scenes
                 foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
                     if (s[0] == '+') ((o as GameObject) ?? ((Component)o).gameObject).AddComponent(TypeOf(s.Substring(1)));
                     else if (s == "-") ((Component)o).gameObject.SetActive(false);
-                    else EventDelegate.Add(((UIToggle)o).onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), c, s.Substring(1)));
+                    else OnChange((UIToggle)o, c, s.Substring(1));
     }
+
+    // A toggle's onChange calls that method of the script, as the prefab wired it.
+    static void OnChange(UIToggle toggle, Component script, string method) =>
+        EventDelegate.Add(toggle.onChange, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), script, method));
 
     // The objects at a path below root; a segment "x3..5y" stands for x3y, x4y, x5y.
     static System.Collections.Generic.List<Transform> At(Transform root, string path, bool make)

@@ -42,7 +42,7 @@ public partial class GameServer
 		ToAll(t, r);
 	}
 
-	string UseItem3(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => t.Phase == Table.Piao && (Mine(c).Item2.Double = u.Num) > 0);
+	string UseItem3(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => t.Phase == Table.Piao && u.Num > 0);
 	string UseItem4(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => true);
 	string UseItem5(Conn c, ItemUse u) => DeskEffect(c, u, 0, t => true);
 	string UseItem6(Conn c, ItemUse u) => DeskEffect(c, u, 1, t => true);
@@ -54,6 +54,7 @@ public partial class GameServer
 		if (t == null || !now(t)) return "not now";
 		TableSeat target = t.Seats.FirstOrDefault(s => s?.Acc.Uid == u.Target);
 		if (u.Item == 4 && target != null) target.Acc.Extra["muted"] = "1";
+		if (u.Item == 3) Mine(c).Item2.Double = u.Num;
 		MessageDate r = Msg(2, 75);
 		r.WriteDate(u.Item); r.WriteDate(u.Num); r.WriteDate(0); r.WriteDate(c.Account.Uid); r.WriteDate(u.Target);
 		r.WriteDate((byte)0); r.WriteDate(thrown); r.WriteDate(0);
