@@ -6,6 +6,8 @@ public class AllSuccesTips : UIFrmBase {
 	[SerializeField]
 	private UILabel lbtip;
 
+	private int stopTime=10;
+
 	public void Show (string val,int stoptime) {
 		base.Show();
 
@@ -15,6 +17,7 @@ public class AllSuccesTips : UIFrmBase {
 		}
 
 		lbtip.text=val;
+		stopTime=stoptime;
 
 		StartCoroutine (timer ());
 	}
@@ -22,7 +25,7 @@ public class AllSuccesTips : UIFrmBase {
 	IEnumerator timer()
 	{
 		int temp=0;
-		while(temp<10)
+		while(temp<stopTime)
 		{
 			yield return new WaitForSeconds(1);
 			temp++;
