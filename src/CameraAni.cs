@@ -2,8 +2,8 @@
  * Moves the table camera between a home pose and close-ups using NGUI tweens, and hands control to
  * the accLookat component when no scripted move is running. Start records the home pose and, until
  * Begin is called, parks the camera at a fixed opening pose; Begin then eases it home once.
- * LaiziEnd returns the camera home and clears isAniState a second later, which is what lets Update
- * drive accLookat. LaiziBegin sets isAniState again, which pauses that drive.
+ * LaiziEnd returns the camera home and clears isAniState once the move ends, no sooner than a second,
+ * which is what lets Update drive accLookat. LaiziBegin sets isAniState again, which pauses that drive.
  */
 using UnityEngine;
 using System.Collections;
@@ -29,6 +29,9 @@ public class CameraAni : MonoBehaviour
     /// false.
     /// </summary>
     bool isAniState = true;
+
+    Coroutine laterAniCo;
+    float laterAniDelay = 1.0f;
 
     void Start()
     {
@@ -87,6 +90,7 @@ public class CameraAni : MonoBehaviour
 
     public void LaiziBegin(Transform pai, float time)
     {
+        if (laterAniCo != null) { StopCoroutine(laterAniCo); laterAniCo = null; }
         isAniState = true;
 
         // Aims at a point 10 units from the tile on the line toward the home position. Because the
@@ -116,9 +120,11 @@ public class CameraAni : MonoBehaviour
 
         SoundHelper.Self.PlaySound("camera");
 
-        // The coroutine releases the camera to accLookat only after a fixed second, which matches
-        // the 1.0 s that Begin passes in.
-        StartCoroutine(laterAnistate());
+        // The coroutine releases the camera to accLookat once the move has finished, and never
+        // sooner than one second.
+        if (laterAniCo != null) StopCoroutine(laterAniCo);
+        laterAniDelay = Mathf.Max(time, 1.0f);
+        laterAniCo = StartCoroutine(laterAnistate());
     }
 
     public void LaiziEnd2(float time)
@@ -136,7 +142,8 @@ public class CameraAni : MonoBehaviour
 
     IEnumerator laterAnistate()
     {
-        yield return new WaitForSeconds(1.0f);
+        yield return new WaitForSeconds(laterAniDelay);
+        laterAniCo = null;
         isAniState = false;
     }
 
