@@ -107,12 +107,12 @@ public class ChatTip : MonoBehaviour
         }
     }
     /// <summary>
-    /// Splits on each character of the separator. Empty fields are dropped, so a full message gives
+    /// Splits on the whole separator. Empty fields are dropped, so a full message gives
     /// 10 parts, or 9 if one field was empty. Any other count does not build a new entry.
     /// </summary>
     IEnumerator localjsons(string time, string sms)
     {
-        string[] strlist = sms.Split("υσξ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+        string[] strlist = sms.Split(new string[] { "υσξ" }, System.StringSplitOptions.RemoveEmptyEntries);
         Smsdetail temp = new Smsdetail();
         smstotime temp1 = new smstotime();
         temp.fuid = tempval.uid;
@@ -153,12 +153,19 @@ public class ChatTip : MonoBehaviour
             // The whole file is read as UTF-8 JSON and then deleted. It is rewritten below only
             // when info.msgs is not null.
             FileStream fs = File.OpenRead(txtPath);
-            byte[] data = new byte[fs.Length];
-            fs.Read(data, 0, (int)fs.Length);
-            string strFile = Encoding.UTF8.GetString(data);
-            Smsdetail info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
-            fs.Close();
-            fs.Dispose();
+            Smsdetail info;
+            try
+            {
+                byte[] data = new byte[fs.Length];
+                fs.Read(data, 0, (int)fs.Length);
+                string strFile = Encoding.UTF8.GetString(data);
+                info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
+            }
+            finally
+            {
+                fs.Close();
+                fs.Dispose();
+            }
             File.Delete(txtPath);
             if (temp1.stime != null)
             {
@@ -204,6 +211,8 @@ public class ChatTip : MonoBehaviour
                 return;
             }
             this.uidmsg = info.msgs;
+            curStartid = 0;
+            curEndid = 7;
             int startd = 8;
             if (info.msgs.Count < 8) startd = info.msgs.Count;
             for (int i = 0; i < startd; i++)
@@ -403,6 +412,7 @@ public class ChatTip : MonoBehaviour
         soundstate = state;
         if (state != 10)
         {
+            SoundHelper.Self.SoundOtherEnd(0.3f);
             isBegin = false;
             daojishi.gameObject.SetActive(false);
 
