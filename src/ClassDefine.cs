@@ -486,9 +486,9 @@ public static class GameMatchs
                 if (gInfo != null)
                 {
                     gInfo.PlayerState = 1;
+                    CheckReConnectMatch = true;
                 }
             }
-            CheckReConnectMatch = false;
         }
     }
     private static void CheckUpdateMatchListByType(byte type)
@@ -547,6 +547,7 @@ public static class GameMatchs
         matchList3.Clear();
         matchList4.Clear();
         IsInitMatchInfo = false;
+        CheckReConnectMatch = false;
 
     }
 }
@@ -1372,6 +1373,7 @@ public class ViewBaiduMap : MonoBehaviour
     }
     private void GetBaiduMap()
     {
+        URL = "http://api.map.baidu.com/staticimage?width=" + MapWidth + "&height=" + MapHeight + "&zoom=" + MapZoom;
         string url = URL + "&center=" + MyPosx + "," + MyPosy;
         Debug.Log(url);
         StartCoroutine(DowmLoadMap(url));
@@ -1391,6 +1393,7 @@ public class ViewBaiduMap : MonoBehaviour
             TextureMap = www.texture;
         }
 
+        www.Dispose();
         IsDownLoading = false;
 
 
