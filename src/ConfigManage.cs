@@ -85,7 +85,7 @@ public class ConfigManage
         try
         {
             content = ReadConfig(filepath);
-            int index = content.LastIndexOf("<root");
+            int index = content == null ? -1 : content.LastIndexOf("<root");
             if (index > 0)
             {
                 content = content.Substring(index);
@@ -203,19 +203,24 @@ public class ConfigManage
 
     void ControlConfigCallBack(WWW www, object obj)
     {
-        Debug.Log(www.url);
         String file = (String)obj;
         if (www == null)
         {
             OnCheckFinish(0);
             return;
         }
+        Debug.Log(www.url);
         if (www.error == null)
         {
             Debug.Log("www.text" + www.text);
             MainTextPath = file;
             MainText = www.text;
             CheckSubConfigVer(www.text);
+        }
+        else
+        {
+            Debug.LogError(www.error);
+            OnCheckFinish(-2);
         }
     }
 
@@ -224,7 +229,7 @@ public class ConfigManage
 
     void DownLoadSubConfig(List<String> url, string filepath,String fid, Int32 ver)
     {
-        int index = UnityEngine.Random.Range(0, url.Count-1);
+        int index = UnityEngine.Random.Range(0, url.Count);
         String urlpath = url[index];
         string tmpurl = urlpath + "?" + GetWWWSubmitArg() + "&fid=" + fid + "&ver=" + ver;
         Debug.Log("tmpurl=" + tmpurl);
