@@ -116,6 +116,7 @@ public class CtrlTips : UIFrmBase
             }
             catch (Exception ex)
             {
+                UIManage.Self.GetFrm<UIFrmGirlTips>().Show(3, ConstString.Constring.strMissConnaction, 1);
                 return;
             }
             if (js.result =="0")
@@ -137,6 +138,7 @@ public class CtrlTips : UIFrmBase
             }
             catch (Exception ex)
             {
+                UIManage.Self.GetFrm<UIFrmGirlTips>().Show(3, ConstString.Constring.strMissConnaction, 1);
                 return;
             }
             if (js.result == "0")
@@ -169,15 +171,15 @@ public class CtrlTips : UIFrmBase
 
                     string faceiUid = string.Empty;
                     // The face id becomes "uid_headindx", for example "123_2", only when headindx
-                    // is above 0. A null headindx skips setinfo entirely.
+                    // is above 0. A null headindx leaves the face id empty.
                     if (jsud.arr8[0].headindx != null)
                     {
                         if (int.Parse(jsud.arr8[0].headindx) > 0)
                         {
                             faceiUid = jsud.arr8[0].uid + "_" + jsud.arr8[0].headindx;
                         }
-                        myadduid.setinfo(jsud.arr8[0].head, faceiUid, jsud.arr8[0].nick, jsud.arr8[0].uid);
                     }
+                    myadduid.setinfo(jsud.arr8[0].head, faceiUid, jsud.arr8[0].nick, jsud.arr8[0].uid);
 
                 }
                 else
