@@ -46,7 +46,10 @@ public static class Desk
 
     static void Player_event_PlayerChange(Player p, int type, long ovalue, long nvalue, string nick)
     {
-        event_DeskPlayerChangeInfo(p, type);
+        if (event_DeskPlayerChangeInfo != null)
+        {
+            event_DeskPlayerChangeInfo(p, type);
+        }
     }
     //siteEnable 是从0号位开始的数组，最后更新到本地
     public static void Update_deskPlayer(bool[] siteEnable)
