@@ -129,6 +129,8 @@ public class Email : MonoBehaviour
         // rest position, which the Drag handlers treat as the edge when y is below 81.
         MsgListT.localPosition = new Vector3(0, 80, 0);
         MsgListP.clipOffset = new UnityEngine.Vector2(0, -80);
+        curStartid = 0;
+        curEndid = 7;
 
         // Clears every slot first so rows left over from a longer list don't stay visible.
         foreach (var item in this.MsgItems)
@@ -243,6 +245,8 @@ public class Email : MonoBehaviour
 
     private void resetgift()
     {
+        curgiftStartid = 0;
+        curgiftEndid = 7;
         foreach (var item in GiftListItems)
         {
             item.Show(null);
@@ -350,6 +354,8 @@ public class Email : MonoBehaviour
 
     private void resetSendgift()
     {
+        curSendgiftStartid = 0;
+        curSendgiftEndid = 7;
         foreach (var item in SendGiftListItems)
         {
             item.Show(null);
