@@ -25,7 +25,7 @@ public class ConstString
     public static string GetRobtName(int ranNum)
     {
         System.Random random = new System.Random(ranNum);
-        var str = ConstString.nameArr[random.Next(0, ConstString.nameArr.Length-1)];
+        var str = ConstString.nameArr[random.Next(0, ConstString.nameArr.Length)];
         return str;
     }
     public static void Init()
