@@ -39,6 +39,14 @@ public class GameItem : MonoBehaviour
 
 
 
+	void OnDestroy()
+	{
+		if(IsAddEvent){
+			gameid.GameIcoDown -=new DownGameIcoCallBack(gameId_GameIcoDown);
+			IsAddEvent = false;
+		}
+	}
+
 	void gameId_GameIcoDown (gameid item)
 	{
 		if(!enabled || !gameObject.activeSelf || thisval==null || thisval.item.id!=item.id)
