@@ -21,8 +21,16 @@ public class GameMsg : MonoBehaviour
 	{
 		if (self == null) {
 			self = this;
+			MessageLogic.event_MessageArrivaled += new Event_MessageArrivaled (DealGameMsg);
 		}
-		MessageLogic.event_MessageArrivaled += new Event_MessageArrivaled (DealGameMsg);
+	}
+
+	void OnDestroy ()
+	{
+		MessageLogic.event_MessageArrivaled -= new Event_MessageArrivaled (DealGameMsg);
+		if (self == this) {
+			self = null;
+		}
 	}
 	
 	private void DealGameMsg (MessageDate msg)
@@ -374,7 +382,7 @@ public class GameMsg : MonoBehaviour
 		byte count = msg.ReadByte ();
 		for (int i = 0; i < count; i++) {
 			byte siteid = msg.ReadByte ();
-			byte index = Desk.GetPlayerIndexBySiteId ((byte)i);
+			byte index = Desk.GetPlayerIndexBySiteId (siteid);
 			shuju.userNames [index] = Desk.Players [index].Nick;
 			byte piao = msg.ReadByte ();
 			shuju.piaoCount [index] = piao;
