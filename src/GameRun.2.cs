@@ -362,14 +362,8 @@ public class GameRun : MonoBehaviour
             uiMainOper.Self.Hide();
             uiDaojishi.Self.Hide();
             UIManage.Self.GetFrm<UIFrmTips>().Hide();
-            if (roomInfo.roomIndex < 0)
-            {
-                UIManage.Self.LeaveGame();
-            }
 
         }
-        if (roomInfo.roomIndex < 0)
-            UIManage.Self.LeaveGame();
         if (roomInfo.roomIndex < 0)
         {
             if (EnterRoomRet == 2)//离开 GIRLTIPS 显示出来
@@ -796,13 +790,13 @@ public class GameRun : MonoBehaviour
         }
         playerHandsPai.changeHuase(playerIndex, annum);
         playerHandsPai.PlayPupaiAnim(playerIndex, seepai, annum);//掀牌动画
-        yield return new WaitForSeconds(2f);
         sbyte[] cntString = new sbyte[46];
         foreach (var item in seepai)
         {
             cntString[item]++;
         }
         Self.playerSeePai[playerIndex] = cntString;
+        yield return new WaitForSeconds(2f);
         UnityEngine.Debug.Log(Self.playerSeePai[playerIndex].Length);
         List<byte> lis = mjHelper.Getcanhu(cntString);
         if (lis != null)
@@ -1109,6 +1103,7 @@ public class GameRun : MonoBehaviour
         {
             EffectHelper.Self.ShowOperEffect((byte)i, popList[i]);
         }
+        popList = new PaiOper[3];
         yield return new WaitForSeconds(3f);
         uiUserinfo.Self.ShowUserBei(currDeskData.JiaBeiVal);
         yield return new WaitForSeconds(1f);
