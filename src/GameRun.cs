@@ -163,7 +163,7 @@ public class GameHuRet
         }
         else if ((hutype1 & HFO_JYS) > 0)
         {
-            isJYS = false;
+            isJYS = true;
         }
 
         if ((hutype1 & LONG3) > 0)
@@ -272,7 +272,7 @@ public class GameHuRet
                 jiafanshu.Add(2);
             }
         }
-        else if (is19)
+        else if (is19 && !flgQiDui)
         {
             //全带幺
             if (!flgQiDui)
