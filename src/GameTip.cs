@@ -45,7 +45,7 @@ public static class GameTip
     {
         if (generalTips!=null)
         {
-            int index = UnityEngine.Random.Range(0, generalTips.Length-1);
+            int index = UnityEngine.Random.Range(0, generalTips.Length);
             return generalTips[index].tip;
         }
         return string.Empty;
@@ -55,7 +55,7 @@ public static class GameTip
     {
         if (gameTips != null)
         {
-            int index = UnityEngine.Random.Range(0, gameTips.Length-1);
+            int index = UnityEngine.Random.Range(0, gameTips.Length);
             return gameTips[index].tip;
         }
         return string.Empty;
