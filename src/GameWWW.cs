@@ -339,7 +339,8 @@ public static class GameWWW
         }
         else
         {
-            callback(1000, string.Empty, string.Empty);
+            if (callback != null)
+                callback(1000, string.Empty, string.Empty);
         }
     }
 
@@ -478,7 +479,11 @@ public static class GameWWW
             TaskCallback callback = (TaskCallback)savearg.callback;
             if (callback != null)
             {
-                callback(retw.retint, retw.msg, int.Parse(retw.arr7), int.Parse(retw.arr8));
+                int retTaskId = 0;
+                int retTaskState = 0;
+                int.TryParse(retw.arr7, out retTaskId);
+                int.TryParse(retw.arr8, out retTaskState);
+                callback(retw.retint, retw.msg, retTaskId, retTaskState);
             }
         }
     }
