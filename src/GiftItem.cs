@@ -22,6 +22,10 @@ public class GiftItem : MonoBehaviour {
 			if(newTemp!=null){
 				temp=newTemp;
 			}
+			if(temp==null){
+				lbval.text = "";
+				return;
+			}
 			long thisGiftNum = temp.CoinVal;
 
 			if(thisGiftNum>=100000000)
