@@ -43,6 +43,11 @@ public class GiftTip : MonoBehaviour
         OperWWW.Self.event_mygiftoper += new MyGiftOper(Self_event_mygiftoper);
     }
 
+    public void OnDestroy()
+    {
+        OperWWW.Self.event_mygiftoper -= new MyGiftOper(Self_event_mygiftoper);
+    }
+
     void Self_event_mygiftoper(int eventid, int ret, string desc, int newcount)
     {
         if (eventid == 4)
