@@ -25,7 +25,7 @@ public class HDItem : MonoBehaviour
 		{
 			disStr = ((int)thisval.distance)+ConstString.Constring.strMi;
 		}else
-		if(thisval.distance<99999)
+		if(thisval.distance>=9999)
 		{
 			disStr = ((int)(thisval.distance*0.0001))+ConstString.coinScale[4]+ConstString.Constring.strMi;
 		}
