@@ -127,6 +127,7 @@ class HttpHelper
             {
                 if (ii != state && www[ii] != null)
                 {
+                    www[ii].Dispose();
                     www[ii] = null;
                 }
             }
@@ -139,6 +140,10 @@ class HttpHelper
         {
             for (int ii = 0; ii < TryCount; ii++)
             {
+                if (www[ii] != null)
+                {
+                    www[ii].Dispose();
+                }
                 www[ii] = null;
             }
 
