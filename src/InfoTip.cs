@@ -30,6 +30,8 @@ public class InfoTip : MonoBehaviour
     [SerializeField]
     private UILabel[] lbgiftrec;
 
+    private object headUid;
+
     public void Showinfo(MyFriendStore val,List<giftrec> giftval)
     {
         if (val != null)
@@ -42,9 +44,11 @@ public class InfoTip : MonoBehaviour
             txhead.mainTexture = (Texture)ResHelper.Self.GetHeadImg(val.head);
             // The default head shows first; a custom head replaces it asynchronously in
             // cb_loadHead unless newhead is empty or the text "null".
+            headUid = null;
             if (val.newhead != string.Empty && val.newhead!="null")
             {
-                GameWWW.GetHeadImg(val.newhead, int.Parse(val.uid), cb_loadHead);
+                headUid = int.Parse(val.uid);
+                GameWWW.GetHeadImg(val.newhead, (int)headUid, cb_loadHead);
             }
             // Level "0" hides the badge; otherwise the sprite name is "num" plus the level text,
             // e.g. "num3".
@@ -62,6 +66,8 @@ public class InfoTip : MonoBehaviour
             int vip0 = GameSDK.GetVipLevelByCoin6(val.MemLv);
             spmenlv.spriteName = "lv" + (vip0 + 1).ToString();
             SrcItemConfig TempSrcItemList = GameConfig.SrcItemList;
+            for (int i = 0; i < txgiftrec.Length; i++)
+                txgiftrec[i].gameObject.SetActive(false);
             for (int i = 0; i < giftval.Count; i++)
             {
                 // Only six gift slots exist, so entries from index 6 on are dropped; gift ids must
@@ -87,9 +93,11 @@ public class InfoTip : MonoBehaviour
             lbcoin.text = val.coin.ToString();
             lbsign.text = val.sign;
             txhead.mainTexture = (Texture)ResHelper.Self.GetHeadImg(val.head);
+            headUid = null;
             if (val.newhead != string.Empty && val.newhead != "null")
             {
-                GameWWW.GetHeadImg(val.newhead, int.Parse(val.uid), cb_loadHead);
+                headUid = int.Parse(val.uid);
+                GameWWW.GetHeadImg(val.newhead, (int)headUid, cb_loadHead);
             }
             // The nearby-player record uses the "icotxt" sprite prefix instead of "num".
             if (val.viplv != "0")
@@ -104,6 +112,8 @@ public class InfoTip : MonoBehaviour
             int vip0 = GameSDK.GetVipLevelByCoin6(val.MemLv);
             spmenlv.spriteName = "lv" + (vip0 + 1).ToString();
             SrcItemConfig TempSrcItemList = GameConfig.SrcItemList;
+            for (int i = 0; i < txgiftrec.Length; i++)
+                txgiftrec[i].gameObject.SetActive(false);
             for (int i = 0; i < giftval.Count; i++)
             {
                 if (i > 5)
@@ -120,7 +130,7 @@ public class InfoTip : MonoBehaviour
     private void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
         // Only ret 0 swaps in the downloaded texture.
-        if (ret == 0)//加载成功
+        if (ret == 0 && Equals(uid, headUid))//加载成功
         {
             
             this.txhead.mainTexture = Tex;
