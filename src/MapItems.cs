@@ -102,6 +102,7 @@ public class MapItems : MonoBehaviour {
     /// </summary>
     void Addpoint(MyLBSFrind val)
     {
+        val.posV2 = val.jwToxs(float.Parse(UiFrmNewLBS.MyPosx), float.Parse(UiFrmNewLBS.MyPosy), UiFrmNewLBS.lbsMapBeishu(), UIFrmBase.normalScreenWidth);
         if (val.Type == 1)
         {
             if(mapitems1 != null && mapitems1.Count > 0)
