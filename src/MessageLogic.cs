@@ -1373,6 +1373,10 @@ public class MessageLogic : MonoBehaviour
         MessageLogic.InitMessageHead(messageDate, 1, 1);
         uname = uname.ToLower();
         byte[] bytes = Encoding.UTF8.GetBytes(uname);
+        if (bytes.Length > 32)
+        {
+            return -1;
+        }
         Array.Copy(bytes, 0, messageDate.MessageValue, num, bytes.Length);
         num += 32;
         if (pwd.Length == 32)
@@ -1840,7 +1844,7 @@ public class MessageLogic : MonoBehaviour
         num += 4;
         messageDate.MessageValue[num] = 0;
         num += 4;
-        ushort value = (ushort)str.Length;
+        ushort value = (ushort)Encoding.UTF8.GetByteCount(str);
         GameZXMath.Ushort16ToBytes((ushort)(value + 1), messageDate.MessageValue, num);
         num += 4;
         messageDate.MessageValue[num] = Desk.Players[0].Siteid;
