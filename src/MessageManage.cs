@@ -94,6 +94,12 @@ public static class MessageManage
     {
         if (!IsConnected)
         {
+            if (Socket != null)
+            {
+                Socket.SocketClose -= new clientSocket.CloseHandle(Socket_SocketClose);
+                Socket.SocketError -= new clientSocket.SocketErrorHandle(Socket_SocketError);
+                Socket.DisConnect();
+            }
             Socket = new clientSocket(Ip, Port, SocketKey);
         }
 
@@ -360,6 +366,9 @@ public static class MessageManage
             {
                 if (socket.Count < mAdds.Count - 1)
                 {
+                    socket.SocketClose -= new clientSocket.CloseHandle(MessageManage.Socket_SocketClose);
+                    socket.SocketError -= new clientSocket.SocketErrorHandle(MessageManage.Socket_SocketError);
+                    socket.DisConnect();
                     Connect(mAdds[socket.Count + 1], mPort, socketIndex, socket.Count + 1);
                 }
                 else
