@@ -166,8 +166,8 @@ public class MyFriendPanel : MonoBehaviour
                 return;
             }
             // The lock is shared with every opener and detail popup here. It is set before the
-            // request so that repeated taps send nothing more; within this class only the cached
-            // game-list path clears it.
+            // request so that repeated taps send nothing more; within this class it is cleared
+            // only on paths that end without sending a request.
             if (!UiFrmNewLBS.isLock)
             {
                 UiFrmNewLBS.isLock = true;
@@ -195,6 +195,7 @@ public class MyFriendPanel : MonoBehaviour
                 if (LeiDaStore.MyLeidaInfo == null)
                 {
                     UIManage.Self.ShowAllSuccesTips(ConstString.Constring.strNoLeiDa, 5);
+                    UiFrmNewLBS.isLock = false;
                     return;
                 }
                 LBSOper.Self.FBHDOper(2, null);
@@ -775,6 +776,8 @@ public class MyFriendPanel : MonoBehaviour
         GameListT.gameObject.SetActive(true);
         GameListT.localPosition = new Vector3(0, 150, 0);
         GameListP.clipOffset = new Vector2(0, -150);
+        curGameStartid = 0;
+        curGameEndid = 11;
         txguanggao.mainTexture = null;
         if (OperWWW.guanggaoIco != string.Empty)
         {
