@@ -49,7 +49,7 @@ public class NearBtns : MonoBehaviour
     {
         //雷达等级判断
             //添加好友限制
-			if(MyFriendStore.myfriendlist.Count > LeiDaStore.MyLeidaInfo.level.friends_limit)
+			if(MyFriendStore.myfriendlist.Count >= LeiDaStore.MyLeidaInfo.level.friends_limit)
 			{
 				UIManage.Self.ShowAllSuccesTips(ConstString.Constring.strNoFriendLeida,5);
             	return;
