@@ -68,7 +68,7 @@ public class NearItem : MonoBehaviour
 
     void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
-        if (ret == 0)
+        if (ret == 0 && Equals(uid, int.Parse(thisval.uid)))
         {
             txhead.mainTexture = Tex;
         }
