@@ -467,9 +467,9 @@ public class OperWWW : MonoBehaviour {
                 byte[] data = new byte[fs.Length];
                 fs.Read(data, 0, (int)fs.Length);
                 string strFile = Encoding.UTF8.GetString(data);
-                Smsdetail info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
                 fs.Close();
                 fs.Dispose();
+                Smsdetail info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
                 File.Delete(txtPath);
 
 
@@ -989,9 +989,9 @@ public class OperWWW : MonoBehaviour {
             byte[] data = new byte[fs.Length];
             fs.Read(data, 0, (int)fs.Length);
             string strFile = Encoding.UTF8.GetString(data);
-            SendList info = LitJson.JsonMapper.ToObject<SendList>(strFile);
             fs.Close();
             fs.Dispose();
+            SendList info = LitJson.JsonMapper.ToObject<SendList>(strFile);
             File.Delete(txtPath);
 
 
@@ -999,7 +999,7 @@ public class OperWWW : MonoBehaviour {
             {
                 if (GetDel(info.sendlist[i].sendt, 7))
                 {
-                    if (info.sendlist[i].toolid != "11" || info.sendlist[i].toolid != "12")
+                    if (info.sendlist[i].toolid != "11" && info.sendlist[i].toolid != "12")
                     {
                         info.sendlist.Remove(info.sendlist[i]);
                         i--;
@@ -1157,9 +1157,9 @@ public class OperWWW : MonoBehaviour {
             byte[] data = new byte[fs.Length];
             fs.Read(data, 0, (int)fs.Length);
             string strFile = Encoding.UTF8.GetString(data);
-            Smsdetail info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
             fs.Close();
             fs.Dispose();
+            Smsdetail info = LitJson.JsonMapper.ToObject<Smsdetail>(strFile);
             File.Delete(txtPath);
 
             if (temp1.stime != null)
