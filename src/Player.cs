@@ -80,12 +80,13 @@ public class Player
         { 
             if (VipValue != value)
             {
+                long oldVip = VipValue;
                 VipValue = value;
                 VipInfo = GameConfig.VipConfig.GetVip(VipValue);
 
                 if (event_PlayerChange != null)
                 {
-                    event_PlayerChange(this, (int)EPLAYERATTRIB.PA_VIPLEVEL, m_Coin[(int)ECOINTYPE.CT_CASH], m_Coin[(int)ECOINTYPE.CT_CASH], string.Empty);
+                    event_PlayerChange(this, (int)EPLAYERATTRIB.PA_VIPLEVEL, oldVip, VipValue, string.Empty);
                 }
             }
         }
