@@ -140,6 +140,10 @@ public class Regest
             }
 
         }
+        else if (callBack != null)
+        {
+            callBack(reg_type, Result, userid, pwd, sp, string.Empty);
+        }
     }
 
 
@@ -357,7 +361,15 @@ public class Regest
         if (www.error == null)
         {
             ret = www.text;
-            autoinfo = JsonMapper.ToObject<Json_AutoRet_Type>(ret);
+            try
+            {
+                autoinfo = JsonMapper.ToObject<Json_AutoRet_Type>(ret);
+            }
+            catch (Exception ex)
+            {
+                autoinfo = null;
+                Debug.LogError(ex.Message);
+            }
             if (autoinfo != null)
             {
                 velnetraTalkingData.Self.SetUserEvent(UserWant.GetRegistAccont, null, null, "GetRegistAccont ok");
@@ -555,7 +567,7 @@ public class Regest
         {
             return 2;
         }
-        string rname = @"\w{1,}@\w{1,}\.\w{1,}";
+        string rname = @"^\w+([.+-]\w+)*@\w+([.-]\w+)*\.\w+\z";
         Regex regex = new Regex(rname);
         if (regex.IsMatch(userid))//符合规则的格式
         {
@@ -578,7 +590,7 @@ public class Regest
         {
             return 2;
         }
-        string rname = @"\w{6,20}";
+        string rname = @"^\w{6,20}\z";
         Regex regex = new Regex(rname);
         if (regex.IsMatch(pwd))//符合规则的格式
         {
