@@ -121,7 +121,7 @@ public class SoundHelper : MonoBehaviour {
             AudioSource source = null;
             foreach (var v in allAudio)
             {
-                if (v.enabled == false)
+                if (v.enabled == false && v != backSource)
                 {
                     source = v;
                     break;
@@ -164,6 +164,10 @@ public class SoundHelper : MonoBehaviour {
         if (backSound == null)
         {
             AudioSource source= PlaySound("back", true);
+            if (source == null)
+            {
+                return;
+            }
             source.volume = 0;
             backSource = source;
             backSound = source.gameObject;
@@ -222,7 +226,7 @@ public class SoundHelper : MonoBehaviour {
             AudioSource source = null;
             foreach (var v in allAudio)
             {
-                if (v.enabled == false)
+                if (v.enabled == false && v != backSource)
                 {
                     source = v;
                     break;
