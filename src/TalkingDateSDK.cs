@@ -425,7 +425,7 @@ public class Account
             {
                 IntPtr t = pluginClass.GetRawClass();
 
-                if (t.ToInt32() == 0)
+                if (t == IntPtr.Zero)
                 {
 
                     return false;
