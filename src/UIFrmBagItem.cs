@@ -257,5 +257,6 @@ public class UIFrmBagItem : UIFrmBase
     void OnDestroy()
     {
         UIBagItem.eventSelectItem -= UIBagItem_eventSelectItem;
+        MessageLogic.event_DecodeMsg_2_74 -= MessageLogic_event_DecodeMsg_2_74;
     }
 }
