@@ -127,6 +127,10 @@ public class UIFrmCharteredRoom : UIFrmBase
 
     void btnAddsOnClick(int index)
     {
+        if (index >= maxAdd.Length)
+        {
+            return;
+        }
         maxAdd[index] = maxAdd[index] % Room.RoomList[index].max_Dijing + 1;
 
         InptDijins[index].value = (Room.RoomList[index].DiJin * maxAdd[index]).ToString();
@@ -134,6 +138,10 @@ public class UIFrmCharteredRoom : UIFrmBase
     }
     void btnSubsOnClick(int index)
     {
+        if (index >= maxAdd.Length)
+        {
+            return;
+        }
         maxAdd[index] = maxAdd[index] - 1;
 
         if (maxAdd[index] <= 0)
@@ -203,6 +211,10 @@ public class UIFrmCharteredRoom : UIFrmBase
     /// </summary>
     void CreateDesk(int index)
     {
+        if (index >= maxAdd.Length)
+        {
+            return;
+        }
         if (MessageLogic.IsInGameing)
         {
             UIFrmGirlTips tip = UIManage.Self.GetFrm<UIFrmGirlTips>();
