@@ -71,6 +71,7 @@ public class UIFrmEditNick : UIFrmBase
         WWW www = new WWW(GameConfig.URL_Randomnick, form);
 
         yield return www;
+        UIManage.Self.GetFrm<UIFrmTips>().Hide();
 
         if (www.error == null)
         {
@@ -101,9 +102,17 @@ public class UIFrmEditNick : UIFrmBase
         {
             return;
         }
+        if (item == null || item.ret == null)
+        {
+            return;
+        }
         for (int i = 0; i < item.ret.Length; i++)
         {
             nicks.Add(item.ret[i]);
+        }
+        if (nicks.Count == 0)
+        {
+            return;
         }
         txtNick.value = nicks[0];
         txtNick.label.text = nicks[0];
