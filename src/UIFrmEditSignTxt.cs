@@ -27,7 +27,7 @@ public class UIFrmEditSignTxt : UIFrmBase {
 
     public override void Show()
     {
-        txtSignTxt.value = string.Empty;
+        txtSignTxt.value = Desk.Players[0].Autograph;
         txtSignTxt.label.text = Desk.Players[0].Autograph;
         base.Show();
     }
