@@ -62,6 +62,7 @@ public class UIFrmFindDesk : UIFrmBase
         RoomType tempRoomType = Room.GetRoomTypeByRoomIndex(mRoomIndex);
         if (Room.checkCanEnterRoom(Desk.Players[0], tempRoomType))
         {
+            MessageLogic.event_Desk -= new Event_Desk(MessageLogic_event_Desk);
             MessageLogic.event_Desk += new Event_Desk(MessageLogic_event_Desk);
             UIManage.Self.EnterRoom(tempRoomType, 0, mPwd);
         }
@@ -74,15 +75,17 @@ public class UIFrmFindDesk : UIFrmBase
 
     public void btnCloseOnClick()
     {
+        MessageLogic.event_Desk -= new Event_Desk(MessageLogic_event_Desk);
         Hide();
     }
 
     private void MessageLogic_event_Desk(int type, string desc)
     {
-        if (type == 1 && this.Visible)
+        if (type == 1)
         {
-            Hide();
             MessageLogic.event_Desk -= new Event_Desk(MessageLogic_event_Desk);
+            if (this.Visible)
+                Hide();
         }
     }
 
