@@ -142,6 +142,8 @@ public class UIFrmGameMatch : MonoBehaviour {
 
     public static UIFrmGameMatch Self;
 
+    Coroutine matchHeartCo;
+
     [SerializeField]
     TweenAlpha lbTw;
 
@@ -169,7 +171,7 @@ public class UIFrmGameMatch : MonoBehaviour {
         MatchEndRoot.SetActive(false);
         GameLeftTip_Root.SetActive(false);
 
-        UIManage.Self.StartCoroutine(MatchHeart());
+        matchHeartCo = UIManage.Self.StartCoroutine(MatchHeart());
 
         DayTaskWWW.Self.event_BeginDayTask += Self_event_BeginDayTask;
 
@@ -429,7 +431,7 @@ public class UIFrmGameMatch : MonoBehaviour {
                 UIManage.Self.ShowAllSuccesTips(ConstString.Constring.strCanSai2, 3);
             }
         }
-        else
+        else if (match != null)
         {
             if (UseBSKTime < match.vipMaxNum)
             {
@@ -680,7 +682,7 @@ public class UIFrmGameMatch : MonoBehaviour {
             {
                 lbMyRnk.text = ConstString.Constring.strBiSaiTips;
             }
-            if (match.myRanking < match.peopleWinNum)
+            if (match.myRanking > 0 && match.myRanking < match.peopleWinNum)
             {
                 lbMyPrize.text = match.GetMatchPrizeByIndex(match.myRanking - 1);
                 lbMyPrize.enabled = true;
@@ -854,6 +856,11 @@ public class UIFrmGameMatch : MonoBehaviour {
 
     void OnDestroy()
     {
+        if (matchHeartCo != null && UIManage.Self != null)
+        {
+            UIManage.Self.StopCoroutine(matchHeartCo);
+        }
+        matchHeartCo = null;
 
         MessageLogic.event_MatchState -= MessageLogic_event_MatchState;
         MessageLogic.event_DecodeMsg_2_11 -= MessageLogic_event_DecodeMsg_2_11;
