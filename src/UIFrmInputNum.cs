@@ -137,7 +137,7 @@ public class UIFrmInputNum : UIFrmBase {
     protected override void hideDone()
     {
         checkval = null;
-        checkval = null;
+        checkRet = null;
         closeCallBack = null;
         inputStr = string.Empty;
         pasteStr = string.Empty;
