@@ -64,6 +64,7 @@ public class UIFrmLibaoRet : UIFrmBase {
                     ItemArr[i].Show(libao.tools[i]);
                 }
             }
+            StartCoroutine(laterHide(time));
         }
     }
     IEnumerator laterHide(float time)
