@@ -100,7 +100,6 @@ public class UIFrmLoginPrize : UIFrmBase
     }
     public void ShowPrizeItem()
     {
-        uiTitle.text = string.Empty;
         LoginPrizeItem item = new LoginPrizeItem();
         if (prize.Count > 0)
         {
