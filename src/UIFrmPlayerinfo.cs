@@ -42,6 +42,7 @@ public class UIFrmPlayerinfo : UIFrmBase
     [SerializeField]
     private GameObject noCar;
     private bool IsAddEvent = false;
+    private object curHeadUid;
     private Dictionary<int, GameObject> carArr = new Dictionary<int, GameObject>();
     [SerializeField]
     private UILabel carTime;
@@ -73,6 +74,7 @@ public class UIFrmPlayerinfo : UIFrmBase
             icoLvStar[i].enabled = false;
         }
         imgHead_web.mainTexture = ResHelper.Self.GetHeadImg(player.HeadImgName);
+        curHeadUid = player.m_Uid;
         if (player.Newhead != string.Empty)
         {
             GameWWW.GetHeadImg(player.Newhead, player.m_Uid, cb_loadHead);
@@ -216,7 +218,7 @@ public class UIFrmPlayerinfo : UIFrmBase
 
     private void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
-        if (ret == 0)
+        if (ret == 0 && object.Equals(curHeadUid, uid))
             imgHead_web.mainTexture = Tex;
     }
 
