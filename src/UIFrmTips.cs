@@ -50,9 +50,10 @@ public class UIFrmTips : UIFrmBase
         psTime = 0;
         base.Show();
         bShow = true;
+        isdaojishi = false;
+        base.StopCoroutine("laterHide");
         if (time > 0)
         {
-            base.StopCoroutine("laterHide");
             base.StartCoroutine("laterHide", time);
         }
     }
