@@ -39,6 +39,10 @@ public class UIFrmUploadImg : UIFrmBase
 	
     public void sm_Close_click()
     {
+        if (tex != null)
+        {
+            tex.Stop();
+        }
         Hide();
     }
 
@@ -58,8 +62,12 @@ public class UIFrmUploadImg : UIFrmBase
             scaleObj.SetActive(true);
             lineTrans.localPosition = Vector3.zero;
 
-            Color[] col = tex.GetPixels(0, 0, 640, 480);
-            savePic = new Texture2D(640, 480);
+            Color[] col = tex.GetPixels(0, 0, tex.width, tex.height);
+            if (savePic != null)
+            {
+                Destroy(savePic);
+            }
+            savePic = new Texture2D(tex.width, tex.height);
             savePic.SetPixels(col);
             tex.Pause();
         }
@@ -69,10 +77,10 @@ public class UIFrmUploadImg : UIFrmBase
     {
         if (tex != null)
         {
-            int startposx = (int)lineTrans.localPosition.x - lineImg.width / 2 + 320;
-            startposx = Mathf.Clamp(startposx, 0, 640);
-            int startposy = (int)lineTrans.localPosition.y - lineImg.height / 2 + 240;
-            startposy = Mathf.Clamp(startposy, 0, 480);
+            int startposx = (int)lineTrans.localPosition.x - lineImg.width / 2 + savePic.width / 2;
+            startposx = Mathf.Clamp(startposx, 0, savePic.width - lineImg.width);
+            int startposy = (int)lineTrans.localPosition.y - lineImg.height / 2 + savePic.height / 2;
+            startposy = Mathf.Clamp(startposy, 0, savePic.height - lineImg.height);
 
             Color[] col = savePic.GetPixels(startposx,startposy,lineImg.width,lineImg.height);
             Texture2D temp2D = new Texture2D(lineImg.width, lineImg.height);
@@ -89,6 +97,10 @@ public class UIFrmUploadImg : UIFrmBase
     private void UploadHeadCallback(int result, string resultdesc, string filename)
     {
         UIManage.Self.GetFrm<UIFrmTips>().Hide();
+        if (tex != null)
+        {
+            tex.Stop();
+        }
         if (result == 0)
         {
             UIManage.Self.DoTask2Server(2, 1);
