@@ -253,7 +253,7 @@ public class UIGameSZ : UIFrmBase
             }
             catch
             {
-                for (int i = 0; i < 28; i++)
+                for (int i = 0; i < 29; i++)
                 {
                     curChouMa[i] = (int)jd["bet"][i];
                     if (curChouMa[i] != 0)
@@ -317,12 +317,12 @@ public class UIGameSZ : UIFrmBase
         {
             myxiazhuFrm.playEndAttentionAnimation(stimes[0] + stimes[1] + stimes[2] - dtime);
             startSendData();
-            StartCoroutine(waitAndRequest(stimes[2]));
+            StartCoroutine(waitAndRequest(stimes[0] + stimes[1] + stimes[2] - dtime));
         }
         else if (dtime < stimes[0] + stimes[1] + stimes[2] + stimes[3] - sendDataDelayTime)
         {
             startSendData();
-            StartCoroutine(waitAndRequest(stimes[0] + stimes[1] + stimes[2] + stimes[3] - dtime));
+            requestResult(stimes[0] + stimes[1] + stimes[2] + stimes[3] - dtime, stimes[4], stimes[5], stimes[6]);
         }
         else if (dtime < stimes[0] + stimes[1] + stimes[2] + stimes[3] + stimes[4])
         {
