@@ -32,12 +32,14 @@ public class UILoginItem : MonoBehaviour {
             if(prizes.Count >= 2)
             {
                 this.lbPrize1Val.text = "x" + prizes[0].PrizeVal;
+                this.SpPrize1Type.spriteName = CoinTypeIco[prizes[0].PrizeType];
                 this.lbPrize2Val.text = "x" + prizes[1].PrizeVal;
                 this.SpPrize2Type.spriteName = CoinTypeIco[prizes[1].PrizeType];
             }
             else if(prizes.Count >= 1)
             {
                 this.lbPrize1Val.text = "x" + prizes[0].PrizeVal;
+                this.SpPrize1Type.spriteName = CoinTypeIco[prizes[0].PrizeType];
                 this.lbPrize2Val.enabled = false;
                 this.SpPrize2Type.enabled = false;
             }
