@@ -1249,9 +1249,10 @@ public class UIManage : MonoBehaviour
             }
             velnetraTalkingData.Self.SetUserEvent(UserWant.PlayerInfo, Desk.Players[0], null, "PlayerInfo _ChangeHead_fold");
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
-
+            Self.GetFrm<UIFrmTips>().Hide();
+            Debug.LogError("androidCallBack: " + e.ToString());
         }
     }
     void UploadHeadCallback(int result, string resultdesc, string filename)
