@@ -148,7 +148,7 @@ public class SrcItemConfig
         if (item != null)
         {
             itemnew = new ItemSrc();
-            itemnew.SrcDesc = item.SrcDesc;
+            itemnew.ShowType = item.ShowType;
             itemnew.Srcid = item.Srcid;
             itemnew.SrcName = item.SrcName;
             itemnew.SrcPic = item.SrcPic;
