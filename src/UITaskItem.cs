@@ -36,6 +36,7 @@ public class UITaskItem : MonoBehaviour
             state = Desk.Players[0].Task.GetTaskState(task.TaskID);
         }
         mTask = task;
+        sptBack.spriteName = backname;
         lbTaskName.text = task.TaskName;
         lbTaskDesc.text = task.TaskDesc;
         // For example, the reward text reads "<strJiangLi>:500<coin name>", with CoinType used as
