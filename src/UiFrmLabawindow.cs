@@ -22,6 +22,8 @@ public class UiFrmLabawindow : UIFrmBase
 	
 	public void ShowItem()
 	{
+		curStartid = 0;
+		curEndid = 5;
 		ScorTrans.localPosition = new Vector3 (-20, 290, 0);
 		ScorPanel.clipOffset = new Vector2 (-2, -218);
 		for (int i = 0; i < 6; i++) {
