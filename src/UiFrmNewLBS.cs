@@ -642,10 +642,7 @@ public class UiFrmNewLBS : UIFrmBase {
 			using (AndroidJavaClass mainClass = new AndroidJavaClass(HallConfig.packageName))
 			{
 				//如果没有初始化平台会报错返回0
-				if(mainClass.GetRawClass().ToInt32()==0)
-				{
-					return;
-				}
+				if(mainClass.GetRawClass().ToInt32()!=0)
 				try{
 					mainClass.CallStatic("destroyLocation");
 				}catch(System.Exception ia)
