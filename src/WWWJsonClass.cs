@@ -642,8 +642,12 @@ public class UIFrmPaiHang : UIFrmBase
                     myRank[ranktype] = temp.Rank;
                 }
             }
-            FristShow(ranktype);
+            if (ranktype == btncount)
+            {
+                FristShow(ranktype);
+            }
         }
+        www.Dispose();
     }
 
     int curEndid = 13;
