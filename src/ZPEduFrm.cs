@@ -26,6 +26,8 @@ public class ZPEduFrm : MonoBehaviour {
     public void Show(int index)
     {
         eduObj.SetActive(true);
+        tw.PlayForward();
+        tw.onFinished.Clear();
         currTog[index].value = true;
     }
 
