@@ -226,6 +226,7 @@ public class uiBtnFunction : MonoBehaviour {
         transOther.SetActive(false);
 		isOnclick = true;
 		shotName = GameConfig.GameName + ".png";
+		File.Delete(Application.persistentDataPath + "/" + shotName);
 		Application.CaptureScreenshot(shotName);
 		yield return new WaitForEndOfFrame();
 		ShareIcon.SetActive(false);
