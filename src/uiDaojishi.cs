@@ -72,7 +72,7 @@ public class uiDaojishi : MonoBehaviour {
 
 	public void ShowOperAddTime(float tm)
 	{
-		if (!flgAni) {
+		if (flgAni) {
 			expAniTime = expAniTime + tm;
 		}
 	}
