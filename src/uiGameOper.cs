@@ -744,9 +744,9 @@ public class uiGameOper : MonoBehaviour {
     {
         for (int i = 0; i < 3; i++)
         {
-            if (objTingShow[0].activeSelf)
+            if (objTingShow[i].activeSelf)
             {
-                objTingShow[0].SetActive(false);
+                objTingShow[i].SetActive(false);
             }
         }
     }
