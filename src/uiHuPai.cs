@@ -178,6 +178,10 @@ public class uiHuPai : MonoBehaviour {
         {
             bPlayer = true;
         }
+        else
+        {
+            lable.text = lable_bstr + endNum;
+        }
         
         float passTime = 0;
         float smoothval = 0;
