@@ -174,6 +174,8 @@ public class uiSfItem : MonoBehaviour
 
         if (num1 != num2)
             bPlayer = true;
+        else
+            lable.text = lable_bstr + endNum.ToString();
 
         float passTime = 0;
         float smoothval = 0;
