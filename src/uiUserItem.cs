@@ -95,6 +95,16 @@ public class uiUserItem : MonoBehaviour
                     carArr[targetPlayer.MotoringID].SetActive(true);
                 }
             }
+            else
+            {
+                foreach (GameObject obj in carArr.Values)
+                {
+                    if (obj != null && obj.activeSelf)
+                    {
+                        obj.SetActive(false);
+                    }
+                }
+            }
         }
     }
 	
