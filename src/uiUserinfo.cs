@@ -65,6 +65,13 @@ public class uiUserfrm : MonoBehaviour
         this.Hide();
     }
 
+    void OnDestroy()
+    {
+        if (OperWWW.Self != null)
+            OperWWW.Self.event_mychatoper -= Self_event_mychatoper;
+        MessageLogic.event_DecodeMsg_3_7 -= MessageLogic_event_DecodeMsg_3_7;
+    }
+
     void MessageLogic_event_DecodeMsg_3_7(int ret, Player player)
     {
         if (currPlayer == null)
