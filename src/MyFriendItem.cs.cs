@@ -66,7 +66,7 @@ public class MyFriendItem : MonoBehaviour
     }
     void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
-        if (ret == (int)GameResult.Success)
+        if (ret == (int)GameResult.Success && Equals(uid, int.Parse(thisval.uid)))
         {
             txhead.mainTexture = Tex;
         }
