@@ -27,6 +27,7 @@ public class MsgItem : MonoBehaviour
         if (val != null)
         {
             gameObject.SetActive(true);
+            tempval = val;
             headimg.mainTexture = ResHelper.Self.GetHeadImg(val.head);
             // The check is against the literal text "null", not a null reference.
             if (val.newhead != "null")
@@ -36,7 +37,6 @@ public class MsgItem : MonoBehaviour
             lbnick.text = val.nick;
             lbmsg.text = val.msg;
             lbtime.text = val.time;
-            tempval = val;
             // For MsgType 2 the message text is replaced by a fixed label.
             if (val.MsgType == 2)
                 lbmsg.text = ConstString.Constring.strYuYin;
@@ -48,7 +48,7 @@ public class MsgItem : MonoBehaviour
     }
     void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
-        if (ret == (int)GameResult.Success)
+        if (ret == (int)GameResult.Success && Equals(uid, int.Parse(tempval.uid)))
         {
             headimg.mainTexture = Tex;
         }
