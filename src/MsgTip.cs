@@ -102,7 +102,7 @@ public class MsgTip : MonoBehaviour
     void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
         // The head is replaced only when ret is 0; on failure the built-in image stays.
-        if (ret == 0)
+        if (ret == 0 && Equals(uid, int.Parse(this.uid)))
         {
             headimg.mainTexture = Tex;
         }
