@@ -171,8 +171,8 @@ public class GiftTip : MonoBehaviour
 
     private void cb_loadHead(int ret, Texture2D Tex, object uid)
     {
-        // Only a successful load (ret 0) replaces the default avatar; the uid argument is unused.
-        if (ret == 0)//加载成功
+        // Only a successful load (ret 0) of the shown sender's head replaces the default avatar.
+        if (ret == 0 && Equals(uid, int.Parse(this.uid)))//加载成功
         {
 
             this.headimg.mainTexture = Tex;
