@@ -38,9 +38,9 @@ public class MyChatItem : MonoBehaviour
             gameObject.SetActive(false);
             return;
         }
-        // Every character of the separator string splits fields, and empty fields are dropped, so
+        // The whole separator string splits fields, and empty fields are dropped, so
         // a message with an empty field yields fewer pieces and fails the count check below.
-        string[] tempsms = val.msg.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+        string[] tempsms = val.msg.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
         // Exactly TimeStapm+1 fields keep every ChatMsgKey index in range; any other count returns
         // at once, leaving the item's active state and content as they were.
         if(tempsms.Length == (int)(ChatMsgKey.TimeStapm + 1))
