@@ -353,7 +353,7 @@ public class OperWWW : MonoBehaviour {
                         for (int i = 0; i < count; i++)
                         {
                             string sTr = jd.arr8.jsonarr[i].sms;
-                            string[] strList = sTr.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                            string[] strList = sTr.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
                             if (strList.Length == 10)
                             {
                                 for (int j = 0; j < MyFriendStore.myfriendlist.Count; j++)
@@ -591,7 +591,7 @@ public class OperWWW : MonoBehaviour {
                         {
                             //拆分消息内容
                             string sTr = jd.arr8[i].str;
-                            string[] strList = sTr.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                            string[] strList = sTr.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
 
                             if (strList.Length == 10)
                             {
@@ -762,7 +762,7 @@ public class OperWWW : MonoBehaviour {
                 }
                 velnetraTalkingData.Self.SetUserEvent(UserWant.Lbs, Desk.Players[0], null, "Lbs SendGift_" + t.Srcid);
                 string sms = jd.arr8.sms.ToString();  // 赠言
-                string[] strList = sms.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] strList = sms.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
                 if (uid != string.Empty && sms != string.Empty)
                 {
                     SendListItem temp = new SendListItem();
@@ -922,7 +922,7 @@ public class OperWWW : MonoBehaviour {
                 velnetraTalkingData.Self.SetUserEvent(UserWant.Lbs, Desk.Players[0], null, "Lbs SendGift_" + t.Itemid);
                 UIManage.Self.ShowAllSuccesTips(jd.msg, 2);
                 string sms = jd.arr10;  // 赠言
-                string[] strList = sms.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] strList = sms.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
                 if (uid != string.Empty && sms != string.Empty)
                 {
                     SendListItem temp = new SendListItem();
@@ -1111,7 +1111,7 @@ public class OperWWW : MonoBehaviour {
     {
 
         //拆分消息内容
-        string[] strlist = sms.Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+        string[] strlist = sms.Split(new string[] { "υσξ" }, StringSplitOptions.RemoveEmptyEntries);
 
         Smsdetail temp = new Smsdetail();
         smstotime temp1 = new smstotime();
