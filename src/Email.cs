@@ -64,6 +64,11 @@ public class Email : MonoBehaviour
         OperWWW.Self.event_mygiftoper += new MyGiftOper(Self_event_mygiftoper);
     }
 
+    void OnDestroy()
+    {
+        OperWWW.Self.event_mygiftoper -= new MyGiftOper(Self_event_mygiftoper);
+    }
+
     void Self_event_mygiftoper(int eventid, int ret, string desc,int newcount)
     {
         // Event 3 answers the giftOper(3, ...) request made in Show: the badge shows the number of
