@@ -103,7 +103,7 @@ public partial class GameServer
 				return Join(Std(r), new { arr8 = new { count = msgs.Count.ToString(), jsonarr = msgs } });
 			case "5":
 				if (f == null) return Json(Std(r, "1", "no such player"));
-				if (r["arr8"].Split("υσξ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Length != 10) return Json(Std(r, "1", "bad message"));
+				if (r["arr8"].Split("υσξ", StringSplitOptions.RemoveEmptyEntries).Length != 10) return Json(Std(r, "1", "bad message"));
 				int t = Math.Max(Now, S(f.Uid).Inbox.Select(m => m.Time + 1).DefaultIfEmpty(0).Max());
 				S(f.Uid).Inbox.Add(new Social.Mail { From = a.Uid, Time = t, Sms = r["arr8"] });
 				return Join(Std(r), new { arr8 = new { stime = t.ToString() } });
