@@ -82,9 +82,11 @@ public class SocialTests
 		string history = System.Text.RegularExpressions.Regex.Unescape(History(da, a, b));
 		Assert.Contains("hello A", history);
 		Assert.Contains("hi B", history);
-		string chat = PlayRunner.Screen(Play(db, "click MyFriendPanel Sm_click_Friend", "wait 1", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 1", "show").Out);
+		string chat = PlayRunner.Screen(Play(db, "click MyFriendPanel Sm_click_Friend", "wait 1", "click MyFriendPanel/MyFriendItems[0] sm_click", "click FriendBtns sm_click_btn2", "wait 1",
+			"set ChatTip/myInput hi σ B", "click ChatTip sm_click_SendChat", "wait 1", "show").Out);
 		Assert.Contains("lbsms0 = hi B", chat);
 		Assert.Contains("lbsms1 = hello A", chat);
+		Assert.Contains("lbsms1 = hi σ B", chat);
 	}
 
 	// 49 add by ID (and an unknown ID), 53 gifts (not owned opens the shop, bought there for coins; a Flower and an Egg are sent), 55 card with gift counts,
