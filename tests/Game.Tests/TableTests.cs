@@ -116,6 +116,7 @@ public class TableTests
 			string sheet2 = play.Until("[uiSfItem]");
 			Assert.DoesNotContain("txt01 = +", sheet2);
 			Assert.DoesNotContain("txt01 = -", sheet2);
+			Assert.Equal(3, sheet2.Split("txtDefen = +0\n").Length - 1); // a drawn hand scores nothing, not the last hand's scores
 			Assert.Equal(25000, me.Coins[0]);
 			PlayRunner.NoException(play.Output);
 		}
