@@ -747,7 +747,10 @@ public static class GameWWW
             for (int i = 0; i < TryCount; i++)
             {
                 if (i != state && www[i] != null)
+                {
+                    www[i].Dispose();
                     www[i] = null;
+                }
             }
             if (Callback != null)
             {
@@ -757,7 +760,11 @@ public static class GameWWW
         else                                                //无值时则返回失败
         {
             for (int i = 0; i < TryCount; i++)
+            {
+                if (www[i] != null)
+                    www[i].Dispose();
                 www[i] = null;
+            }
             if (Callback != null)
             {
                 Callback(1, currtime, Time.time, delayTime, null, arg);
