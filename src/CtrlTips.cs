@@ -282,7 +282,7 @@ public class CtrlTips : UIFrmBase
         {
             using (AndroidJavaClass aj_cls = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (aj_cls.GetRawClass().ToInt32() == 0)
+                if (aj_cls.GetRawClass() == IntPtr.Zero)
                 {
                     return;
                 }
