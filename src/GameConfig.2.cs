@@ -27,7 +27,7 @@ public class GameVerInterface : MonoBehaviour
             return; 
         using (AndroidJavaClass jb = new AndroidJavaClass(HallConfig.packageName))
         {
-            if (jb.GetRawClass().ToInt32() == 0)
+            if (jb.GetRawClass() == IntPtr.Zero)
                 return;
             try
             {
