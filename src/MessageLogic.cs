@@ -135,7 +135,7 @@ public class MessageLogic : MonoBehaviour
         {
             using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.galsania.utils.Utils"))
             {
-                if (androidJavaClass.GetRawClass().ToInt32() == 0)
+                if (androidJavaClass.GetRawClass() == IntPtr.Zero)
                 {
                     return;
                 }
@@ -149,7 +149,7 @@ public class MessageLogic : MonoBehaviour
             }
             using (AndroidJavaClass androidJavaClass2 = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (androidJavaClass2.GetRawClass().ToInt32() == 0)
+                if (androidJavaClass2.GetRawClass() == IntPtr.Zero)
                 {
                     return;
                 }
@@ -246,7 +246,7 @@ public class MessageLogic : MonoBehaviour
         {
             using (AndroidJavaClass androidJavaClass = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (androidJavaClass.GetRawClass().ToInt32() == 0)
+                if (androidJavaClass.GetRawClass() == IntPtr.Zero)
                 {
                     yield break;
                 }
@@ -266,7 +266,7 @@ public class MessageLogic : MonoBehaviour
     {
         using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.galsania.utils.Utils"))
         {
-            if (androidJavaClass.GetRawClass().ToInt32() == 0)
+            if (androidJavaClass.GetRawClass() == IntPtr.Zero)
             {
                 return;
             }
