@@ -1341,7 +1341,7 @@ public class OperWWW : MonoBehaviour {
         {
             using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (jc.GetRawClass().ToInt32() == 0)
+                if (jc.GetRawClass() == IntPtr.Zero)
                 {
                     return null;
                 }
