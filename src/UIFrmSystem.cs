@@ -257,7 +257,7 @@ public class UIFrmSystem : UIFrmBase
 	            {
 	                using (AndroidJavaClass actitvityClass = new AndroidJavaClass(HallConfig.packageName))
 	                {
-	                    if (actitvityClass.GetRawClass().ToInt32() == 0)
+	                    if (actitvityClass.GetRawClass() == System.IntPtr.Zero)
 	                        return;
 	                    try
 	                    {
@@ -334,7 +334,7 @@ public class UIFrmSystem : UIFrmBase
         {
             using (AndroidJavaClass actitvityClass = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (actitvityClass.GetRawClass().ToInt32() == 0)
+                if (actitvityClass.GetRawClass() == System.IntPtr.Zero)
                     return;
                 try
                 {
@@ -360,7 +360,7 @@ public class UIFrmSystem : UIFrmBase
             {
 
                 System .IntPtr v=  actitvityClass.GetRawClass();
-                if (v.ToInt32() == 0)
+                if (v == System.IntPtr.Zero)
                 {
                     return 0;
                 }
@@ -387,7 +387,7 @@ public class UIFrmSystem : UIFrmBase
             using (AndroidJavaClass actitvityClass = new AndroidJavaClass(HallConfig.packageName))
             {
                 System.IntPtr v = actitvityClass.GetRawClass();
-                if (v.ToInt32() == 0) 
+                if (v == System.IntPtr.Zero) 
                     return 0;
 
                 try
