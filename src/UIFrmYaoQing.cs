@@ -77,7 +77,7 @@ public class UIFrmYaoQing :UIFrmBase
         using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
         {
 
-            if (jc.GetRawClass().ToInt32() == 0)
+            if (jc.GetRawClass() == IntPtr.Zero)
                 return;
 
             try
