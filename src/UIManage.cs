@@ -726,7 +726,7 @@ public class UIManage : MonoBehaviour
         {
             using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (jc.GetRawClass().ToInt32() == 0) return;
+                if (jc.GetRawClass() == IntPtr.Zero) return;
                 try
                 {
                     jc.CallStatic("Events_Game", ev);
@@ -1290,7 +1290,7 @@ public class UIManage : MonoBehaviour
             SendUserMoney();
             using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (jc.GetRawClass().ToInt32() == 0) return;
+                if (jc.GetRawClass() == IntPtr.Zero) return;
                 try
                 {
                     jc.CallStatic("ShowGameAct", url);
@@ -1394,7 +1394,7 @@ public class UIManage : MonoBehaviour
             long coin5 = Desk.Players[0].m_Coin5;
             using (AndroidJavaClass jc = new AndroidJavaClass(HallConfig.packageName))
             {
-                if (jc.GetRawClass().ToInt32() == 0) return;
+                if (jc.GetRawClass() == IntPtr.Zero) return;
                 try
                 {
                     Debug.LogError(string.Format("SendUserMoney {0}_{1}_{2}",coin0,coin1,coin5));
