@@ -63,7 +63,7 @@ public class TableDecodeTests
 		long[] f = server::GameServer.Flags(seat, 5, null, false, 0);
 		var body = new List<object>(B(3, 0)) { 100, 2, 0, 64, 0 };
 		body.AddRange(B(0, 0, 0, 3));
-		for (int site = 0; site < 3; site++)
+		foreach (int site in new[] { 2, 0, 1 }) // not in site order
 		{
 			bool won = site == 1;
 			body.AddRange(new object[] { (byte)site, (byte)0, 0L, site == 2 ? 200L : 0L, won ? 1L : 0L, (byte)0, won ? f[0] : 0L, won ? f[1] : 0L, won ? f[2] : 0L, (byte)0,
