@@ -37,6 +37,7 @@ public class UIAchicItem : MonoBehaviour
         string desc = achU.strDesc;
 
         mTask = task;
+        sptBack.spriteName = backname;
         lbTaskName.text = achU.strName;
         lbTaskDesc.text = desc.Replace("*",temptask.val.ToString());
         lbTaskPrizeVal.text = ConstString.Constring.strJiangLi + ":" + achU.PrizeVal + ConstString.CoinName[achU.PrizeType];
