@@ -147,7 +147,7 @@ public class SocialTests
 			"set LbsbtnActivity/inputSend Come along", "click LbsbtnActivity btnsendSms", "wait 1.5",
 			"click UiFrmNewLBS sm_click_HD", "wait 1.5", "click MyFriendPanel/HDItems[0] sm_click", "show",
 			"click MyFriendPanel sm_click_FBVIP", "click FBQPSVIP sm_p0Confirm", "set FBQPSVIP/inputName Club", "set FBQPSVIP/inputphone 13800000001",
-			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show"); }
+			"set FBQPSVIP/inputdizhi There", "set FBQPSVIP/inputSend VIP room", "click FBQPSVIP btnsendSms", "show", "wait 6", "show"); }
 		finally { Server.StartCoins = 20000; }
 		string[] s = Screens(o);
 		Assert.Contains("lbcoin = 2coinScale_4coinNameList_0", s[0]);
@@ -159,6 +159,7 @@ public class SocialTests
 		Assert.Contains("lbtip = strShuruHDName", s[1]);
 		Assert.Contains("[HDTip]\n  lbname = Party", s[2]);
 		Assert.Contains("lbtip = coinNameList_0strBuZu", s[3]);
+		Assert.DoesNotContain("lbtip = coinNameList_0strBuZu", s[4]); // the tip was shown for 5 seconds
 		var act = Server.Posts.Single(x => x.Uid == u);
 		Assert.Equal(("Party", 0, 86400), (act.Name, act.Type, act.End - act.Time));
 		long won = long.Parse(System.Text.RegularExpressions.Regex.Match(s[0], "lbbingo = (\\d+)").Groups[1].Value);
