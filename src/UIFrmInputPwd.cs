@@ -42,7 +42,7 @@ public class UIFrmInputPwd : UIFrmBase {
     protected override void hideDone()
     {
         checkval = null;
-        checkval = null;
+        checkRet = null;
         closeCallBack = null;
         txtVal.value = string.Empty;
         base.hideDone();
