@@ -25,6 +25,7 @@ public class ProfileTests
 			"click UIFrmEditNick sm_Rdm_click", "wait 2", "show", "click UIFrmEditNick sm_OK_click", "wait 2", "show",
 			"click UIFrmPlayerinfo sm_btn1_click", "wait 1", "set UIFrmEditNick/txtNick Hero", "click UIFrmEditNick sm_OK_click", "wait 2",
 			"click UIFrmPlayerinfo sm_btn3_click", "wait 1", "set UIFrmEditSignTxt/txtSignTxt Hello there", "click UIFrmEditSignTxt sm_OK_click", "wait 2",
+			"click UIFrmPlayerinfo sm_btn3_click", "wait 1", "click UIFrmEditSignTxt sm_OK_click", "wait 2", // reopened and left as it is
 			"click UIFrmPlayerinfo sm_btn0_click", "wait 1", "set UIFrmEditHead/rootTrans/headImgItem4/checkBox true",
 			"click UIFrmEditHead/rootTrans/headImgItem4 sm_item_click", "click UIFrmEditHead sm_sex2_click", "click UIFrmEditHead sm_Close_click", "wait 2",
 			"show", "click UIFrmPlayerinfo sm_CloseClick", "wait 1", "show");
