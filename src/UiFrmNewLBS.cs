@@ -600,7 +600,7 @@ public class UiFrmNewLBS : UIFrmBase {
 					using (AndroidJavaClass mainClass = new AndroidJavaClass(HallConfig.packageName))
 					{
 						//如果没有初始化平台会报错返回0
-						if(mainClass.GetRawClass().ToInt32()==0)
+						if(mainClass.GetRawClass()==System.IntPtr.Zero)
 						{
 							return;
 						}
@@ -642,7 +642,7 @@ public class UiFrmNewLBS : UIFrmBase {
 			using (AndroidJavaClass mainClass = new AndroidJavaClass(HallConfig.packageName))
 			{
 				//如果没有初始化平台会报错返回0
-				if(mainClass.GetRawClass().ToInt32()!=0)
+				if(mainClass.GetRawClass()!=System.IntPtr.Zero)
 				try{
 					mainClass.CallStatic("destroyLocation");
 				}catch(System.Exception ia)
@@ -752,7 +752,7 @@ public class UiFrmNewLBS : UIFrmBase {
 			using (AndroidJavaClass mainClass = new AndroidJavaClass(HallConfig.packageName))
 			{
 				//如果没有初始化平台会报错返回0
-				if(mainClass.GetRawClass().ToInt32()==0)
+				if(mainClass.GetRawClass()==System.IntPtr.Zero)
 				{
 					return;
 				}
