@@ -63,8 +63,8 @@ public class UIFrmEditHead : UIFrmBase
 
         using (AndroidJavaClass nj = new AndroidJavaClass(HallConfig.packageName))
         {
-            int code = nj.GetRawClass().ToInt32();
-            if (code == 0)
+            System.IntPtr code = nj.GetRawClass();
+            if (code == System.IntPtr.Zero)
             {
                 return;
             }
