@@ -35,11 +35,11 @@ public class UIFrmSystem : UIFrmBase
     //“更多”，1，表示可以显示
     private int canshowmore=-1;
     //“退出”，1，表示可以显示
-    private int canshoweixt=-1;
+    private int canshowexit=-1;
 
-    public int ValShowMore
+    public int ValShowExit
     {
-        get { return canshoweixt; }
+        get { return canshowexit; }
     }
 	public  override  void  Show()
     {
@@ -60,7 +60,7 @@ public class UIFrmSystem : UIFrmBase
         {
             canshowmore = CanShowMore();
 
-            canshoweixt = CanShowExit();
+            canshowexit = CanShowExit();
 
             if (canshowmore>0)
             {
@@ -248,10 +248,10 @@ public class UIFrmSystem : UIFrmBase
         // A value of 0 continues with exit; a value of 1 buys the pack that was offered.
         if (val== 0)
         {
-	        // A positive canshoweixt hands exit to the Android host's static Unity_Exit. A zero
+	        // A positive canshowexit hands exit to the Android host's static Unity_Exit. A zero
 	        // raw class pointer or a failed call does nothing. Otherwise the in-game exit frame
 	        // opens.
-	        if (canshoweixt>0)
+	        if (canshowexit>0)
 	        {
 	            if (Application.platform == RuntimePlatform.Android)
 	            {

@@ -418,7 +418,7 @@ public class UIManage : MonoBehaviour
         if (val == UIFrmGirlTips.OperRet_OK)
         {
             UIFrmSystem tmp = GetFrm<UIFrmSystem>();
-            if (tmp.ValShowMore > 0)
+            if (tmp.ValShowExit > 0)
             {
                 tmp.sm_exit_click();
                 if (LibaoVal != null)
