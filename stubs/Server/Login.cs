@@ -1,5 +1,5 @@
 // Stand-in for the login server, the game server's login and keep-alive, and the web service's config check and
-// guest registration (jobs 1-4).
+// guest registration.
 using System.Xml.Linq;
 
 public partial class GameServer

@@ -1,4 +1,4 @@
-// Stand-in for the game server's money, item and reward services (jobs 14-18, 21, 23-26): safe box 2_31, relief 2_30,
+// Stand-in for the game server's money, item and reward services: safe box 2_31, relief 2_30,
 // item use 2_74, shop purchase 2_76 and URL_BuyItem, VIP gift, tiger coins and login gift (URL_PrizeInfo), tasks
 // (URL_TaskInfo), daily tasks (URL_Daytask). Prices, items, VIP gifts and task rewards come from the config files.
 // An area gives an item its effect with a method `string UseItem<id>(Conn c, ItemUse u)` in its own file, called on

@@ -1,4 +1,4 @@
-// Stand-in for the web service's account editing, random nicks and head pictures (profile jobs 7-13).
+// Stand-in for the web service's account editing, random nicks and head pictures.
 public partial class GameServer
 {
 	// Uploaded head pictures by picName ("<uid>_<n>", n = the account's CustomHead at upload).

@@ -1,4 +1,4 @@
-// Stand-in for the web service's social part (jobs 47-61): radar map, positions, nearby players, friends, messages,
+// Stand-in for the web service's social part: radar map, positions, nearby players, friends, messages,
 // gifts, pickups, the god of wealth, activities, venues, the game list and voice files. M10 texts are kept as sent.
 using System.IO.Compression;
 using System.Text;

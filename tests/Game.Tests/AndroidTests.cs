@@ -1,7 +1,7 @@
 extern alias server;
 using Xunit;
 
-// The Android-only jobs (issue 12), run with Play --platform Android and its stand-in for the Java side.
+// The Android-only jobs, run with Play --platform Android and its stand-in for the Java side.
 [Collection("Server")]
 public class AndroidTests
 {
@@ -19,7 +19,7 @@ public class AndroidTests
 
 	server::Account Newest => fixture.Server.Accounts.Values.MaxBy(a => a.Uid);
 
-	// Jobs 33, 30, 32: the update box of a newer version, the invite SMS, more games; the update button opens the address.
+	// The update box of a newer version, the invite SMS, more games; the update button opens the address.
 	[Fact]
 	public void UpdateBoxInviteSmsMoreGames()
 	{
@@ -33,7 +33,7 @@ public class AndroidTests
 		PlayRunner.NoException(output);
 	}
 
-	// Job 5: the third-party sign-in hands back another account, and the hall reloads for it.
+	// The third-party sign-in hands back another account, and the hall reloads for it.
 	[Fact]
 	public void SwitchAccountThroughSignIn()
 	{
@@ -45,7 +45,7 @@ public class AndroidTests
 		PlayRunner.NoException(output);
 	}
 
-	// Job 10: the gallery hands back a picture file, which is uploaded as the head.
+	// The gallery hands back a picture file, which is uploaded as the head.
 	[Fact]
 	public void GalleryPictureBecomesTheHead()
 	{
@@ -57,7 +57,7 @@ public class AndroidTests
 		Assert.Equal(1, Newest.CustomHead);
 	}
 
-	// Jobs 47 and 61: the radar takes its position from the Android location; a game from the list is launched there.
+	// The radar takes its position from the Android location; a game from the list is launched there.
 	[Fact]
 	public void RadarPositionAndLaunchAnotherGame()
 	{
@@ -70,7 +70,7 @@ public class AndroidTests
 		PlayRunner.NoException(output);
 	}
 
-	// Job 43: at the table, share and save the screenshot through the Android side, with its share texts.
+	// At the table, share and save the screenshot through the Android side, with its share texts.
 	[Fact]
 	public void ShareScreenshotAtTheTable()
 	{
@@ -84,7 +84,7 @@ public class AndroidTests
 
 	const string Recharge = "click UIFrmSystem sm_chongzhi_click", Quick = "click UIFrmSystem sm_kchong_click", Pack = "click UIFrmSystem sm_exit_click";
 
-	// Jobs 19, 20, 22: the billing never pays; the pay frames stay, no coins change.
+	// The billing never pays; the pay frames stay, no coins change.
 	[Fact]
 	public void PurchasesStayUnpaid()
 	{

@@ -2,7 +2,7 @@ extern alias server;
 using Xunit;
 using Acct = server::Account;
 
-// Jobs 6 and 27-32: exit, ranking, notices, settings, invite, horn, web pages; a new guest each, through Play's console.
+// Exit, ranking, notices, settings, invite, horn, web pages; a new guest each, through Play's console.
 [Collection("Server")]
 public class HallServicesTests
 {

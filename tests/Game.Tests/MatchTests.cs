@@ -1,7 +1,7 @@
 extern alias server;
 using Xunit;
 
-// Job 44: in a match room, sign up for the match, buy and use a match card, the match starts, ranks and ends.
+// In a match room, sign up for the match, buy and use a match card, the match starts, ranks and ends.
 [Collection("Server")]
 public class MatchTests
 {

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using Acct = server::Account;
 
-// Jobs 14-18, 21, 23-26: safe box, shop, bag, relief, VIP gift, tiger coins, tasks and daily tasks, from Play.
+// Safe box, shop, bag, relief, VIP gift, tiger coins, tasks and daily tasks, from Play.
 [Collection("Server")]
 public class MoneyTests
 {

@@ -2,7 +2,7 @@ extern alias server;
 using Xunit;
 using SAccount = server::Account;
 
-// Profile jobs 7-13: view and edit one's own profile, each change kept across a restart of Play.
+// View and edit one's own profile, each change kept across a restart of Play.
 [Collection("Server")]
 public class ProfileTests
 {
@@ -15,7 +15,7 @@ public class ProfileTests
 
 	static string Line(string screen, string key) => screen.Split('\n').First(l => l.Contains(key + " = ")).Split(" = ")[1];
 
-	// Jobs 7, 8, 9, 13: view, nick (empty refused, random, typed), head and sex, signature.
+	// View, nick (empty refused, random, typed), head and sex, signature.
 	[Fact]
 	public void ViewAndEditNickHeadSexSignature()
 	{
@@ -55,7 +55,7 @@ public class ProfileTests
 		Assert.Contains("\"head\":\"5\"", File.ReadAllText(Directory.GetFiles(data, "Account.xml", SearchOption.AllDirectories)[0]));
 	}
 
-	// Job 10: a camera photo is uploaded, stored by the server and served back as the head picture.
+	// A camera photo is uploaded, stored by the server and served back as the head picture.
 	[Fact]
 	public void UploadCameraPhotoAsHead()
 	{
@@ -75,7 +75,7 @@ public class ProfileTests
 		Assert.Single(Directory.GetFiles(data, name, SearchOption.AllDirectories));
 	}
 
-	// Jobs 11, 12: a too short password, an empty name and a taken name are refused; the changed ones are what the next
+	// A too short password, an empty name and a taken name are refused; the changed ones are what the next
 	// login uses.
 	[Fact]
 	public void ChangePasswordAndAccountNameThenLogInWithThem()

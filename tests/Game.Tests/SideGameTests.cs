@@ -2,7 +2,7 @@ extern alias server;
 using Xunit;
 using GameServer = server::GameServer;
 
-// The pay-out rules of the wheel (job 45) and the dice (job 46).
+// The pay-out rules of the wheel and the dice.
 [Collection("Server")]
 public class SideGameTests
 {

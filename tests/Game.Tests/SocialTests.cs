@@ -2,7 +2,7 @@ extern alias server;
 using Xunit;
 using GameServer = server::GameServer;
 
-// Jobs 47-61: the radar map and its social panels, with two accounts (A and B, each a Play with its own data folder).
+// The radar map and its social panels, with two accounts (A and B, each a Play with its own data folder).
 [Collection("Server")]
 public class SocialTests
 {

@@ -2,7 +2,7 @@ extern alias server;
 using Xunit;
 using Conn = server::Conn;
 
-// Jobs 1-4 (start and reach the hall, log in, register a guest, recover the session) and the start without a server.
+// Start and reach the hall, log in, register a guest, recover the session, and the start without a server.
 [Collection("Server")]
 public class StartTests
 {

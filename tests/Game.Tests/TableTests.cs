@@ -53,7 +53,7 @@ sealed class LivePlay : IDisposable
 	}
 }
 
-// Jobs 34-44: the mahjong table, played from Play against the stand-in server and its two players.
+// The mahjong table, played from Play against the stand-in server and its two players.
 [Collection("Server")]
 public class TableTests
 {
