@@ -106,7 +106,7 @@ public static class GameSDK
     public static void SavePlayerInfo(int Gameid, string userid, string pwd, int sp)
     {
         PlayerPrefs.SetString("JALREVEX_UID_" + Gameid.ToString(), userid);
-        PlayerPrefs.SetString("JALREVEX_PWD" + Gameid.ToString(), pwd);
+        PlayerPrefs.SetString("JALREVEX_PWD" + Gameid.ToString(), pwd.Length == 32 ? pwd : MessageDate.JalrevexPwdMd5(pwd));
         PlayerPrefs.SetInt("JALREVEX_SP" + Gameid.ToString(), sp);
         PlayerPrefs.Save();
     }

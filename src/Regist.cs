@@ -508,7 +508,7 @@ public class Regest
                     acc = MessageLogic.AccountList.GetAccountInfoByUid(uid);
                     if (acc != null)
                     {
-                        acc.pwd = editvalsrc;
+                        acc.pwd = editval;
                         Account.SaveAccountList(GameConfig.AccountDataPath, MessageLogic.AccountList);
                     }
                     

@@ -482,7 +482,7 @@ public class Account
             info.lasttime = (int)GameSDK.GetCurrTime();
             info.gameid = GameConfig.GameId;
             info.nick = myinfo.nick;
-            info.pwd = myinfo.pwd;
+            info.pwd = myinfo.pwd.Length == 32 ? myinfo.pwd : MessageDate.JalrevexPwdMd5(myinfo.pwd);
             info.head = myinfo.head;
             info.uid = myinfo.uid;
             info.sp = myinfo.sp;

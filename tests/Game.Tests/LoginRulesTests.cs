@@ -48,6 +48,7 @@ public class LoginRulesTests
 		Assert.Equal(new long[] { 1000, 2000, 3000, 4000, 5000, 6000, 7000 }, Enumerable.Range(0, 7).Select(p.GetCoin));
 		Assert.Equal((7, 0, 0, 7, true, 1500), (p.LoginDay, p.VipPrizeCount, p.Kinghucount, p.KingHuKG, p.IsBankPwd, MessageLogic.MinSaveMoney));
 		Assert.Equal(("100042_4", "my sign", MessageDate.JalrevexPwdMd5("secret")), (p.Newhead, p.Autograph.TrimEnd('\0'), p.pwdMd5));
+		Assert.Equal(p.pwdMd5, PlayerPrefs.GetString("JALREVEX_PWD" + GameConfig.GameId));
 		Assert.Equal((0x12345678 ^ unchecked((int)0xFF00FFFF), 100042, 2), (p.Token, MessageLogic.MyGameInfo.uid, MessageLogic.m_LoginState));
 
 		m = Reply(6);
@@ -68,7 +69,7 @@ public class LoginRulesTests
 			Account.SaveAccountList(path, list, new MyInifo { uid = uid, userid = name, pwd = name + "pw", nick = name.ToUpper(), sp = 2, head = "1" });
 		var read = new AccountListInfo();
 		Assert.True(Account.GetUserInfoFromPubpath_Local(path, ref read, ref userid, ref pwd, ref nick, ref sp, ref gameid));
-		Assert.Equal(("ann", "annpw", "ANN", 2, GameConfig.GameId), (userid, pwd, nick, sp, gameid));
+		Assert.Equal(("ann", MessageDate.JalrevexPwdMd5("annpw"), "ANN", 2, GameConfig.GameId), (userid, pwd, nick, sp, gameid));
 		Assert.Equal(new[] { "ann", "bob" }, read.AccountList.Select(a => a.userid));
 		Assert.Equal("bob", read.GetAccountInfoByUid(100002).userid);
 	}

@@ -104,5 +104,6 @@ public class ProfileTests
 		string again = PlayRunner.Screen(PlayRunner.Run(data, "wait 6", "show"));
 		Assert.Contains("nickName = " + a.Nick, again);
 		Assert.NotEqual(token, a.Token);
+		Assert.DoesNotContain(Directory.GetFiles(data, "*", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("secret99"));
 	}
 }
