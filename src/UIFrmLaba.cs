@@ -146,9 +146,9 @@ public class UIFrmLaba : UIFrmBase {
 
     private void onfinish()
     {
+        bAni = false;
         ShowMsg();
         twAni.RemoveOnFinished(currOver);
-        bAni = false;
     }
 
     public void TestBtnClick()

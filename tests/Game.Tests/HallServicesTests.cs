@@ -116,15 +116,17 @@ public class HallServicesTests
 		string o = PlayRunner.Run(a, "wait 6", "click UIFrmLaba TestBtnClick", "wait 1", "set UIfrmSendLaba/inputLaba hi", "click UIfrmSendLaba btnSendLaba", "wait 1", "show");
 		Assert.Contains("[UIFrmShopBuyItem]\n  lbName = Horn", PlayRunner.Screen(o));
 		Acct me = Guest(o);
-		lock (fixture.Server.Lock) me.Bag[1] = 2;
+		lock (fixture.Server.Lock) me.Bag[1] = 4;
 		var other = System.Threading.Tasks.Task.Run(() => PlayRunner.Run(PlayRunner.NewData(), "wait 12", "click UIFrmLaba onSelect", "wait 1", "show"));
 		o = PlayRunner.Run(a, "wait 6", "click UIFrmLaba TestBtnClick", "wait 1", "show", "set UIfrmSendLaba/inputLaba hello all", "click UIfrmSendLaba btnSendLaba",
-			"wait 1", "show", "click UIFrmLaba onSelect", "wait 1", "show");
+			"wait 1", "show", "click UIFrmLaba onSelect", "wait 1", "show", "click UIFrmLaba TestBtnClick", "wait 1", "set UIfrmSendLaba/inputLaba two",
+			"click UIfrmSendLaba btnSendLaba", "wait 12", "click UIFrmLaba TestBtnClick", "wait 1", "set UIfrmSendLaba/inputLaba three", "click UIfrmSendLaba btnSendLaba", "wait 1", "show");
 		string[] s = Screens(o);
-		Assert.Contains("lblabaNum = strNiYou 2", s[0]);
+		Assert.Contains("lblabaNum = strNiYou 4", s[0]);
 		Assert.DoesNotContain("UIfrmSendLaba", s[1]);
 		Assert.Contains("lbMsg = hello all\n  lbName = [00ff00]" + me.Nick + ":[-]", s[1]);
 		Assert.Matches("\\[LabaItem\\]\\n  nick = " + me.Nick + ":\\n  time = \\d\\d:\\d\\d\\n  lbsms = hello all", s[2]);
+		Assert.Contains("lbMsg = two\n", s[3]);
 		lock (fixture.Server.Lock) Assert.Equal(1, me.Bag[1]);
 		Assert.Contains("lbsms = hello all", PlayRunner.Screen(other.Result));
 		PlayRunner.NoException(o);
