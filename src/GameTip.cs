@@ -15,6 +15,11 @@ public static class GameTip
             var gtip = XMlDesSer.XmlDeserialize<GameTipXml>(str);
             gameTips = gtip.gameTips;
         }
+        str = ConfigManage.GetConfigInfo("game/generaltip");
+        if (str != null)
+        {
+            generalTips = XMlDesSer.XmlDeserialize<GeneralTipXml>(str).generalTips;
+        }
     }
 
     public static string GetGeneralTips(int index)
