@@ -735,7 +735,7 @@ public class LBSOper : MonoBehaviour
                             bool lo=false;
                             foreach (var item in MyLBSFrind.MyHDlist)
                             {
-                                if (info.userarr[i].t == item.Ptime)
+                                if (info.userarr[i].t == item.stime)
                                 {
                                     lo = true;
                                     break;
